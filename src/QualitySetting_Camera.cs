@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+[Serializable]
+public class CameraSetting
+{
+	public bool useBlur;
+
+	public bool useRadialBlur;
+
+	public bool useColorCorrection;
+
+	public bool useSimpleOverlay;
+
+	public bool useScreenOverlay;
+
+	public bool useBloom;
+}
+public class QualitySetting_Camera : QualitySetting
+{
+	/// <summary>
+	/// Indexed by (int)eQuality, so it needs one entry for every eQuality value, in enum order.
+	/// </summary>
+	public List<CameraSetting> cameraSettings = new List<CameraSetting>();
+
+	public override void SetQuality(eQuality quality)
+	{
+		CameraSetting cameraSetting = cameraSettings[(int)quality];
+		ZZPostEffect component = base.gameObject.GetComponent<ZZPostEffect>();
+		if (component != null)
+		{
+			// The effect component stays enabled only if at least one effect is permitted.
+			component.enabled = cameraSetting.useBlur || cameraSetting.useRadialBlur || cameraSetting.useColorCorrection || cameraSetting.useSimpleOverlay || cameraSetting.useScreenOverlay || cameraSetting.useBloom;
+			component.Permit_Blur = cameraSetting.useBlur;
+			component.Permit_RadialBlur = cameraSetting.useRadialBlur;
+			component.Permit_ColorCorrection = cameraSetting.useColorCorrection;
+			component.Permit_SimpleOverlay = cameraSetting.useSimpleOverlay;
+			component.Permit_ScreenOverlay = cameraSetting.useScreenOverlay;
+			component.Permit_Bloom = cameraSetting.useBloom;
+		}
+		Camera component2 = base.gameObject.GetComponent<Camera>();
+		// Turret mode always uses a 100 far plane. For max, the far plane is left as it was.
+		if (GameLogic.Instance != null && GameLogic.Instance.gameMode.IsTurretMode)
+		{
+			component2.farClipPlane = 100f;
+		}
+		else
+		{
+			switch (quality)
+			{
+			case eQuality.low:
+				component2.farClipPlane = 190f;
+				break;
+			case eQuality.medium:
+				component2.farClipPlane = 230f;
+				break;
+			case eQuality.high:
+				component2.farClipPlane = 260f;
+				break;
+			case eQuality.ultra:
+				component2.farClipPlane = 300f;
+				break;
+			}
+		}
+		// In build index 3, fog scales with the far plane. For example, 230 / 300 is about 0.77.
+		// The current fog values are multiplied, so repeated calls compound the scale.
+		if (SceneManager.GetActiveScene().buildIndex == 3)
+		{
+			RenderSettings.fogStartDistance *= component2.farClipPlane / 300f;
+			RenderSettings.fogEndDistance *= component2.farClipPlane / 300f;
+		}
+		if (RoadObjectGenerator.Instance != null)
+		{
+			// GameLogic.Instance is dereferenced here without a check, so it must exist whenever
+			// RoadObjectGenerator does.
+			if (GameLogic.Instance.gameMode.IsTurretMode)
+			{
+				RoadObjectGenerator.Instance.GenerateDistance = 170f;
+			}
+			else
+			{
+				RoadObjectGenerator.Instance.GenerateDistance = 305f;
+			}
+		}
+	}
+}
