@@ -1741,7 +1741,7 @@ public class User : MonoBehaviour
         Hashtable hashtable = null;
         System.Object jsonObject;
 
-        string decryptedData = RC4.Decrypt("", serverData);
+        string decryptedData = RC4.Decrypt("RC4_KEY_PLACEHOLDER", serverData);
         jsonObject = MiniJSON.JsonDecode(decryptedData);
         if (!(jsonObject is Hashtable))
         {
