@@ -928,6 +928,9 @@ public enum eLevelMode
     challenge,
     endurance,
 	explore,
+	story = level,
+	mission = level,
+	STORY = level,
 }
 
 /// <summary>
@@ -1048,4 +1051,5 @@ public enum eEvent
 	Splash,
 	IntroStarted,
 	IntroEnded,
+	LevelPassed,
 }

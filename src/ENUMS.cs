@@ -20,7 +20,8 @@ public enum eVehicle
 	special_hotrod,
 	special_camaro,
 	special_pickup,
-	special_pickup_2
+	special_pickup_2,
+	Infinus
 }
 
 public enum eVehicleAbilities

@@ -75,7 +75,7 @@ public class GUI_GetReward : GUI_Base
 		InstantiateCrate(_data.type);
 
 		yield return GUI_2D.Instance.StartCoroutine(base.Show());
-		GUI_2D.Instance.HideFullScreenBG();
+		GUI_2D.Instance.HideFullScreenBG(false);
 		// Cleared again after base.Show so taps stay ignored until the buttons appear.
 		inputEnabled = false;
 		
@@ -258,7 +258,7 @@ public class GUI_GetReward : GUI_Base
 			GUI_2D.Instance.guiTopBar.transform.localPosition = topbarBackPosition;
 		}
 
-		GUI_2D.Instance.HideFullScreenBG();
+		GUI_2D.Instance.HideFullScreenBG(false);
 	}
 
 	void BeforeOnClose()

@@ -51,11 +51,11 @@ public class GUI_GetReward_Endurance : GUI_Base
 
 		lbl_league_name.SetText(EnduranceManager.GetLeagueName((eLeagueID)reward.LeagueID),eFont.Font1, true, true);
 
-		// Only the top three earn metascore points. The index is added to EnduranceTop1, so the
+		// Only the top three earn metascore points. The index is added to Endurance_pos_1, so the
 		// Top1, Top2 and Top3 values must stay consecutive. Points are added each time the popup
 		// is shown.
 		if(reward.PositionIdx < 3)
-			Metascore.Instance.AddPoints(eMetascore.EnduranceTop1 + reward.PositionIdx, reward.LeagueID);
+			Metascore.Instance.AddPoints(eMetascore.Endurance_pos_1 + reward.PositionIdx, reward.LeagueID);
 
 
 		// All reward graphics are switched off first so a reused popup shows only the current

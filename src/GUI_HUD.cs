@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DataTypes;
 
 /// <summary>
 /// HUD for a run. Start hides, shows and positions every part for the current game mode and control

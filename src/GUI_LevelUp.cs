@@ -40,7 +40,7 @@ public class GUI_LevelUp : GUI_Base
 		}
 
 		LevelUpReward reward = ((LevelUpReward)values[0]);
-		User.AddReward (reward);
+		User.AddReward (reward, true);
 
 		gameObject.SetActive(false);
 

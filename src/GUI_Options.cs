@@ -448,7 +448,7 @@ public class GUI_Options : GUI_Base
     {
         // Order: loading screen first, then wait for the music fade, then load scene index 3.
         yield return GUI_2D.Instance.StartCoroutine(GUI_2D.Instance.ShowIE<GUI_Loading>());
-        Debug.Log("mutemusic");
+        UnityEngine.Debug.Log("mutemusic");
         yield return GUI_2D.Instance.StartCoroutine(GarageSounds.instance.MuteMusic());
         SceneManager.LoadScene(3);
     }

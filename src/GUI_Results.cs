@@ -450,7 +450,7 @@ public class GUI_Results : GUI_Base
 			yield return GUI_2D.Instance.StartCoroutine(GUI_2D.Instance.ShowRateNowPopup(false));
 			
 			yield return GUI_2D.Instance.StartCoroutine(GUI_2D.Instance.CloseIE<GUI_Results>());
-			CGame.Instance.StartCoroutine( CGame.Instance.RestartGame(false) );
+			CGame.Instance.StartCoroutine( CGame.Instance.RestartGame() );
 		}
 	}
 	

@@ -110,7 +110,7 @@ public class GUI_Results_Challenge : GUI_Base
 			GUI_2D.Instance.guiNotification.CloseNotification();
 			// The screen finishes closing before the restart begins.
 			yield return GUI_2D.Instance.StartCoroutine(GUI_2D.Instance.CloseIE<GUI_Results_Challenge>());
-			CGame.Instance.StartCoroutine( CGame.Instance.RestartGame(false) );
+			CGame.Instance.StartCoroutine( CGame.Instance.RestartGame() );
 		}
 	}
 }

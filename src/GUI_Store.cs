@@ -260,7 +260,7 @@ public class GUI_Store : GUI_Base
                     User.Params[RewardType.gold] -= price;
                     mysteryScrollList.SetScrolling(false);
                     yield return GUI_2D.Instance.StartCoroutine(GUI_2D.Instance.CloseIE<GUI_MenuHighlight>());
-                    yield return GUI_2D.Instance.StartCoroutine(GUI_2D.Instance.ShowReward3D(data));
+                    yield return GUI_2D.Instance.StartCoroutine(GUI_2D.Instance.ShowReward3D(data, false));
                 }
                 else
                 {

@@ -733,7 +733,7 @@ public class GUI_TopBar : MonoBehaviour
             // Outside the garage, the store opens over the current level without loading the
             // garage, with its back button shown.
             if ( GUI_2D.Instance.Get<GUI_Store>() == null ) {
-                yield return GUI_2D.Instance.StartCoroutine( GUI_2D.Instance.ShowStore() );
+                yield return GUI_2D.Instance.StartCoroutine( GUI_2D.Instance.ShowStore(2) );
                 GUI_2D.Instance.Get<GUI_Store>().SetBackButtonVisible( true );
             }
         } else if ( GUI_2D.Instance.Get<GUI_Store>() == null ) {

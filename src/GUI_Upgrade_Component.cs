@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GUI.CarInfo;
 using UnityEngine.SceneManagement;
 using UnityEngine;
 

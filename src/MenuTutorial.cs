@@ -57,7 +57,7 @@ public class MenuTutorial
 	/// Ids in disabledTutorials never start. The step itself runs as a coroutine on
 	/// GUI_2D.Instance.
 	/// </summary>
-	public static void Show(MenuTutorial.eID id, int idx)
+	public static void Show(MenuTutorial.eID id, int idx = 0)
 	{
 		if(disabledTutorials.Contains(id))
 		{
@@ -186,7 +186,7 @@ public class MenuTutorial
 					{
 						GUI_2D.Instance.guiTopBar.SetSelection(GUI_TopBar.eIndex.garage);
 						return GUI_2D.Instance.ShowIE<GUI_MenuHighlight>(string.Format(Localization.Localize("TUTORIAL_menu_upgrade_fuel_0"), Util.Colorize(Localization.Localize("TUTORIAL_menu_upgrade_fuel_0_param"))), 
-							new List<GameObject>(){GUI_2D.Instance.guiTopBar.menuButtons[(int)GUI_TopBar.eMenuButtons.garage].gameObject}, 
+							new List<GameObject>(){GUI_2D.Instance.guiTopBar.menuButtons[(int)GUI_TopBar.eIndex.garage].gameObject}, 
 							1, new Vector3(50f, -200f, 0f));
 					}
 				}else if(idx == 1)
@@ -217,7 +217,7 @@ public class MenuTutorial
 					{
 						GUI_2D.Instance.guiTopBar.SetSelection(GUI_TopBar.eIndex.map);
 						return GUI_2D.Instance.ShowIE<GUI_MenuHighlight>(string.Format(Localization.Localize("TUTORIAL_menu_go_back_map"), Util.Colorize(Localization.Localize("TUTORIAL_menu_go_back_map_param"))), 
-							new List<GameObject>(){GUI_2D.Instance.guiTopBar.menuButtons[(int)GUI_TopBar.eMenuButtons.map].gameObject}, 
+							new List<GameObject>(){GUI_2D.Instance.guiTopBar.menuButtons[(int)GUI_TopBar.eIndex.map].gameObject}, 
 							1, new Vector3(350f, -40f, 0f));
 					}
 				}else if(idx == 1)
@@ -259,7 +259,7 @@ public class MenuTutorial
 					{
 						GUI_2D.Instance.guiTopBar.SetSelection(GUI_TopBar.eIndex.weapon);
 						return GUI_2D.Instance.ShowIE<GUI_MenuHighlight>(string.Format(Localization.Localize("TUTORIAL_menu_buyweapon_0"), Util.Colorize(Localization.Localize("TUTORIAL_menu_buyweapon_0_param"))), 
-							new List<GameObject>(){GUI_2D.Instance.guiTopBar.menuButtons[(int)GUI_TopBar.eMenuButtons.weapon].gameObject}, 
+							new List<GameObject>(){GUI_2D.Instance.guiTopBar.menuButtons[(int)GUI_TopBar.eIndex.weapon].gameObject}, 
 							1, new Vector3(0f, -200f, 0f));
 					}
 				}else if(idx == 1)
@@ -300,7 +300,7 @@ public class MenuTutorial
 					{
 						GUI_2D.Instance.guiTopBar.SetSelection(GUI_TopBar.eIndex.map);
 						return GUI_2D.Instance.ShowIE<GUI_MenuHighlight>(string.Format(Localization.Localize("TUTORIAL_menu_go_back_map"), Util.Colorize(Localization.Localize("TUTORIAL_menu_go_back_map_param"))), 
-							new List<GameObject>(){GUI_2D.Instance.guiTopBar.menuButtons[(int)GUI_TopBar.eMenuButtons.map].gameObject}, 
+							new List<GameObject>(){GUI_2D.Instance.guiTopBar.menuButtons[(int)GUI_TopBar.eIndex.map].gameObject}, 
 							1, new Vector3(350f, -40f, 0f));
 					}
 				}else if(idx == 1)
@@ -358,7 +358,7 @@ public class MenuTutorial
 					{
 						GUI_2D.Instance.guiTopBar.SetSelection(GUI_TopBar.eIndex.garage);
 						return GUI_2D.Instance.ShowIE<GUI_MenuHighlight>(string.Format(Localization.Localize("TUTORIAL_menu_customization_0"), Util.Colorize(Localization.Localize("TUTORIAL_menu_customization_0_param_1")), Util.Colorize(Localization.Localize("TUTORIAL_menu_customization_0_param_2"))), 
-							new List<GameObject>(){GUI_2D.Instance.guiTopBar.menuButtons[(int)GUI_TopBar.eMenuButtons.garage].gameObject}, 
+							new List<GameObject>(){GUI_2D.Instance.guiTopBar.menuButtons[(int)GUI_TopBar.eIndex.garage].gameObject}, 
 							1, new Vector3(160f, -200f, 0f));
 					}
 				}else if(idx == 1)
@@ -415,7 +415,7 @@ public class MenuTutorial
 					{
 						GUI_2D.Instance.guiTopBar.SetSelection(GUI_TopBar.eIndex.map);
 						return GUI_2D.Instance.ShowIE<GUI_MenuHighlight>(string.Format(Localization.Localize("TUTORIAL_menu_go_back_map"), Util.Colorize(Localization.Localize("TUTORIAL_menu_go_back_map_param"))), 
-							new List<GameObject>(){GUI_2D.Instance.guiTopBar.menuButtons[(int)GUI_TopBar.eMenuButtons.map].gameObject}, 
+							new List<GameObject>(){GUI_2D.Instance.guiTopBar.menuButtons[(int)GUI_TopBar.eIndex.map].gameObject}, 
 							1, new Vector3(350f, -40f, 0f));
 					}
 				}
@@ -514,7 +514,7 @@ public class MenuTutorial
 					{
 						GUI_2D.Instance.guiTopBar.SetSelection(GUI_TopBar.eIndex.garage);
 						return GUI_2D.Instance.ShowIE<GUI_MenuHighlight>(string.Format("A new car is available.\nLet's check it out!", Util.Colorize(Localization.Localize("TUTORIAL_menu_customization_0_param_1")), Util.Colorize(Localization.Localize("TUTORIAL_menu_customization_0_param_2"))), 
-							new List<GameObject>(){GUI_2D.Instance.guiTopBar.menuButtons[(int)GUI_TopBar.eMenuButtons.garage].gameObject}, 
+							new List<GameObject>(){GUI_2D.Instance.guiTopBar.menuButtons[(int)GUI_TopBar.eIndex.garage].gameObject}, 
 							1, new Vector3(160f, -200f, 0f));
 					}
 				}else if(idx == 1)

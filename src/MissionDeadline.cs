@@ -56,7 +56,7 @@ public class MissionDeadline : MonoBehaviour
 			// An escaped fat zombie counts as avoided and is removed from the kill-all target.
 			MissionSystem.OnEvent(Mission.eType.AvoidFatZombies, 1f);
 			MissionSystem.OnEvent(Mission.eType.KillAllFatZombies, -1);
-			if (ro.useZombieMarker == RoadObject.eZombieMarkerType.weapon)
+			if (ro.useZombieMarker == (int)RoadObject.eZombieMarkerType.weapon)
 				MissionSystem.OnEvent(Mission.eType.KillMarkedZombies, -1);
 		}
 		// Strikers count only when the entering collider is itself a trigger.
@@ -67,19 +67,19 @@ public class MissionDeadline : MonoBehaviour
 				MissionSystem.OnEvent(Mission.eType.AvoidStrikers, 1f);
 				MissionSystem.OnEvent(Mission.eType.KillAllStrikers, -1);
 
-				if (ro.useZombieMarker == RoadObject.eZombieMarkerType.weapon)
+				if (ro.useZombieMarker == (int)RoadObject.eZombieMarkerType.weapon)
 					MissionSystem.OnEvent(Mission.eType.KillMarkedZombies, -1);
 			}
 		}
 		if (ro.type == RoadObject.eRoadObjectType.barrel && ro.health > 0 && !ro.IsHit)
 		{
 			MissionSystem.OnEvent(Mission.eType.BlowUpAllBarrels, -1);
-			if (ro.useZombieMarker == RoadObject.eZombieMarkerType.weapon)
+			if (ro.useZombieMarker == (int)RoadObject.eZombieMarkerType.weapon)
 				MissionSystem.OnEvent(Mission.eType.DestroyMarkedBarrels, -1);
 		}
 
 		// Only bricks with a weapon marker affect missions.
-		if ((ro.type == RoadObject.eRoadObjectType.roadblock_brick) && ro.health > 0 && !ro.IsHit && ro.useZombieMarker == RoadObject.eZombieMarkerType.weapon)
+		if ((ro.type == RoadObject.eRoadObjectType.roadblock_brick) && ro.health > 0 && !ro.IsHit && ro.useZombieMarker == (int)RoadObject.eZombieMarkerType.weapon)
 			MissionSystem.OnEvent(Mission.eType.DestroyMarkedBarriers, -1);
 		
 
@@ -88,14 +88,14 @@ public class MissionDeadline : MonoBehaviour
 		{
 			MissionSystem.OnEvent(Mission.eType.KillAllZombies, -1);
 
-			if (ro.useZombieMarker == RoadObject.eZombieMarkerType.weapon)
+			if (ro.useZombieMarker == (int)RoadObject.eZombieMarkerType.weapon)
 				MissionSystem.OnEvent(Mission.eType.KillMarkedZombies, -1);
 		}
 
 		if ((ro.type == RoadObject.eRoadObjectType.zombie_jumper || ro.type == RoadObject.eRoadObjectType.zombie_jumper_2 || ro.type == RoadObject.eRoadObjectType.zombie_jumper_3) && ro.health > 0 && !ro.IsHit)
 		{
 			MissionSystem.OnEvent(Mission.eType.KillAllGrabbers, -1);
-			if (ro.useZombieMarker == RoadObject.eZombieMarkerType.weapon)
+			if (ro.useZombieMarker == (int)RoadObject.eZombieMarkerType.weapon)
 				MissionSystem.OnEvent(Mission.eType.KillMarkedZombies, -1);
 		}
 	}

@@ -168,9 +168,9 @@ public class Part : MonoBehaviour
             UpgradeTime = part.timer;
             IsAvailable = part.isAvailable;
 
-            // Replaces all extras with the single ability from data. An Undefined ability or a
+            // Replaces all extras with the single ability from data. A None ability or a
             // zero value leaves extras untouched.
-            if (this.parameters != null && part.ability != eVehicleAbilities.Undefined && part.abilityValue != 0f)
+            if (this.parameters != null && part.ability != eVehicleAbilities.None && part.abilityValue != 0f)
             {
                 if (this.parameters.extras == null)
                     this.parameters.extras = new List<VehicleExtras>();
@@ -183,9 +183,8 @@ public class Part : MonoBehaviour
 
     public bool IsWeapon()
     {
-        // Weapons are the part types strictly between farFlip and JdmNitro25 in enum order.
-        // Reordering the enum changes this set.
-        return partType > ePartType.farFlip && partType < ePartType.JdmNitro25;
+        // Weapons are the part types strictly between MIN_WEAPON and MAX_WEAPON.
+        return partType > ePartType.MIN_WEAPON && partType < ePartType.MAX_WEAPON;
     }
 
 

@@ -13,7 +13,7 @@ public class ParticleManager : MonoBehaviour
 		Instance = this;
 		// The pool at index 16 is not prewarmed when no weapon is selected or the selected weapon
 		// has no ammo.
-		if (User.SelectedWeaponType == Weapon.eWeaponType.NONE || User.GetAmmo(User.SelectedWeaponType) == 0)
+		if (User.SelectedWeaponType == ePartType.none || User.GetAmmo(User.SelectedWeaponType) == 0)
 		{
 			pools[16].prewarm = false;
 		}

@@ -77,7 +77,7 @@ public class QualitySetting : MonoBehaviour
 		}
 		for (int j = 0; j < array.Length; j++)
 		{
-			if (array[j].partPlacement == Part.PartPlacement.BODY)
+			if (array[j].partPlacement == ePartPlacement.Paint)
 			{
 				array[j].Init(vehicle, 0, false);
 				break;

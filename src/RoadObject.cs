@@ -121,6 +121,7 @@ public class RoadObject : PoolObject
 	protected AlwaysLookAt zombieMarker;
 	[HideInInspector]
 	public int useZombieMarker;
+	public enum eZombieMarkerType { none, mission, weapon }
 	
 	public List<GameObject> particles = new List<GameObject>();
 	

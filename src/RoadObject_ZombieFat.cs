@@ -353,7 +353,7 @@ public class RoadObject_ZombieFat : RoadObject {
         if (ragdollMode || die_animation)
             return;
 
-		if (oType == eCollisionObject.none 
+		if (oType == eCollisionObject.defaultObject 
 		    || oType == eCollisionObject.fatzombie 
 		    || oType == eCollisionObject.standingObject)        // ignore collision
         {

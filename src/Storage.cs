@@ -191,7 +191,7 @@ public class Storage : MonoBehaviour
                 return ZZSpriteData.eZZSprite.ammo_shotgun;
 
             case RewardType.coin:
-                return isBig ? ZZSpriteData.eZZSprite.cool_money_big : ZZSpriteData.eZZSprite.cool_money_big;
+                return isBig ? ZZSpriteData.eZZSprite.cash_big : ZZSpriteData.eZZSprite.cash_big;
 
             case RewardType.gold:
                 return isBig ? ZZSpriteData.eZZSprite.gold_big : ZZSpriteData.eZZSprite.gold_big;
@@ -203,33 +203,33 @@ public class Storage : MonoBehaviour
                 return ZZSpriteData.eZZSprite.enduranceTicket_big;
 
             case RewardType.token_vehicle_bronze:
-                return isBig ? ZZSpriteData.eZZSprite.token_vehicle_bronze_big : ZZSpriteData.eZZSprite.token_vehicle_bronze_small;
+                return isBig ? ZZSpriteData.eZZSprite.token_car_buy_bronze_big : ZZSpriteData.eZZSprite.token_car_buy_bronze_small;
             case RewardType.token_vehicle_silver:
-                return isBig ? ZZSpriteData.eZZSprite.token_vehicle_silver_big : ZZSpriteData.eZZSprite.token_vehicle_silver_small;
+                return isBig ? ZZSpriteData.eZZSprite.token_car_buy_silver_big : ZZSpriteData.eZZSprite.token_car_buy_silver_small;
             case RewardType.token_vehicle_gold:
-                return isBig ? ZZSpriteData.eZZSprite.token_vehicle_gold_big : ZZSpriteData.eZZSprite.token_vehicle_gold_small;
+                return isBig ? ZZSpriteData.eZZSprite.token_car_buy_gold_big : ZZSpriteData.eZZSprite.token_car_buy_gold_small;
 
             case RewardType.token_vehicle_upgrade_bronze:
-                return isBig ? ZZSpriteData.eZZSprite.token_vehicle_upgrade_bronze_big : ZZSpriteData.eZZSprite.token_vehicle_upgrade_bronze_small;
+                return isBig ? ZZSpriteData.eZZSprite.token_car_upgrade_bronze_big : ZZSpriteData.eZZSprite.token_car_upgrade_bronze_small;
             case RewardType.token_vehicle_upgrade_silver:
-                return isBig ? ZZSpriteData.eZZSprite.token_vehicle_upgrade_silver_big : ZZSpriteData.eZZSprite.token_vehicle_upgrade_silver_small;
+                return isBig ? ZZSpriteData.eZZSprite.token_car_upgrade_silver_big : ZZSpriteData.eZZSprite.token_car_upgrade_silver_small;
             case RewardType.token_vehicle_upgrade_gold:
-                return isBig ? ZZSpriteData.eZZSprite.token_vehicle_upgrade_gold_big : ZZSpriteData.eZZSprite.token_vehicle_upgrade_gold_small;
+                return isBig ? ZZSpriteData.eZZSprite.token_car_upgrade_gold_big : ZZSpriteData.eZZSprite.token_car_upgrade_gold_small;
 
 
             case RewardType.token_vehicle_parts_bronze:
-                return isBig ? ZZSpriteData.eZZSprite.token_vehicle_parts_bronze_big : ZZSpriteData.eZZSprite.token_vehicle_parts_bronze_small;
+                return isBig ? ZZSpriteData.eZZSprite.token_car_customize_bronze_big : ZZSpriteData.eZZSprite.token_car_customize_bronze_small;
             case RewardType.token_vehicle_parts_silver:
-                return isBig ? ZZSpriteData.eZZSprite.token_vehicle_parts_silver_big : ZZSpriteData.eZZSprite.token_vehicle_parts_silver_small;
+                return isBig ? ZZSpriteData.eZZSprite.token_car_customize_silver_big : ZZSpriteData.eZZSprite.token_car_customize_silver_small;
             case RewardType.token_vehicle_parts_gold:
-                return isBig ? ZZSpriteData.eZZSprite.token_vehicle_parts_gold_big : ZZSpriteData.eZZSprite.token_vehicle_parts_gold_small;
+                return isBig ? ZZSpriteData.eZZSprite.token_car_customize_gold_big : ZZSpriteData.eZZSprite.token_car_customize_gold_small;
 
             case RewardType.token_weapon_bronze:
-                return isBig ? ZZSpriteData.eZZSprite.token_weapon_bronze_big : ZZSpriteData.eZZSprite.token_weapon_bronze_small;
+                return isBig ? ZZSpriteData.eZZSprite.token_weapon_buy_bronze_big : ZZSpriteData.eZZSprite.token_weapon_buy_bronze_small;
             case RewardType.token_weapon_silver:
-                return isBig ? ZZSpriteData.eZZSprite.token_weapon_silver_big : ZZSpriteData.eZZSprite.token_weapon_silver_small;
+                return isBig ? ZZSpriteData.eZZSprite.token_weapon_buy_silver_big : ZZSpriteData.eZZSprite.token_weapon_buy_silver_small;
             case RewardType.token_weapon_gold:
-                return isBig ? ZZSpriteData.eZZSprite.token_weapon_gold_big : ZZSpriteData.eZZSprite.token_weapon_gold_small;
+                return isBig ? ZZSpriteData.eZZSprite.token_weapon_buy_gold_big : ZZSpriteData.eZZSprite.token_weapon_buy_gold_small;
 
             case RewardType.token_weapon_upgrade_bronze:
                 return isBig ? ZZSpriteData.eZZSprite.token_weapon_upgrade_bronze_big : ZZSpriteData.eZZSprite.token_weapon_upgrade_bronze_small;
@@ -248,12 +248,12 @@ public class Storage : MonoBehaviour
                 return ZZSpriteData.eZZSprite.timerTicket_3;
 
             case RewardType.doubleCoin:
-                return isBig ? ZZSpriteData.eZZSprite.doubleCoin_big : ZZSpriteData.eZZSprite.doubleCoin_small;
+                return isBig ? ZZSpriteData.eZZSprite.doubleCash_big : ZZSpriteData.eZZSprite.doubleCash;
             case RewardType.doubleCoinTime:
-                return isBig ? ZZSpriteData.eZZSprite.doubleCoin_big : ZZSpriteData.eZZSprite.doubleCoin_small;
+                return isBig ? ZZSpriteData.eZZSprite.doubleCash_big : ZZSpriteData.eZZSprite.doubleCash;
 
             case RewardType.noAds:
-                return isBig ? ZZSpriteData.eZZSprite.gui_noAds_big : ZZSpriteData.eZZSprite.gui_noAds_big;
+                return isBig ? ZZSpriteData.eZZSprite.iap_noads : ZZSpriteData.eZZSprite.iap_noads;
 
             case RewardType.mysteryBox:
                 return ZZSpriteData.eZZSprite.mysterybox_bronze;

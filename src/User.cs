@@ -496,7 +496,7 @@ public class User : MonoBehaviour
         int count = 0;
         foreach (eTier tier in tierTypes)
         {
-            if (IsTierAvalilable(tier) && (int)tier < (int)eTier.gm_daily)
+            if (IsTierAvalilable(tier) && (int)tier < (int)eTier.gm_endurance)
             {
                 if (tier > ut.tier)
                 {
@@ -2771,12 +2771,12 @@ public class User : MonoBehaviour
 
     }
 
-    public static void SERVER_UpdateUserName(string newUserName, RequestFinished req)
+    public static void SERVER_UpdateUserName(string newUserName, RequestFinished req = null)
     {
         SERVER_UpdateUser(newUserName, 0, req);
     }
 
-    public static void SERVER_UpdateUserAvatarID(RequestFinished req)
+    public static void SERVER_UpdateUserAvatarID(RequestFinished req = null)
     {
         SERVER_UpdateUser(null, SelectedAvatar, req);
     }

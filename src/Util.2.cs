@@ -246,9 +246,9 @@ public class TextSize
 /// <summary>
 /// Timing uses realtimeSinceStartup, so these animations still run while Time.timeScale is 0.
 /// </summary>
-public class GUIAnimation
+public static class GUIAnimation
 {
-	public static void PrepareAnimation(GameObject go)
+	public static void PrepareAnimation(this GameObject go)
 	{
 		go.SetActive(false);
 	}
@@ -271,7 +271,7 @@ public class GUIAnimation
 		yield return CGame.Instance.StartCoroutine(GUIAnimation.PlayAnim(go, startPosTemp, endPosTemp, 6));
 	}
 
-	public static IEnumerator PlayShowAnim_BOTTOM(GameObject go)
+	public static IEnumerator PlayShowAnim_BOTTOM(this GameObject go)
 	{
 		go.SetActive(true);
 		Vector3 startPosTemp = go.transform.position;
@@ -330,7 +330,7 @@ public class GUIAnimation
 		yield return CGame.Instance.StartCoroutine(GUIAnimation.PlayAnim(go, startPosTemp, endPosTemp, 3));
 	}
 
-	public static IEnumerator PlayHideAnim_BOTTOM(GameObject go)
+	public static IEnumerator PlayHideAnim_BOTTOM(this GameObject go)
 	{
 		Vector3 startPosTemp = go.transform.position;
 		Vector3 endPosTemp = go.transform.position;

@@ -7,7 +7,7 @@ using System.Reflection;
 using System.Security.Cryptography;
 using System.Text.RegularExpressions;
 
-public class Util
+public static class Util
 {
 
     #region FUNCTIONS
@@ -78,12 +78,12 @@ public class Util
     #endregion STRING_COMPRESS_DECOMPRESS
     #region COLORIZE
     private static string[] colorCodes = { "fff", "112", "ac6", "CD8", "fc5", "DD2222", "D88", "DEEF33" };
-    public static string Colorize(float f, int colorCode)
+    public static string Colorize(this float f, int colorCode = 2)
     {
         return Colorize(f + string.Empty, colorCode);
     }
 
-    public static string Colorize(string s, int colorCode)
+    public static string Colorize(this string s, int colorCode = 2)
     {
         return string.Format("<color=#{0}>{1}</color>", colorCodes[colorCode], s);
     }
@@ -367,7 +367,7 @@ public class Util
 
     #region string formatting toString
     private static string cashStr;
-    public static string FormatCash(int cash)
+    public static string FormatCash(this int cash)
     {
         cashStr = string.Empty;
         if (cash >= 1000000)
@@ -475,7 +475,7 @@ public class Util
         Time.fixedDeltaTime = fdt;
     }
 
-    public static void SetLayerRecursive(Transform tr, int layer)
+    public static void SetLayerRecursive(this Transform tr, int layer)
     {
         tr.gameObject.layer = layer;
         for (int i = 0; i < tr.childCount; i++)

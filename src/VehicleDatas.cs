@@ -462,7 +462,7 @@ public class VehicleDatas
         // the requirement and time lists hold one entry fewer than the values.
         datas = new List<VehicleDatas>()
         {
-            new VehicleDatas(eVehicle.musclecar, eTier.bronze, eNewFeatureOnLevel.none, true, eIAP.none, new ItemRequirement(), 0, 0, "VEHICLE_musclecar_name", 300.0f, 90, 10, new VehicleParameters(0, 0, 2, 24, 75, 4, 9, 5.5f, 0, new List<VehicleExtras>()), 
+            new VehicleDatas(eVehicle.musclecar, eTier.tier1, eNewFeatureOnLevel.none, true, eIAP.none, new ItemRequirement(), 0, 0, "VEHICLE_musclecar_name", 300.0f, 90, 10, new VehicleParameters(0, 0, 2, 24, 75, 4, 9, 5.5f, 0, new List<VehicleExtras>()), 
 																											  new VehicleParametersSealed(.7f, 8.5f, .7f, .65f), 
                              new List<float>()	{ 0, 2, 4, 6, 8, 10, 12, 16 },													// fuel
 				             new List<float>()	{ 120, 180, 360, 540, 1200, 2400, 0, 0 },										// fuelttimer
@@ -475,7 +475,7 @@ public class VehicleDatas
 				                 						   ItemRequirement.Init(6000, 0), ItemRequirement.Init(10000, 0)
 				                                                 }),
 
-            new VehicleDatas(eVehicle.mustang, eTier.bronze, eNewFeatureOnLevel.vehicle_mustang, true, eIAP.none, new ItemRequirement(), 400, 11, "VEHICLE_mustang_name", 7200.0f, 105, 20, new VehicleParameters(0, .1f, 4, 30, 77, 4, 9.2f, 4.8f, 0, new List<VehicleExtras>(){ new VehicleExtras(eVehicleAbilities.ExtraCash, 50) }), 
+            new VehicleDatas(eVehicle.mustang, eTier.tier1, eNewFeatureOnLevel.car_mustang, true, eIAP.none, new ItemRequirement(), 400, 11, "VEHICLE_mustang_name", 7200.0f, 105, 20, new VehicleParameters(0, .1f, 4, 30, 77, 4, 9.2f, 4.8f, 0, new List<VehicleExtras>(){ new VehicleExtras(eVehicleAbilities.ExtraCash, 50) }), 
                              																                  new VehicleParametersSealed(.8f, 9.3f, .3f, .5f), 
                              new List<float>()	{ 0, 2, 4, 6, 8, 10, 12, 16 },																			 	// fuel
                              new List<float>()	{ 540, 900, 1500, 3000, 4800, 6000, 0, 0 },																		// fuelttimer
@@ -489,7 +489,7 @@ public class VehicleDatas
                                                              }),
 
 
-            new VehicleDatas(eVehicle.hotrod, eTier.silver, eNewFeatureOnLevel.vehicle_hotrod,  true, eIAP.none, new ItemRequirement(), 750, 26, "VEHICLE_hotrod_name", 12600.0f, 90, 50, new VehicleParameters(0, .5f, 7, 32, 75, 4.5f, 9, 5, .08f, new List<VehicleExtras>(){ new VehicleExtras(eVehicleAbilities.ExtraCash, 50) }), 
+            new VehicleDatas(eVehicle.hotrod, eTier.tier2, eNewFeatureOnLevel.car_hotrod,  true, eIAP.none, new ItemRequirement(), 750, 26, "VEHICLE_hotrod_name", 12600.0f, 90, 50, new VehicleParameters(0, .5f, 7, 32, 75, 4.5f, 9, 5, .08f, new List<VehicleExtras>(){ new VehicleExtras(eVehicleAbilities.ExtraCash, 50) }), 
                 new VehicleParametersSealed(.95f, 11.5f, .1f, 1),
                 new List<float>()	{ 0, 2, 4, 6, 8, 10, 12, 16 },	// fuel
                 new List<float>()	{ 720, 1200, 1800, 3600, 4800, 6000, 0, 0 },	// fuelttimer
@@ -503,7 +503,7 @@ public class VehicleDatas
                                                 }),
 
 
-            new VehicleDatas (eVehicle.hotrod2, eTier.silver, eNewFeatureOnLevel.vehicle_hotrod2, true, eIAP.none, new ItemRequirement(), 750, 26, "VEHICLE_hotrod2_name", 12600.0f, 90, 50, new VehicleParameters(0, .55f, 7, 34, 79, 6, 9.5f, 4.9f, .08f, new List<VehicleExtras>(){ new VehicleExtras(eVehicleAbilities.ExtraCash, 100) }), 
+            new VehicleDatas (eVehicle.hotrod2, eTier.tier2, eNewFeatureOnLevel.car_hotrod2, true, eIAP.none, new ItemRequirement(), 750, 26, "VEHICLE_hotrod2_name", 12600.0f, 90, 50, new VehicleParameters(0, .55f, 7, 34, 79, 6, 9.5f, 4.9f, .08f, new List<VehicleExtras>(){ new VehicleExtras(eVehicleAbilities.ExtraCash, 100) }), 
 			                  new VehicleParametersSealed(.95f, 11.5f, .1f, 1),
 				// _fuelValues
                 new List<float>()	{ 0, 2, 4, 6, 8, 10, 12, 16 },				// fuel
@@ -518,7 +518,7 @@ public class VehicleDatas
                                                 }),
 
 
-            new VehicleDatas (eVehicle.camaro, eTier.gold, eNewFeatureOnLevel.vehicle_camaro,  true, eIAP.none, new ItemRequirement(), 2000, 44, "VEHICLE_camaro_name", 24000.0f, 140, 50,
+            new VehicleDatas (eVehicle.camaro, eTier.tier3, eNewFeatureOnLevel.car_camaro,  true, eIAP.none, new ItemRequirement(), 2000, 44, "VEHICLE_camaro_name", 24000.0f, 140, 50,
             new VehicleParameters(0, .4f, 9, 36, 80, 6.5f, 9.5f, 4.3f, 0, new List<VehicleExtras>(){ new VehicleExtras(eVehicleAbilities.ExtraCash, 150) }), 
 			                  new VehicleParametersSealed(.95f, 12, 0, .65f),
 				// _fuelValues
@@ -534,7 +534,7 @@ public class VehicleDatas
                                                 }),
 
 
-            new VehicleDatas (eVehicle.ferrari, eTier.gold, eNewFeatureOnLevel.vehicle_ferrari,  true, eIAP.none, new ItemRequirement(), 2000, 44, "VEHICLE_ferrari_name", 24000.0f, 140, 50,
+            new VehicleDatas (eVehicle.ferrari, eTier.tier3, eNewFeatureOnLevel.car_ferrari,  true, eIAP.none, new ItemRequirement(), 2000, 44, "VEHICLE_ferrari_name", 24000.0f, 140, 50,
             new VehicleParameters(0, .45f, 9, 38, 84, 7, 9.7f, 4.1f, 0, new List<VehicleExtras>(){ new VehicleExtras(eVehicleAbilities.ExtraCash, 200) }),
 			                  new VehicleParametersSealed(.95f, 12, 0, .5f),
                 // _fuelValues
@@ -549,7 +549,7 @@ public class VehicleDatas
                                               ItemRequirement.Init(60000, 0)
                                                 }),
 
-            new VehicleDatas (eVehicle.pickup, eTier.platinum, eNewFeatureOnLevel.vehicle_pickup,  true, eIAP.none, new ItemRequirement(), 3000, 62, "VEHICLE_pickup_name", 48000.0f, 110, 40,
+            new VehicleDatas (eVehicle.pickup, eTier.tier4, eNewFeatureOnLevel.car_pickup,  true, eIAP.none, new ItemRequirement(), 3000, 62, "VEHICLE_pickup_name", 48000.0f, 110, 40,
             new VehicleParameters(0, .25f, 11f, 38, 80, 6f, 9.4f, 2.0f, 0, new List<VehicleExtras>(){ new VehicleExtras(eVehicleAbilities.ExtraCash, 200) }), 
                 new VehicleParametersSealed(.95f, 11.5f, .2f, .75f),
                 // _fuelValues
@@ -564,7 +564,7 @@ public class VehicleDatas
                                               ItemRequirement.Init(25000, 0), ItemRequirement.Init(0, 150), ItemRequirement.Init(0, 200)
                                              }),
 
-            new VehicleDatas (eVehicle.pickup2, eTier.platinum, eNewFeatureOnLevel.vehicle_pickup2,  true, eIAP.none, new ItemRequirement(), 3000, 62, "VEHICLE_pickup2_name", 48000.0f, 110, 40,
+            new VehicleDatas (eVehicle.pickup2, eTier.tier4, eNewFeatureOnLevel.car_pickup2,  true, eIAP.none, new ItemRequirement(), 3000, 62, "VEHICLE_pickup2_name", 48000.0f, 110, 40,
             new VehicleParameters(0, .28f, 11f, 40, 85, 7f, 9.4f, 2.0f, 0, new List<VehicleExtras>(){ new VehicleExtras(eVehicleAbilities.ExtraCash, 250) }), 
                 new VehicleParametersSealed(.95f, 11.5f, .2f, .75f),
                 // _fuelValues
