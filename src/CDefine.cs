@@ -1052,4 +1052,5 @@ public enum eEvent
 	IntroStarted,
 	IntroEnded,
 	LevelPassed,
+	Video_Impression,
 }

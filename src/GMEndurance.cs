@@ -31,6 +31,21 @@ public class GMEndurance : GameMode
 	public Dictionary<int, List<int>> goldRewards;
 	public bool isRecordMarkerEnabled = false;
 
+	public GMEndurance(eTier tier, int levelID, eTier reqTier, int reqLevel, string name, string taskText, string taskGameOverText, string failedText,
+	List<Mission> missions, Mission.eType failedEvent, float zombieHP_AddPercent, List<Road.eID> fixRoadList = null, MissionVehicle vehicle = null, bool isNight = false)
+		: base(tier, levelID, 0, null, missions, fixRoadList, vehicle, null, false, isNight)
+	{
+		this.name = name;
+		task_Text = taskText;
+		task_GameOverText = taskGameOverText;
+		this.failedText = failedText;
+		RequiredTier = reqTier;
+		RequiredLevel = reqLevel;
+		FailedEvent = failedEvent;
+		zombieHP = zombieHP_AddPercent;
+		LevelMode = eLevelMode.endurance;
+	}
+
 	public bool IsAvailable()
 	{
 		return true;

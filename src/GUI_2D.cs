@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using GameDatas;
+using static GameDatas;
 
 public class GUI_2D : MonoBehaviour
 {

@@ -571,7 +571,7 @@ public class GUI_CarCustomization:MonoBehaviour {
 			vehicle.vehicleModel.CheckOwnedParts();
 			vehicle.vehicleModel.CheckStockParts();
 			if(CGame.Instance.MainCamera != null) {
-				CGame.Instance.MainCamera.transform.parent.gameObject.GetComponent<GarageCamera>().SetDefaultCamPos();
+				CGame.Instance.MainCamera.transform.parent.gameObject.GetComponent<GarageCamera>().SetDefaultCamPos(false);
 			}
 		}
 	}

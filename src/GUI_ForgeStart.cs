@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GameDatas;
+using static GameDatas;
 using UnityEngine;
 
 public class GUI_ForgeStart : GUI_Base

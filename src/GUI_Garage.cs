@@ -761,7 +761,7 @@ public class GUI_Garage : GUI_Base
 			if (isCustomizationActive)
 			{
 				//return to the position of the customization
-				CGame.Instance.MainCamera.transform.parent.gameObject.GetComponent<GarageCamera>().SetFreeCam(false, LastCustomizationCamPos, LastCustomizationCamRot);
+				CGame.Instance.MainCamera.transform.parent.gameObject.GetComponent<GarageCamera>().SetFreeCam(false, LastCustomizationCamPos, LastCustomizationCamRot, false);
 				
 				{
 					Vector3 temp;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GameDatas;
+using static GameDatas;
 using RALTAVAN.Movement;
 
 /// <summary>

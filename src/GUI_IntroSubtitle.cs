@@ -53,7 +53,7 @@ public class GUI_IntroSubtitle : MonoBehaviour
         if (elapsed > subtitle[idx].time)
         {
             if (subtitle[idx].GetText() != null)
-                lbl_text.SetText(subtitle[idx++].GetText(), eFont.Font1, alignCenter: true);
+                lbl_text.SetText(subtitle[idx++].GetText(), eFont.Font1, centered: true);
             else
                 gameObject.SetActive(false);
         }

@@ -28,7 +28,7 @@ public class GUI_LevelUp : GUI_Base
 		// Both the label and _newLevel use level - 1, one below ActualMissionLevel for the
 		// selected tier.
 		int level = User.ActualMissionLevel[tier];
-		_newLevel = MissionSystem.GetLevel(tier, level - 1);
+		_newLevel = (Level)MissionSystem.GetLevel(tier, level - 1);
 
 		lbl_level.SetText(string.Format(Localization.Localize("LEVELUP_stage"), " " + (level - 1)));
 

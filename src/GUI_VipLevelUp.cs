@@ -18,7 +18,7 @@ public class GUI_VIPLevelUp : GUI_Base {
 		OnCloseAction = OnOk;
 		// values[0] must be a boxed int. A missing or differently typed argument throws here.
 		newLevel=(int)values[0];
-		lbl_newLevel.SetText(string.Format("VIP LEVEL {0} REACHED!",Util.Colorize(newLevel,ColorStyle.Red_2)));
+		lbl_newLevel.SetText(string.Format("VIP LEVEL {0} REACHED!",Util.Colorize(newLevel,6)));
 
 		VIPSystem.VIPLevel level= VIPSystem.GetVIPLevelInfo(newLevel);
 		// A level with no entry keeps the label's previous text.

@@ -478,7 +478,7 @@ public class GameLogic : MonoBehaviour
 	/// Progress builds up over the run and is only handed to AchievementSystem by
 	/// UpdateAchievements at the end of the game. The dictionary is cleared only in Awake.
 	/// </summary>
-	public void AddAchievementProgress(eAchievement achi, float plus) {
+	public void AddAchievementProgress(eAchievement achi, float plus = 1f) {
         if (achievementProgresses.ContainsKey(achi))
         {
             achievementProgresses[achi] += plus;
@@ -1028,7 +1028,7 @@ public class GameLogic : MonoBehaviour
 		}
 	}
 	
-	public void AddKill(int param) {
+	public void AddKill(int param = 1) {
 		if (this.DistanceReal <= 0) {
 			return;
 		}

@@ -22,11 +22,18 @@ public class Level : GameMode
 		balanceString = CGame.GetBalanceString(CGame.eBalanceType.level);
 		balanceStrings = new List<string[]>();
 		levelIDs = new Dictionary<eTier, int>();
-		foreach (var item in User.tierTypes)
+		foreach (eTier item in User.tierTypes)
 		{
 			levelIDs.Add(item, 0);
 		}
         RerfeshBalanceStrings();
+	}
+
+	public Level(eTier tier, int levelID)
+		: base(tier, levelID, 0, new LevelUpReward(), new List<Mission>())
+	{
+		LevelMode = eLevelMode.level;
+		LoadLevelBalance();
 	}
 
     public static void RerfeshBalanceStrings()
@@ -49,7 +56,7 @@ public class Level : GameMode
 		if (balanceStrings != null)
 		{
 			var levelIDTemp = new Dictionary<eTier, int>();
-			foreach (var item in User.tierTypes)
+			foreach (eTier item in User.tierTypes)
 			{
 				levelIDTemp.Add(item, 0);
 			}

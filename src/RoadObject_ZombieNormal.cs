@@ -195,7 +195,7 @@ public class RoadObject_ZombieNormal : RoadObject
         resetLastZ();
         if (shadow != null)
         {
-            shadow.CalcShadow(bip0.position, fly: true);
+            shadow.CalcShadow(bip0.position, forceCalc: true);
         }
         isExploded = false;
         die_animation = false;
@@ -210,7 +210,7 @@ public class RoadObject_ZombieNormal : RoadObject
         canMoveToVehicle = false;
         isActive = true;
         bipHead.transform.localScale = Vector3.one;
-        lmUpdater.SetLM(enable: true);
+        lmUpdater.SetLM(force: true);
         // The eye is created once per instance, in turret mode only, and is kept across
         // reactivations.
         if (eye == null && GameLogic.Instance.gameMode.IsTurretMode)
@@ -258,7 +258,7 @@ public class RoadObject_ZombieNormal : RoadObject
         if (shadow != null && (User.Quality != eQuality.ultra || !SystemInfo.supportsShadows))
         {
             shadow.gameObject.SetActive(value: true);
-            shadow.CalcShadow(bip0.position, fly: true);
+            shadow.CalcShadow(bip0.position, forceCalc: true);
         }
     }
 
@@ -280,7 +280,7 @@ public class RoadObject_ZombieNormal : RoadObject
         {
             if (isHit && shadow != null)
             {
-                shadow.CalcShadow(bip0.position, fly: false);
+                shadow.CalcShadow(bip0.position, forceCalc: false);
             }
             if (ragdollMode)
             {
@@ -362,7 +362,7 @@ public class RoadObject_ZombieNormal : RoadObject
                 {
                     if (shadow != null)
                     {
-                        shadow.CalcShadow(bip0.position, fly: false);
+                        shadow.CalcShadow(bip0.position, forceCalc: false);
                     }
                     attackStateTime += Time.deltaTime;
                 }
@@ -552,7 +552,7 @@ public class RoadObject_ZombieNormal : RoadObject
                     rb.MoveRotation(Quaternion.Lerp(rb.rotation, Quaternion.LookRotation(position - rb.position), Time.deltaTime * 5f));
                     if (shadow != null)
                     {
-                        shadow.CalcShadow(bip0.position, fly: true);
+                        shadow.CalcShadow(bip0.position, forceCalc: true);
                     }
                 }
             }
@@ -666,7 +666,7 @@ public class RoadObject_ZombieNormal : RoadObject
         walkVel = walkDir * speed;
         if (speed > 0f && shadow != null)
         {
-            shadow.CalcShadow(bip0.position, fly: true);
+            shadow.CalcShadow(bip0.position, forceCalc: true);
         }
     }
 
@@ -739,7 +739,7 @@ public class RoadObject_ZombieNormal : RoadObject
             base.transform.localRotation = Quaternion.Lerp(base.transform.localRotation, Quaternion.Euler(new Vector3(0f, 180f, 0f)), t);
             if (shadow != null)
             {
-                shadow.CalcShadow(bip0.position, fly: true);
+                shadow.CalcShadow(bip0.position, forceCalc: true);
             }
             yield return 0;
         }

@@ -1594,7 +1594,7 @@ public class User : MonoBehaviour
 
     public static void CheckTimers()
     {
-        if (GameLogic.Instance == null || (GameLogic.Instance.State <= eStatePlaying.startGame && !GameLogic.Instance.IsPlayingIntro))
+        if (GameLogic.Instance == null || (GameLogic.Instance.State <= GameLogic.eState.waitToStart && !GameLogic.Instance.IsPlayingIntro))
         {
             if (
                 CGame.Instance._started &&

@@ -13,8 +13,12 @@ public static class TextExtensions
 	static Renderer tsRenderer;
 
 	public static bool needLog = false;
-	public static void SetText(this TextMesh label, string text, eFont font = eFont.Font1, bool fit = true, bool checkFont = true)
+	public static void SetText(this TextMesh label, string text, eFont font = eFont.Font1, bool fit = true, bool checkFont = true, bool centered = false)
 	{
+		if (centered) {
+			label.anchor = TextAnchor.MiddleCenter;
+			label.alignment = TextAlignment.Center;
+		}
 		// In play mode unchanged text returns at once and skips font and fit work. In the editor
 		// it always reapplies.
 		if (Application.isPlaying) {
@@ -498,7 +502,7 @@ public static class GUIAnimation
 	/// <summary>
 	/// Grows 5% and back, each half taking about 1/speed seconds.
 	/// </summary>
-	public static IEnumerator PlayPulse(GameObject go, float speed)
+	public static IEnumerator PlayPulse(GameObject go, float speed = 1f)
 	{
 		float deltaTime = 0;
 		float lastTime = Time.realtimeSinceStartup;

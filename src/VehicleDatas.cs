@@ -21,7 +21,7 @@ public class VehicleDatas
     public bool enabled = true;
     public eIAP iapId = eIAP.none;
     public VehicleParameters stockParameters = null;
-    public VehicleParametersSealed stockPhysicsParameter = null;
+    public VehicleParametersSealed stockPhysicsParameter;
     public ItemRequirement Requirement = null;
     public eTier tier;
     public float timer = 0;

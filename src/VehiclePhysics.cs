@@ -588,7 +588,7 @@ public class VehiclePhysics : MonoBehaviour
 	
 	float explosionEffectDistance = float.MaxValue;
 
-	public void OnExplosion(Vector3 pos, float radius, float force)
+	public void OnExplosion(Vector3 pos, float radius = 0f, float force = 0f)
 	{
 		if (IsInBeastMode)
 			return;
@@ -778,9 +778,9 @@ public class VehiclePhysics : MonoBehaviour
 
 		if(currentSpeed > 20f)
 		{
-			// Relies on enum order. Types outside zombie_normal..zombie_animal, plus fat zombies,
+			// Relies on enum order. Types outside zombie_normal..MAX_ZOMBIE, plus fat zombies,
 			// shake the camera.
-			if( ((int)roType < (int)RoadObject.eRoadObjectType.zombie_normal || (int)roType > (int)RoadObject.eRoadObjectType.zombie_animal) ||
+			if( ((int)roType < (int)RoadObject.eRoadObjectType.zombie_normal || (int)roType > (int)RoadObject.eRoadObjectType.MAX_ZOMBIE) ||
 				(roType == RoadObject.eRoadObjectType.zombie_fat) )
 			{
 				// Shake grows with speed above 20. With val 0.1 at speed 70, 0.1 * 50 / 50 * 4 =
@@ -1286,7 +1286,7 @@ public class VehiclePhysics : MonoBehaviour
 			{
 			}
 
-			if((int)roType > (int)RoadObject.eRoadObjectType.wall && (int)roType < (int)RoadObject.eRoadObjectType.wall_100)
+			if((int)roType > (int)RoadObject.eRoadObjectType.MIN_ROADBLOCK && (int)roType < (int)RoadObject.eRoadObjectType.MAX_ROADBLOCK)
 			{
 				Vector3 hitPoint = Vector3.zero;
 				Vector3 hitNormal = Vector3.zero;
