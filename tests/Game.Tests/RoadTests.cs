@@ -58,10 +58,10 @@ public class RoadTests
 
     Transform Pattern(RoadObjectPattern.ePattern type = RoadObjectPattern.ePattern.General)
     {
-        GameObject p = new GameObject("pattern");
+        RoadObjectPattern p = new GameObject("pattern").AddComponent<RoadObjectPattern>();
         p.transform.parent = patternList;
-        p.AddComponent<RoadObjectPattern>().length = 1000f;
-        p.GetComponent<RoadObjectPattern>().patternType = type;
+        p.length = 1000f;
+        p.patternType = type;
         return p.transform;
     }
 
