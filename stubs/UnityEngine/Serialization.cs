@@ -1,11 +1,11 @@
 // Stands in for the Unity engine's serialization, which the stand-in has no scene or prefab data for.
-// Fill: where Unity would fill a serialized field (public, or [SerializeField]; not [NonSerialized] or
-// [HideInInspector]) of a MonoBehaviour from scene/prefab data, a null one gets a blank placeholder:
-// a GameObject/Transform/component field a child GameObject named after the field (holding that
-// component), an art field (Material, Texture, ...) a new blank instance, a [Serializable] class a new
-// instance (its fields filled the same way), a null array/List an empty one. Filling happens when the
-// behaviour is added (after a scene builder returns, for the objects the builder made), before Awake,
-// and stops at MaxDepth levels of placeholders.
+// Fill: where Unity would fill a serialized field (public, or [SerializeField]; not [NonSerialized]; an
+// object reference not [HideInInspector]) of a MonoBehaviour from scene/prefab data, a null one gets a
+// blank placeholder: a GameObject/Transform/component field a child GameObject named after the field
+// (holding that component), an art field (Material, Texture, ...) a new blank instance, a [Serializable]
+// class a new instance (its fields filled the same way), a null array/List an empty one. Filling
+// happens when the behaviour is added (after a scene builder returns, for the objects the builder
+// made), before Awake, and stops at MaxDepth levels of placeholders.
 // Instantiate: clones the hierarchy; a component's serialized fields are copied (engine components:
 // all their fields), references into the original hierarchy pointing at the clone's counterparts.
 using System;
@@ -87,8 +87,8 @@ namespace UnityEngine
         {
             foreach (var f in Serialized(type))
             {
-                if (Has(f, "HideInInspector")) continue;
                 var ft = f.FieldType;
+                if (typeof(Object).IsAssignableFrom(ft) && Has(f, "HideInInspector")) continue;
                 var v = f.GetValue(target);
                 if (v != null)
                 {

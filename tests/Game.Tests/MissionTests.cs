@@ -128,15 +128,23 @@ public class MissionTests
 		GUI_2D.Instance = root.AddComponent<GUI_2D>();
 		GameMode gm = StoryLevel(2);
 		Assert.True(gm.skipPrice > 0);
+		int gold = User.Params[RewardType.gold];
+		try
+		{
+			User.Params[RewardType.gold] = gm.skipPrice - 1;
+			Assert.False(MissionSystem.SkipMission(0));
+			Assert.False(gm.IsMissionFinished(0));
+			Assert.Equal(gm.skipPrice - 1, User.Params[RewardType.gold]);
 
-		User.Params[RewardType.gold] = gm.skipPrice - 1;
-		Assert.False(MissionSystem.SkipMission(0));
-		Assert.False(gm.IsMissionFinished(0));
-		Assert.Equal(gm.skipPrice - 1, User.Params[RewardType.gold]);
-
-		User.Params[RewardType.gold] = gm.skipPrice;
-		Assert.True(MissionSystem.SkipMission(0));
-		Assert.True(gm.IsMissionFinished(0));
-		Assert.Equal(0, User.Params[RewardType.gold]);
+			User.Params[RewardType.gold] = gm.skipPrice;
+			Assert.True(MissionSystem.SkipMission(0));
+			Assert.True(gm.IsMissionFinished(0));
+			Assert.Equal(0, User.Params[RewardType.gold]);
+		}
+		finally
+		{
+			// User is loaded once per process; later tests start from the player's own gold.
+			User.Params[RewardType.gold] = gold;
+		}
 	}
 }
