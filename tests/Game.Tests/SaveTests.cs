@@ -1,0 +1,35 @@
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The save: what User.SaveData writes into PlayerData, the next launch's User load reads back.
+public class SaveTests
+{
+	// User's static constructor runs this once per process; a second launch runs it again.
+	static readonly MethodInfo LoadData = typeof(User).GetMethod("LoadData", BindingFlags.NonPublic | BindingFlags.Static);
+
+	[Fact]
+	public void ASavedUserLoadsAgainWithTheSameCoinsGoldAndLevels()
+	{
+		Application.persistentDataPath = Directory.CreateTempSubdirectory("save-tests").FullName;
+		Host.Reset();
+		GameObject root = new GameObject("GUI_2D");
+		root.SetActive(false);
+		GUI_2D.Instance = root.AddComponent<GUI_2D>();
+		LoadData.Invoke(null, null);
+		User.Params[RewardType.coin] = 1234;
+		User.Params[RewardType.gold] = 56;
+		User.ActualMissionLevel[eTier.tier1] = 7;
+		User.SaveData();
+
+		User.Params[RewardType.coin] = 0;
+		User.Params[RewardType.gold] = 0;
+		User.ActualMissionLevel[eTier.tier1] = 1;
+		LoadData.Invoke(null, null);
+
+		Assert.Equal(1234, User.Params[RewardType.coin]);
+		Assert.Equal(56, User.Params[RewardType.gold]);
+		Assert.Equal(7, User.ActualMissionLevel[eTier.tier1]);
+	}
+}
