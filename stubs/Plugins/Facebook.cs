@@ -55,7 +55,7 @@ namespace Facebook.Unity
 		public static bool IsLoggedIn { get { return current != null; } }
 
 		// Test hook: makes userId the logged-in user (null logs out). Only tests call it.
-		public static void SetTestUser(string userId, string token)
+		internal static void SetTestUser(string userId, string token)
 		{
 			current = userId != null ? new AccessToken(userId, token) : null;
 		}
