@@ -282,6 +282,7 @@ namespace UnityEngine
         public void Render() { }
     }
 
+    [RequireComponent(typeof(ParticleSystemRenderer))]
     public class ParticleSystem : Component
     {
         bool playing, paused; float startAt, pausedTime;

@@ -13,6 +13,8 @@ using System.Reflection;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Game.Tests")]
+
 static class Player
 {
 	static readonly ePartType[] Weapons = ((ePartType[])Enum.GetValues(typeof(ePartType)))
@@ -139,7 +141,7 @@ static class Player
 		foreach (var row in info.missionDatas.missions) Entries(row, "mat_missionTypes", Enum.GetValues(typeof(Mission.eIconType)).Length);
 	}
 
-	static void SetUpPrefabs()
+	internal static void SetUpPrefabs()
 	{
 		foreach (eVehicle v in Enum.GetValues(typeof(eVehicle)))
 		{
@@ -148,6 +150,7 @@ static class Player
 			car.gameObject.AddComponent<VehiclePhysics>();
 			car.gameObject.AddComponent<Rigidbody>();
 			car.vehicleModel.meshRenderer.sharedMaterials = new[] { Resources.Load<Material>("Vehicles/" + v) };
+			car.vehicleEffects.softShadow.gameObject.AddComponent<MeshRenderer>();
 		}
 		foreach (var p in Weapons)
 		{
@@ -190,15 +193,38 @@ static class Player
 		PrefabFields(Resources.Load<GUI_AvatarSelection>("GUI_AvatarSelection"), "p_avatar_pic");
 		PrefabFields(Resources.Load<GUI_Profile>("GUI_Profile"), "p_avatar_pic");
 		PrefabFields(Resources.Load<GameLogic>("GameLogic"), "p_GUIhud");
-		PrefabFields(Resources.Load<GUI_HUD>("GUI_HUD"), "p_avatar_pic");
+		var hud = Resources.Load<GUI_HUD>("GUI_HUD");
+		PrefabFields(hud, "p_avatar_pic");
+		hud.spr_enduranceScore.frames = new List<ZZSprite.ZZFrame> { new ZZSprite.ZZFrame(), new ZZSprite.ZZFrame() }; // distance, kills
+		foreach (var n in new[] { "goMissionParams", "txt_missionTitles", "txt_missionValues", "goMissionCompleted", "goMissionFailed", "progressBars" }) Entries(hud, n, 3);
 		PrefabFields(Resources.Load<GUI_StartGame>("GUI_StartGame"), "p_guiMissionInfo", "p_guiChallengeInfo", "p_guiEnduranceInfo", "pRecommendationComponent");
 		MissionRows(Resources.Load<GUI_Map_InfoPanel_Mission>("GUI_Map_InfoPanel_Mission"));
+		var reward = Resources.Load<GUI_GetReward_2D>("GUI_GetReward_2D");
+		reward.particles.Add(Resources.Load<ParticleSystem>(reward.GetInstanceID() + "/particle"));
+		reward.particles[0].transform.SetParent(reward.transform, false);
 		// Every screen's buttons carry the 2D collider that taps hit and the layout code sizes.
 		var screens = typeof(GUI_Base).Assembly.GetTypes().Where(t => typeof(GUI_Base).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters);
 		foreach (var t in screens)
 			foreach (var b in ((Component)Resources.Load(t.Name, t)).GetComponentsInChildren<Transform>(true))
 				if (b.name.StartsWith("btn") && !b.GetComponent<BoxCollider2D>()) b.gameObject.AddComponent<BoxCollider2D>();
 		foreach (var b in topBar.menuButtons) b.gameObject.AddComponent<BoxCollider2D>();
+	}
+
+	/// <summary>The road pattern lists the modes load (story tiers by their TierMap rows, alleys, challenge tasks, endurance):
+	/// one pattern a road long with no objects, given once (the modes are read when a mission scene loads).</summary>
+	static void PatternLists()
+	{
+		var paths = Enumerable.Range(1, 4).SelectMany(t => Resources.Load<TextAsset>("Patterns/Tier_" + t + "/TierMap").text.Split('\n')
+			.Select(r => "Tier_" + t + "/" + r.Trim()).Append("Tier_" + t + "/Narrow"))
+			.Concat(MissionSystem.MissionLevels.OfType<GMChallenge>().SelectMany(c => Enumerable.Range(0, c.Tasks.Count).Select(i => "Challenge/" + c.levelID + "/" + i)))
+			.Concat(MissionSystem.MissionLevels.OfType<GMEndurance>().Select(e => "Endurance/" + e.levelID));
+		foreach (var list in paths.Select(p => Resources.Load<Transform>("Patterns/" + p)).Where(l => l.childCount == 0))
+		{
+			var pattern = Resources.Load<RoadObjectPattern>(list.GetInstanceID() + "/pattern");
+			pattern.transform.SetParent(list, false);
+			pattern.length = RoadLength;
+			pattern.patternType = list.name == "Narrow" ? RoadObjectPattern.ePattern.Narrow : RoadObjectPattern.ePattern.General;
+		}
 	}
 
 	// ---- scenes ----
@@ -213,6 +239,14 @@ static class Player
 	{
 		var c = Root<T>(name);
 		c.transform.SetParent(parent.transform, false);
+		return c;
+	}
+
+	/// <summary>A scene field left unassigned: Unity's "None", an object that compares equal to null (so no placeholder fills it).</summary>
+	static T None<T>() where T : Component
+	{
+		var c = new GameObject("None").AddComponent<T>();
+		Object.DestroyImmediate(c.gameObject);
 		return c;
 	}
 
@@ -293,7 +327,7 @@ static class Player
 		Root<ZZIntro>("ZZIntro").text = subtitle;
 	}
 
-	static void GarageScene()
+	internal static void GarageScene()
 	{
 		AddLocalization();
 		var rig = Root<GarageCamera>("GarageCamera");
@@ -310,12 +344,12 @@ static class Player
 	}
 
 	/// <summary>The Mission scene: CGame is made last, as its Awake runs GameLogic.Init on the others.</summary>
-	static void MissionScene()
+	internal static void MissionScene()
 	{
 		AddLocalization();
 		var cam = MainCamera();
 		cam.gameObject.AddComponent<ZZPostEffect>();
-		cam.gameObject.AddComponent<CameraLogic>();
+		cam.gameObject.AddComponent<CameraLogic>().vehicle = None<Vehicle>();
 		Sounds();
 		Root<ParticleManager>("ParticleManager").pools = Enum.GetNames(typeof(eParticle)).Select(n => Pool<ZParticle>("Particles/" + n)).ToList();
 		Root<DeadBodyPool>("DeadBodyPool").pool = Pool<PoolObject>("DeadBody");
@@ -329,6 +363,7 @@ static class Player
 		road.gameObject.AddComponent<RoadEffect>();
 		road.gameObject.AddComponent<AmbientEffects>();
 		Root<RoadObjectGenerator>("RoadObjectGenerator");
+		PatternLists();
 		Gui();
 		Game(typeof(RoadControll));
 	}

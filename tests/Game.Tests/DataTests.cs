@@ -1,7 +1,4 @@
 using System;
-using System.IO;
-using System.Reflection;
-using UnityEngine;
 using Xunit;
 
 // The game's data and economy: a new player's starting money buys the first weapon and its first
@@ -11,15 +8,7 @@ public class DataTests
 {
 	public DataTests()
 	{
-		Application.persistentDataPath = Directory.CreateTempSubdirectory("data-tests").FullName;
-		Host.Reset();
-		// A first launch on this folder. User's static constructor runs once per process, so its load
-		// is called here as it calls it: on an empty folder it sets up a new player.
-		typeof(User).GetMethod("LoadData", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
-		// Money changes refresh the GUI root's screens, none of which are open.
-		GameObject root = new GameObject("GUI_2D");
-		root.SetActive(false);
-		GUI_2D.Instance = root.AddComponent<GUI_2D>();
+		Scenes.Reset();
 	}
 
 	// Pays a requirement and runs the timer it starts up to the point where it is granted.
@@ -53,18 +42,17 @@ public class DataTests
 	[Fact]
 	public void EachDefaultBalanceStringLoadsThroughItsOwnParser()
 	{
-		GameDatas.generalBalanceString = CGame.GetBalanceDefaultValue(CGame.eBalanceType.general);
-		Assert.True(GameDatas.LoadGeneralDatas());
-		GameDatas.partsBalanceString = CGame.GetBalanceDefaultValue(CGame.eBalanceType.parts);
-		Assert.True(GameDatas.LoadPartDatas());
-		GameDatas.bundleString = CGame.GetBalanceDefaultValue(CGame.eBalanceType.bundles);
-		Assert.True(GameDatas.LoadBundleDatas());
-		GameDatas.mysteryString = CGame.GetBalanceDefaultValue(CGame.eBalanceType.mysteryboxes);
-		Assert.True(GameDatas.LoadMysteryBoxDatas());
-		VIPSystem.balanceString = CGame.GetBalanceDefaultValue(CGame.eBalanceType.vipSystem);
-		Assert.True(VIPSystem.LoadVipSystemDatas());
-		Metascore.balanceString = CGame.GetBalanceDefaultValue(CGame.eBalanceType.metascore);
-		Assert.True(Metascore.LoadMetascoreDatas());
+		foreach (var (type, set, load) in new (CGame.eBalanceType, Action<string>, Func<bool>)[] {
+			(CGame.eBalanceType.general, s => GameDatas.generalBalanceString = s, GameDatas.LoadGeneralDatas),
+			(CGame.eBalanceType.parts, s => GameDatas.partsBalanceString = s, GameDatas.LoadPartDatas),
+			(CGame.eBalanceType.bundles, s => GameDatas.bundleString = s, GameDatas.LoadBundleDatas),
+			(CGame.eBalanceType.mysteryboxes, s => GameDatas.mysteryString = s, GameDatas.LoadMysteryBoxDatas),
+			(CGame.eBalanceType.vipSystem, s => VIPSystem.balanceString = s, VIPSystem.LoadVipSystemDatas),
+			(CGame.eBalanceType.metascore, s => Metascore.balanceString = s, Metascore.LoadMetascoreDatas) })
+		{
+			set(CGame.GetBalanceDefaultValue(type));
+			Assert.True(load(), type.ToString());
+		}
 
 		WeaponDatas.balanceString = CGame.GetBalanceDefaultValue(CGame.eBalanceType.weapon);
 		foreach (WeaponDatas wd in WeaponDatas.datas)

@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -9,41 +8,20 @@ public class MapTests
 {
 	public MapTests()
 	{
-		Application.persistentDataPath = Directory.CreateTempSubdirectory("map-tests").FullName;
-		Host.Reset();
+		Scenes.Reset();
 		MissionSystem.needToHandleLevelUp = false;
-		User.ActualTutorialId = MenuTutorial.eID.none;
-		User.LastSelectedTier = User.LastSelectedMissionTier = eTier.tier1;
 		User.ActualMissionLevel[eTier.tier1] = 3;
 		User.LastSelectedLevelId = 3;
-		User.TimerSaveDatas.Clear();
-		// The garage scene's roots that the map uses. The garage itself (GarageLogic and its
-		// vehicle) is not built, so CGame.StartIE stops there, and OpenMap opens the map the way
-		// its map tab does.
-		Host.RegisterScene(1, "Garage", () =>
-		{
-			Localization loc = new GameObject("Localization").AddComponent<Localization>();
-			loc.languages.Add(new Language { language = Language.eLanguage.USA, Enabled = true });
-			loc.defaultLanguageId = Language.eLanguage.USA;
-			new GameObject("SoundManager").AddComponent<SoundManager>();
-			GarageCamera rig = new GameObject("GarageCamera").AddComponent<GarageCamera>();
-			GameObject cam = new GameObject("Main Camera");
-			cam.tag = "MainCamera";
-			cam.AddComponent<Camera>();
-			cam.transform.parent = rig.transform;
-			new GameObject("GUI_2D").AddComponent<GUI_2D>();
-			new GameObject("CGame").AddComponent<CGame>();
-		});
-		Host.RegisterScene(2, "Mission", null);
+		User.IsAvatarSet = true;
+		User.Age = 30;
 	}
 
+	// The garage as the start loads it: once the connection window has closed (2 s at least), its start
+	// opens the map, as for a player back in the game.
 	static GUI_Map OpenMap()
 	{
-		SceneManager.LoadScene(1);
-		Host.Step();
-		GUI_2D.Instance.ShowMap(true);
-		GUI_2D.Instance.Show<GUI_Map2>();
-		Host.Run(1f);
+		Scenes.Garage();
+		Host.Run(3f);
 		return GUI_2D.Instance.guiMap;
 	}
 

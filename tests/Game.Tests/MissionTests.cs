@@ -1,5 +1,3 @@
-using System.IO;
-using UnityEngine;
 using Xunit;
 
 // Mission progress through MissionSystem on the story levels built from the default level table.
@@ -7,8 +5,7 @@ public class MissionTests
 {
 	public MissionTests()
 	{
-		Application.persistentDataPath = Directory.CreateTempSubdirectory("mission-tests").FullName;
-		Host.Reset();
+		Scenes.Reset();
 		MissionSystem.needToHandleLevelUp = false;
 		MissionSystem.SetIngameParams(new MissionSystem.IngameParams());
 	}
@@ -28,6 +25,17 @@ public class MissionTests
 		return gm;
 	}
 
+	// Plays story level 1 reaching all its missions or only the first, and ends the match.
+	static GameMode PlayLevelOne(bool all)
+	{
+		GameMode gm = StoryLevel(1);
+		MissionSystem.StartMatch();
+		foreach (Mission m in all ? gm.missions : gm.missions.GetRange(0, 1))
+			MissionSystem.OnEvent(m.type, m.paramReach);
+		MissionSystem.OnMatchFinished();
+		return gm;
+	}
+
 	static void Drive(float distance)
 	{
 		MissionSystem.SetIngameParams(new MissionSystem.IngameParams { distance = distance });
@@ -36,12 +44,7 @@ public class MissionTests
 	[Fact]
 	public void FinishingEveryMissionOfTheLevelMovesThePlayerToTheNextOnce()
 	{
-		GameMode gm = StoryLevel(1);
-		MissionSystem.StartMatch();
-		foreach (Mission m in gm.missions)
-			MissionSystem.OnEvent(m.type, m.paramReach);
-
-		MissionSystem.OnMatchFinished();
+		PlayLevelOne(true);
 		MissionSystem.OnMatchFinished();
 
 		Assert.Equal(2, User.ActualMissionLevel[eTier.tier1]);
@@ -51,12 +54,7 @@ public class MissionTests
 	[Fact]
 	public void UnfinishedMissionsKeepThePlayerOnTheLevel()
 	{
-		GameMode gm = StoryLevel(1);
-		MissionSystem.StartMatch();
-		MissionSystem.OnEvent(gm.missions[0].type, gm.missions[0].paramReach);
-		Assert.True(gm.missions.Count > 1);
-
-		MissionSystem.OnMatchFinished();
+		Assert.True(PlayLevelOne(false).missions.Count > 1);
 
 		Assert.Equal(1, User.ActualMissionLevel[eTier.tier1]);
 		Assert.False(MissionSystem.needToHandleLevelUp);
@@ -122,29 +120,16 @@ public class MissionTests
 	[Fact]
 	public void SkippingAMissionNeedsItsPriceInGold()
 	{
-		// The gold change refreshes the GUI root's screens, none of which are open.
-		GameObject root = new GameObject("GUI_2D");
-		root.SetActive(false);
-		GUI_2D.Instance = root.AddComponent<GUI_2D>();
 		GameMode gm = StoryLevel(2);
 		Assert.True(gm.skipPrice > 0);
-		int gold = User.Params[RewardType.gold];
-		try
-		{
-			User.Params[RewardType.gold] = gm.skipPrice - 1;
-			Assert.False(MissionSystem.SkipMission(0));
-			Assert.False(gm.IsMissionFinished(0));
-			Assert.Equal(gm.skipPrice - 1, User.Params[RewardType.gold]);
+		User.Params[RewardType.gold] = gm.skipPrice - 1;
+		Assert.False(MissionSystem.SkipMission(0));
+		Assert.False(gm.IsMissionFinished(0));
+		Assert.Equal(gm.skipPrice - 1, User.Params[RewardType.gold]);
 
-			User.Params[RewardType.gold] = gm.skipPrice;
-			Assert.True(MissionSystem.SkipMission(0));
-			Assert.True(gm.IsMissionFinished(0));
-			Assert.Equal(0, User.Params[RewardType.gold]);
-		}
-		finally
-		{
-			// User is loaded once per process; later tests start from the player's own gold.
-			User.Params[RewardType.gold] = gold;
-		}
+		User.Params[RewardType.gold] = gm.skipPrice;
+		Assert.True(MissionSystem.SkipMission(0));
+		Assert.True(gm.IsMissionFinished(0));
+		Assert.Equal(0, User.Params[RewardType.gold]);
 	}
 }

@@ -1,63 +1,20 @@
 using System;
 using System.Collections;
-using System.Diagnostics;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
 // The plugin layer as PluginManager builds it: purchases (store stand-in, receipt check on the
 // server stand-in) and ads, with CGame's own handlers attached.
-public class PluginTests : IDisposable
+public class PluginTests
 {
-	readonly GameServerStandIn server = new GameServerStandIn();
-	readonly string oldUrl = ServerCommunication.URL_game;
 	int succeeded, failed;
 
 	public PluginTests()
 	{
-		Host.Reset();
-		Application.persistentDataPath = Directory.CreateTempSubdirectory("plugin-tests").FullName;
-		PlayerPrefs.DeleteAll();
-		User.HasIAP_NoAds = User.HasIAP_DoubleCoins = false;
-		AdManager.AdsEnabled = true;
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		server.Start(port);
-		ServerCommunication.URL_game = server.Url;
-
-		// The scene roots CGame needs; its Start subscribes to the managers and sets the receipt check.
-		Localization loc = new GameObject("Localization").AddComponent<Localization>();
-		loc.languages.Add(new Language { language = Language.eLanguage.USA, Enabled = true });
-		new GameObject("GUI_2D").AddComponent<GUI_2D>();
-		new GameObject("CGame").AddComponent<CGame>();
-		Host.Step();
+		Scenes.Reset();
+		Scenes.Garage();
 		PluginManager.iap.OnPurchaseSuccess += iap => succeeded++;
 		PluginManager.iap.OnPurchaseFailed += (iap, error) => failed++;
-	}
-
-	public void Dispose()
-	{
-		foreach (string sku in PlatformData.IAPs)
-			Billing.Consume(sku);
-		AdManager.AdsEnabled = true;
-		ServerCommunication.URL_game = oldUrl;
-		server.Stop();
-	}
-
-	static void StepUntil(Func<bool> done)
-	{
-		Stopwatch sw = Stopwatch.StartNew();
-		while (!done() && sw.Elapsed.TotalSeconds < 10)
-		{
-			Host.Step();
-			Thread.Sleep(1);
-		}
-		Assert.True(done());
 	}
 
 	[Fact]
@@ -76,13 +33,11 @@ public class PluginTests : IDisposable
 	[Fact]
 	public void APaidPurchaseTheServerRefusesGrantsNothing()
 	{
-		ServerCommunication.Instance.Login();
-		StepUntil(() => User.ID >= 1);
 		int gold = User.Params[RewardType.gold];
 
 		Billing.MarkPaid(PlatformData.IAPs[(int)eIAP.gold_pack_1]);
 		PluginManager.iap.PurchaseProduct(eIAP.gold_pack_1);
-		StepUntil(() => failed == 1);
+		Scenes.StepUntil(() => failed == 1);
 
 		Assert.True(User.IsCheater);   // the server's answer: not valid
 		Assert.Equal(0, succeeded);

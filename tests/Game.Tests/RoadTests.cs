@@ -15,7 +15,7 @@ public class RoadTests
     // An endurance run (level 20001) on one long road, with a pool of bricks and an empty pattern list.
     public RoadTests()
     {
-        Host.Reset();
+        Scenes.Reset();
         User.LastSelectedTier = eTier.gm_endurance;
         User.LastSelectedLevelId = 20001;
         gl = new GameObject("GameLogic").AddComponent<GameLogic>();

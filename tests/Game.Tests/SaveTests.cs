@@ -1,4 +1,3 @@
-using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -12,12 +11,7 @@ public class SaveTests
 	[Fact]
 	public void ASavedUserLoadsAgainWithTheSameCoinsGoldAndLevels()
 	{
-		Application.persistentDataPath = Directory.CreateTempSubdirectory("save-tests").FullName;
-		Host.Reset();
-		GameObject root = new GameObject("GUI_2D");
-		root.SetActive(false);
-		GUI_2D.Instance = root.AddComponent<GUI_2D>();
-		LoadData.Invoke(null, null);
+		Scenes.Reset();
 		User.Params[RewardType.coin] = 1234;
 		User.Params[RewardType.gold] = 56;
 		User.ActualMissionLevel[eTier.tier1] = 7;

@@ -1,4 +1,69 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using Facebook.Unity;
+using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // The engine stand-in keeps one frame loop and one object world per process: tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// What each test starts from: the engine reset, the start's prefabs (Host.Reset drops Resources' cached
+// ones, so their data is set again), a new player in a new data folder, no store or Facebook account,
+// and the start's scenes.
+static class Scenes
+{
+	static GameServerStandIn server;
+
+	public static void Reset()
+	{
+		server?.Stop();
+		Host.Reset();
+		Application.persistentDataPath = Directory.CreateTempSubdirectory("game-tests").FullName;
+		Player.SetUpPrefabs();
+		// A new launch: User loads the empty folder as a new player, and the server link starts logged out.
+		typeof(User).GetMethod("LoadData", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+		// Money changes refresh the GUI root's screens; until a scene is loaded, none are open.
+		GameObject gui = new GameObject("GUI_2D");
+		gui.SetActive(false);
+		GUI_2D.Instance = gui.AddComponent<GUI_2D>();
+		typeof(ServerCommunication).GetField("_serverCommunication", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		AdManager.AdsEnabled = true;
+		foreach (string sku in PlatformData.IAPs)
+			Billing.Consume(sku);
+		FB.SetTestUser(null, null);
+		Host.RegisterScene(1, "Garage", Player.GarageScene);
+		Host.RegisterScene(2, "Endless", Player.MissionScene);
+	}
+
+	/// <summary>Loads the Garage scene as the start does, with the game server stand-in on a free loopback
+	/// port, and steps until the garage's start has logged in.</summary>
+	public static void Garage()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		server = new GameServerStandIn();
+		server.Start(port);
+		ServerCommunication.URL_game = server.Url;
+		SceneManager.LoadScene(1);
+		StepUntil(() => ServerCommunication.Instance.IsLoggedIn);
+	}
+
+	public static void StepUntil(Func<bool> done)
+	{
+		Stopwatch sw = Stopwatch.StartNew();
+		while (!done() && sw.Elapsed.TotalSeconds < 10)
+		{
+			Host.Step();
+			Thread.Sleep(1);
+		}
+		Assert.True(done());
+	}
+}
