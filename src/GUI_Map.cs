@@ -282,6 +282,8 @@ public class GUI_Map : MonoBehaviour
 		{
 			if (MissionSystem.needToHandleLevelUp)
 				GUI_2D.Instance.StartCoroutine(OnLevelUp());
+			else if (!DailyBonus.isActualBonusClaimed)
+				GUI_2D.Instance.Show<GUI_DailyBonus>();
 			else
 				CheckChallengeCompleted();
 		}

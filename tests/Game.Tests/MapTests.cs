@@ -84,4 +84,19 @@ public class MapTests
 		Assert.Equal(trip.levelID, User.GetTimerSaveData(eTimerType.explore).id);
 		Assert.False(map.guiExploreInfo.btn_start.gameObject.activeSelf);
 	}
+
+	[Fact]
+	public void TheMapOffersTheDailyBonusAndClaimingItPaysTheDaysRewardOnce()
+	{
+		OpenMap();
+		GUI_DailyBonus bonus = GUI_2D.Instance.Get<GUI_DailyBonus>();
+		int coins = User.Params[RewardType.coin];
+
+		Host.Tap(bonus.btn_claim.gameObject);
+		Host.Run(2f);
+
+		Assert.Equal(coins + 500, User.Params[RewardType.coin]);
+		Assert.Equal(1, DailyBonus.GetActualDay());
+		Assert.Null(GUI_2D.Instance.Get<GUI_DailyBonus>());
+	}
 }
