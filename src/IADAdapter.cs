@@ -38,25 +38,25 @@ public abstract class IADAdapter
     // The helpers raise the AdManager delegates; a null delegate means no listener.
     protected void OnVideoAdStart()
     {
-        if (PluginManager.ads != null && PluginManager.ads.OnVideoStart != null)
+        if (PluginManager.ads.OnVideoStart != null)
             PluginManager.ads.OnVideoStart();
     }
 
     protected void OnVideoAdFinished()
     {
-        if (PluginManager.ads != null && PluginManager.ads.OnVideoFinished != null)
+        if (PluginManager.ads.OnVideoFinished != null)
             PluginManager.ads.OnVideoFinished();
     }
 
     protected void OnVideoAdCancelled()
     {
-        if (PluginManager.ads != null && PluginManager.ads.OnVideoCancelled != null)
+        if (PluginManager.ads.OnVideoCancelled != null)
             PluginManager.ads.OnVideoCancelled();
     }
 
     protected void OnVirtualCurrencyEarned(int amount)
     {
-        if (PluginManager.ads != null && PluginManager.ads.OnVirtualCurrencyEarned != null)
+        if (PluginManager.ads.OnVirtualCurrencyEarned != null)
             PluginManager.ads.OnVirtualCurrencyEarned(amount);
     }
 }

@@ -117,9 +117,6 @@ public class IAPManager
 
     private void Validate(eIAP iap, string receipt, string signature)
     {
-        // The same purchase reported twice (a restore while it waits) is validated once.
-        if (receipts.Exists(r => r.iap == iap))
-            return;
         receipts.Add(new Receipt { iap = iap, data = receipt, signature = signature });
         ValidateNext();
     }

@@ -111,9 +111,8 @@ public static class MissionSystem
 	/// </summary>
 	public static GameMode GetLevel(eTier tier, int levelID)
 	{
-		GameMode gm = null;
-		if (levels != null)
-			levels.TryGetValue((int)tier * 100000 + levelID, out gm);
+		GameMode gm;
+		levels.TryGetValue((int)tier * 100000 + levelID, out gm);
 		return gm;
 	}
 
@@ -122,8 +121,6 @@ public static class MissionSystem
 	/// </summary>
 	public static GameMode GetRequiredLevel(eTier tier, int levelID)
 	{
-		if (MissionLevels == null)
-			return null;
 		foreach (GameMode gm in MissionLevels)
 		{
 			if (gm.LevelMode != eLevelMode.level && gm.RequiredTier == tier && gm.RequiredLevel == levelID)
@@ -230,7 +227,7 @@ public static class MissionSystem
 		matchLevel = GetLevel(User.LastSelectedTier, User.LastSelectedLevelId);
 		if (matchLevel != null && matchLevel.missions != null)
 		{
-			for (int i = 0; i < matchLevel.missions.Count && i < matchLevel.missionParams.Length; i++)
+			for (int i = 0; i < matchLevel.missions.Count; i++)
 			{
 				if (matchLevel.missions[i].isOneMatch && !matchLevel.IsMissionFinished(i))
 					matchLevel.missionParams[i] = 0;
@@ -316,7 +313,7 @@ public static class MissionSystem
 			return;
 		if (gm.missions != null && !gm.IsCompletedBefore())
 		{
-			for (int i = 0; i < gm.missions.Count && i < gm.missionParams.Length; i++)
+			for (int i = 0; i < gm.missions.Count; i++)
 			{
 				Mission m = gm.missions[i];
 				if (m.type != type || gm.IsMissionFinished(i) || gm.checkedNegativeMissions[i] || !m.IsStarted())

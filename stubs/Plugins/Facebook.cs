@@ -32,12 +32,10 @@ namespace Facebook.Unity
 	public class AccessToken
 	{
 		public string UserId { get; private set; }
-		public string TokenString { get; private set; }
 
-		internal AccessToken(string userId, string tokenString)
+		internal AccessToken(string userId)
 		{
 			UserId = userId;
-			TokenString = tokenString;
 		}
 	}
 
@@ -55,9 +53,9 @@ namespace Facebook.Unity
 		public static bool IsLoggedIn { get { return current != null; } }
 
 		// Test hook: makes userId the logged-in user (null logs out). Only tests call it.
-		internal static void SetTestUser(string userId, string token)
+		internal static void SetTestUser(string userId)
 		{
-			current = userId != null ? new AccessToken(userId, token) : null;
+			current = userId != null ? new AccessToken(userId) : null;
 		}
 
 		public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity, string authResponse)

@@ -12,10 +12,5 @@ namespace Firebase.Messaging
 	public class TokenReceivedEventArgs : EventArgs
 	{
 		public string Token { get; private set; }
-
-		public TokenReceivedEventArgs(string token)
-		{
-			Token = token;
-		}
 	}
 }

@@ -17,7 +17,7 @@ using System.Threading;
 
 public class GameServerStandIn
 {
-	class Player { public string Name = ""; public int Avatar; public string Token; public Dictionary<int, Dictionary<int, int>> Challenges = new(); }
+	class Player { public string Name = ""; public int Avatar; public Dictionary<int, Dictionary<int, int>> Challenges = new(); }
 	class Save { public string Data; public int Version; public int UserID; }
 
 	readonly Dictionary<int, Player> users = new();
@@ -128,8 +128,7 @@ public class GameServerStandIn
 					s.Version = Int("sdv");
 				}
 				break;
-			case 1009: // device token
-				p.Token = Get("token");
+			case 1009: // device token: push is not rebuilt, so it is not kept
 				break;
 			case 1010: // Facebook user
 				if (saves.TryGetValue(Get("fbID"), out Save kept) && kept.Data != null)

@@ -8,11 +8,8 @@ namespace UnityEngine
     {
         public AndroidJavaObject(string className, params object[] args) { }
         static T Default<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("") : default(T); }
-        public void Call(string methodName, params object[] args) { }
         public T Call<T>(string methodName, params object[] args) { return Default<T>(); }
         public void CallStatic(string methodName, params object[] args) { }
-        public T CallStatic<T>(string methodName, params object[] args) { return Default<T>(); }
-        public T Get<T>(string fieldName) { return Default<T>(); }
         public T GetStatic<T>(string fieldName) { return Default<T>(); }
         public void Dispose() { }
     }

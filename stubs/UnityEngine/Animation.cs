@@ -18,7 +18,7 @@ namespace UnityEngine
         internal bool playing;
         public string name;
         public AnimationClip clip;
-        public float speed = 1, weight = 1;
+        public float speed = 1;
         public float length => clip != null ? clip.length : 0;
         // Game time elapsed in the clip; it runs from startTime while playing.
         public float time
@@ -89,11 +89,9 @@ namespace UnityEngine
         public void Blend(string animation, float targetWeight)
         {
             var st = State(animation);
-            st.weight = targetWeight;
             if (!st.playing) st.Start(Time.time);
         }
         public void Stop() { foreach (var s in states) s.Stop(); }
-        public void Stop(string stateName) { foreach (var s in states) if (s.name == stateName) s.Stop(); }
         public IEnumerator GetEnumerator() => states.GetEnumerator();
     }
 
@@ -103,7 +101,6 @@ namespace UnityEngine
     public class AnimationCurve
     {
         readonly List<(float time, float value)> keyList = new List<(float, float)>();
-        public int length => keyList.Count;
         public int AddKey(float time, float value)
         {
             int i = 0;

@@ -1,19 +1,14 @@
 // Stands in for the Unity engine: Application. The player answers as an Android device; LoadLevel
 // takes effect at the start of the next frame (Host.cs); persistentDataPath is set by the start.
-using System;
 using System.IO;
 
 namespace UnityEngine
 {
     public static class Application
     {
-        public static void LoadLevel(int index) { Host.RequestLoad(index); }
         public static void LoadLevel(string name) { Host.RequestLoad(name); }
         public static int loadedLevel { get { return Host.s_SceneIndex; } }
-        public static string loadedLevelName { get { return Host.s_SceneName; } }
-        public static bool isLoadingLevel { get { return Host.s_PendingScene != null; } }
         public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "unity-persistent");
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;

@@ -17,7 +17,7 @@ namespace UnityEngine
         double startAt;
         float pausedTime;
         public float volume = 1, pitch = 1;
-        public bool loop, mute, playOnAwake = true;
+        public bool loop;
 
         public AudioClip clip { get => clipValue ??= new AudioClip { name = name }; set => clipValue = value; }
         static double Now => Time.realtimeSinceStartup;
@@ -44,12 +44,12 @@ namespace UnityEngine
 
     public struct AudioConfiguration
     {
-        public int sampleRate, dspBufferSize;
+        public int sampleRate;
     }
 
     public static class AudioSettings
     {
-        static AudioConfiguration config = new AudioConfiguration { sampleRate = 48000, dspBufferSize = 1024 };
+        static AudioConfiguration config = new AudioConfiguration { sampleRate = 48000 };
         public static double dspTime => Time.realtimeSinceStartup;
         public static AudioConfiguration GetConfiguration() => config;
         public static bool Reset(AudioConfiguration c) { config = c; return true; }
@@ -60,19 +60,15 @@ namespace UnityEngine.Audio
 {
     public class AudioMixerSnapshot : Object { }
 
-    // Keeps its snapshots by name and which one it was last sent to.
+    // Keeps its snapshots by name; nothing is heard, so a transition changes nothing.
     public class AudioMixer : Object
     {
         readonly System.Collections.Generic.Dictionary<string, AudioMixerSnapshot> snapshots = new System.Collections.Generic.Dictionary<string, AudioMixerSnapshot>();
-        public AudioMixerSnapshot currentSnapshot;
         public AudioMixerSnapshot FindSnapshot(string name)
         {
             if (!snapshots.TryGetValue(name, out var s)) snapshots[name] = s = new AudioMixerSnapshot { name = name };
             return s;
         }
-        public void TransitionToSnapshots(AudioMixerSnapshot[] snapshots, float[] weights, float timeToReach)
-        {
-            if (snapshots.Length > 0) currentSnapshot = snapshots[0];
-        }
+        public void TransitionToSnapshots(AudioMixerSnapshot[] snapshots, float[] weights, float timeToReach) { }
     }
 }

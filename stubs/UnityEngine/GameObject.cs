@@ -15,10 +15,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool asset)
         {
             this.name = name;
@@ -89,12 +85,6 @@ namespace UnityEngine
             Collect(m_Transform, includeInactive, l, false);
             return l.ToArray();
         }
-        public T GetComponentInParent<T>()
-        {
-            for (var t = m_Transform; t != null; t = t.m_Parent)
-                if (t.m_GameObject.activeInHierarchy && t.m_GameObject.GetComponent(typeof(T)) is T c) return c;
-            return default(T);
-        }
         static bool Collect<T>(Transform t, bool inactive, List<T> into, bool first, bool root = true)
         {
             if (!inactive && !(root ? t.m_GameObject.activeInHierarchy : t.m_GameObject.m_Active)) return false;
@@ -112,7 +102,6 @@ namespace UnityEngine
             if (!Host.SendToAll(targets, methodName, parameter))
                 Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
         }
-        public void SendMessage(string methodName) { SendMessage(methodName, null); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
@@ -132,18 +121,6 @@ namespace UnityEngine
                 if (i < 0 && (!name.StartsWith("/") || t.m_Parent == null)) return go;
             }
             return null;
-        }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            var a = FindGameObjectsWithTag(tag);
-            return a.Length > 0 ? a[0] : null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var l = new List<GameObject>();
-            foreach (var go in Host.s_Objects) if (!go.m_Destroyed && go.tag == tag && go.activeInHierarchy) l.Add(go);
-            return l.ToArray();
         }
     }
 

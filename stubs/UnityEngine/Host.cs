@@ -1,6 +1,6 @@
 // Stands in for the Unity engine's player loop: the frame loop that the start drives (Host.Step/Run),
 // the messages sent by reflection (Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate,
-// OnDisable, OnDestroy, OnApplicationPause/Focus/Quit; private and inherited ones too), coroutines,
+// OnDisable, OnDestroy, OnApplicationQuit; private and inherited ones too), coroutines,
 // Invoke timers, delayed Destroy, scene loading through the builders the start registers, and Time.
 //
 // One Step: pending scene load; Time advances; Start of new behaviours; FixedUpdate steps (then
@@ -119,8 +119,6 @@ namespace UnityEngine
             Input.s_KeysUp.Clear();
         }
 
-        public static void ApplicationPause(bool paused) { SendLive("OnApplicationPause", paused); }
-        public static void ApplicationFocus(bool focused) { SendLive("OnApplicationFocus", focused); }
         public static void ApplicationQuit()
         {
             if (QuitRequested) return;
@@ -281,7 +279,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + b.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { m_Owner = b, m_Root = routine, m_Name = name };
+            var c = new Coroutine { m_Owner = b, m_Name = name };
             c.m_Stack.Push(routine);
             s_Routines.Add(c);
             Advance(c);
@@ -335,15 +333,6 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour b, string name, float time, float rate)
         {
             s_Invokes.Add(new Timer { b = b, name = name, time = Time.s_Time + time, rate = rate });
-        }
-        internal static void CancelInvoke(MonoBehaviour b, string name)
-        {
-            foreach (var t in s_Invokes) if (t.b == (object)b && (name == null || t.name == name)) t.dead = true;
-            s_Invokes.RemoveAll(t => t.dead);
-        }
-        internal static bool IsInvoking(MonoBehaviour b, string name)
-        {
-            return s_Invokes.Exists(t => !t.dead && t.b == (object)b && (name == null || t.name == name));
         }
         static void RunInvokes()
         {
@@ -419,7 +408,6 @@ namespace UnityEngine
             Compact();
             s_SceneIndex = index;
             s_SceneName = s_Scenes[index].Key;
-            Time.s_LevelLoad = Time.s_Time;
             s_Building++;
             try { s_Scenes[index].Value?.Invoke(); }
             catch (Exception e) { Debug.LogException(e); }
@@ -436,16 +424,12 @@ namespace UnityEngine
     /// <summary>Time as the Host's frame loop advances it (realtimeSinceStartup is the sum of the unscaled frame times).</summary>
     public static class Time
     {
-        internal static float s_Time, s_Delta, s_Unscaled, s_UnscaledDelta, s_FixedTime, s_LevelLoad;
+        internal static float s_Time, s_Delta, s_Unscaled, s_UnscaledDelta, s_FixedTime;
         internal static bool s_InFixed;
         public static float time { get { return s_InFixed ? s_FixedTime : s_Time; } }
         public static float deltaTime { get { return s_InFixed ? fixedDeltaTime : s_Delta; } }
-        public static float unscaledTime { get { return s_Unscaled; } }
         public static float unscaledDeltaTime { get { return s_UnscaledDelta; } }
         public static float realtimeSinceStartup { get { return s_Unscaled; } }
-        public static float fixedTime { get { return s_FixedTime; } }
-        public static float smoothDeltaTime { get { return s_Delta; } }
-        public static float timeSinceLevelLoad { get { return s_Time - s_LevelLoad; } }
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -461,7 +445,7 @@ namespace UnityEngine
         }
         internal static void Reset()
         {
-            s_Time = s_Delta = s_Unscaled = s_UnscaledDelta = s_FixedTime = s_LevelLoad = 0;
+            s_Time = s_Delta = s_Unscaled = s_UnscaledDelta = s_FixedTime = 0;
             s_InFixed = false;
             frameCount = 0;
             timeScale = 1f; fixedDeltaTime = 0.02f; maximumDeltaTime = 1f / 3f;

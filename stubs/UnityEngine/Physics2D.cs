@@ -28,10 +28,8 @@ namespace UnityEngine
     {
         Transform m_Transform;
         public Collider2D collider { get; private set; }
-        public Vector2 point { get; private set; }
         public Transform transform { get { return m_Transform; } }
-        internal RaycastHit2D(Collider2D c, Transform t, Vector2 p) { collider = c; m_Transform = t; point = p; }
-        public static implicit operator bool(RaycastHit2D hit) { return hit.m_Transform != null; }
+        internal RaycastHit2D(Collider2D c, Transform t) { collider = c; m_Transform = t; }
     }
 
     public static class Physics2D
@@ -39,15 +37,12 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = -5;
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, DefaultRaycastLayers); }
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
             var hits = Query(origin, layerMask);
             return hits.Count > 0 ? hits[0] : default(RaycastHit2D);
         }
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) { return Query(origin, DefaultRaycastLayers).ToArray(); }
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask) { return Query(origin, layerMask).ToArray(); }
-        public static Collider2D OverlapPoint(Vector2 point) { return OverlapPoint(point, DefaultRaycastLayers); }
         public static Collider2D OverlapPoint(Vector2 point, int layerMask)
         {
             foreach (var h in Query(point, layerMask)) if (h.collider != null) return h.collider;
@@ -62,12 +57,12 @@ namespace UnityEngine
             {
                 if (!target.activeInHierarchy || (layerMask & (1 << target.layer)) == 0) return hits;
                 var own = target.GetComponents<Collider2D>();
-                foreach (var c in own) if (c.enabled) hits.Add(new RaycastHit2D(c, c.transform, point));
-                if (own.Length == 0) hits.Add(new RaycastHit2D(null, target.transform, point));
+                foreach (var c in own) if (c.enabled) hits.Add(new RaycastHit2D(c, c.transform));
+                if (own.Length == 0) hits.Add(new RaycastHit2D(null, target.transform));
                 return hits;
             }
             foreach (Collider2D c in Object.FindObjectsOfType(typeof(Collider2D)))
-                if (c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0 && c.Contains(point)) hits.Add(new RaycastHit2D(c, c.transform, point));
+                if (c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0 && c.Contains(point)) hits.Add(new RaycastHit2D(c, c.transform));
             return hits;
         }
     }

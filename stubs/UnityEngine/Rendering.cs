@@ -28,13 +28,12 @@ namespace UnityEngine
         readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
         readonly List<string> keywords = new List<string>();
         public Shader shader;
-        public int renderQueue = -1;
 
         public Material() { }
         public Material(Shader shader) { this.shader = shader; }
         public Material(Material source)
         {
-            name = source.name; shader = source.shader; renderQueue = source.renderQueue;
+            name = source.name; shader = source.shader;
             colors = new Dictionary<string, Color>(source.colors); floats = new Dictionary<string, float>(source.floats);
             vectors = new Dictionary<string, Vector4>(source.vectors); textures = new Dictionary<string, Texture>(source.textures);
             offsets = new Dictionary<string, Vector2>(source.offsets); scales = new Dictionary<string, Vector2>(source.scales);
@@ -52,7 +51,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => floats[name] = value;
         public float GetFloat(string name) => floats.TryGetValue(name, out var f) ? f : 0;
         public void SetVector(string name, Vector4 value) => vectors[name] = value;
-        public Vector4 GetVector(string name) => vectors.TryGetValue(name, out var v) ? v : Vector4.zero;
         public void SetTexture(string name, Texture value) => textures[name] = value;
         public Texture GetTexture(string name) => textures.TryGetValue(name, out var t) ? t : null;
         public void SetTextureOffset(string name, Vector2 value) => offsets[name] = value;
@@ -63,7 +61,6 @@ namespace UnityEngine
             || textures.ContainsKey(name) || offsets.ContainsKey(name) || scales.ContainsKey(name);
         public void EnableKeyword(string keyword) { if (!keywords.Contains(keyword)) keywords.Add(keyword); }
         public void DisableKeyword(string keyword) => keywords.Remove(keyword);
-        public bool IsKeywordEnabled(string keyword) => keywords.Contains(keyword);
     }
 
     public class Texture : Object
@@ -72,14 +69,11 @@ namespace UnityEngine
         public virtual int height { get; set; }
         public FilterMode filterMode = FilterMode.Bilinear;
         public int anisoLevel = 1;
-        public TextureWrapMode wrapMode;
     }
 
     public class Texture2D : Texture
     {
-        public TextureFormat format;
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; this.format = format; }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; }
         public void ReadPixels(Rect source, int destX, int destY) { }
         public void Apply() { }
         // No pixels exist to encode.
@@ -95,8 +89,6 @@ namespace UnityEngine
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format) { this.width = width; this.height = height; this.depth = depth; this.format = format; }
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default) => new RenderTexture(width, height, depthBuffer, format);
         public static void ReleaseTemporary(RenderTexture temp) { }
-        public bool Create() => true;
-        public void Release() { }
     }
 
     public class Font : Object { }
@@ -104,34 +96,21 @@ namespace UnityEngine
     public struct BoneWeight
     {
         public int boneIndex0, boneIndex1, boneIndex2, boneIndex3;
-        public float weight0, weight1, weight2, weight3;
     }
 
     public class Mesh : Object
     {
         public Vector3[] vertices = new Vector3[0];
-        public Vector3[] normals = new Vector3[0];
         public int[] triangles = new int[0];
         public Color[] colors = new Color[0];
         public Vector2[] uv = new Vector2[0];
         public BoneWeight[] boneWeights = new BoneWeight[0];
-        public Bounds bounds;
         public Mesh() { }
         internal Mesh(Mesh m)
         {
-            name = m.name; vertices = (Vector3[])m.vertices.Clone(); normals = (Vector3[])m.normals.Clone(); triangles = (int[])m.triangles.Clone();
-            colors = (Color[])m.colors.Clone(); uv = (Vector2[])m.uv.Clone(); boneWeights = (BoneWeight[])m.boneWeights.Clone(); bounds = m.bounds;
+            name = m.name; vertices = (Vector3[])m.vertices.Clone(); triangles = (int[])m.triangles.Clone();
+            colors = (Color[])m.colors.Clone(); uv = (Vector2[])m.uv.Clone(); boneWeights = (BoneWeight[])m.boneWeights.Clone();
         }
-        public int vertexCount => vertices.Length;
-        public void RecalculateBounds()
-        {
-            if (vertices.Length == 0) { bounds = new Bounds(); return; }
-            var b = new Bounds(vertices[0], Vector3.zero);
-            foreach (var v in vertices) b.Encapsulate(v);
-            bounds = b;
-        }
-        public void RecalculateNormals() { }
-        public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; triangles = new int[0]; colors = new Color[0]; uv = new Vector2[0]; boneWeights = new BoneWeight[0]; }
     }
 
     // mesh gives the filter its own copy of sharedMesh on first use. A clone of the object copies
@@ -190,7 +169,6 @@ namespace UnityEngine
     public class SkinnedMeshRenderer : Renderer
     {
         public Transform[] bones = new Transform[0];
-        public Transform rootBone;
         public Mesh sharedMesh;
     }
 
@@ -211,7 +189,7 @@ namespace UnityEngine
         public Font font;
         public int fontSize;
         public FontStyle fontStyle;
-        public float characterSize = 1, lineSpacing = 1, offsetZ, tabSize = 4;
+        public float characterSize = 1, lineSpacing = 1;
         public bool richText = true;
         public TextAnchor anchor;
         public TextAlignment alignment;
@@ -233,7 +211,6 @@ namespace UnityEngine
 
     public class Light : Behaviour
     {
-        public LightType type = LightType.Point;
         public Color color = Color.white;
         public float intensity = 1, range = 10, spotAngle = 30, shadowStrength = 1;
         public LightShadows shadows;
@@ -244,12 +221,10 @@ namespace UnityEngine
     // the camera's forward axis.
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000, orthographicSize = 5, depth;
-        public bool orthographic;
+        public float fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000, orthographicSize = 5;
         public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0);
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public RenderTexture targetTexture;
-        public int cullingMask = -1;
         public float aspect => (float)pixelWidth / pixelHeight;
         public int pixelWidth => targetTexture != null ? targetTexture.width : Screen.width;
         public int pixelHeight => targetTexture != null ? targetTexture.height : Screen.height;
@@ -263,7 +238,6 @@ namespace UnityEngine
                 return null;
             }
         }
-        public static Camera[] allCameras => Array.FindAll(FindObjectsOfType<Camera>(), c => c.enabled && c.gameObject.activeInHierarchy);
 
         float PixelsPerUnit => pixelHeight / (2f * orthographicSize);
         public Vector3 WorldToScreenPoint(Vector3 position)
@@ -287,9 +261,7 @@ namespace UnityEngine
     {
         bool playing, paused; float startAt, pausedTime;
         public float duration = 5, startLifetime = 5, startSize = 1, startSpeed = 5;
-        public Color startColor = Color.white;
-        public bool loop = true, playOnAwake = true;
-        public int particleCount;
+        public bool loop = true;
         MinMaxCurve velocityZ, velocityLimit;
         bool velocityEnabled, limitEnabled;
         ParticleSystemSimulationSpace velocitySpace;
@@ -298,7 +270,6 @@ namespace UnityEngine
         // particles' lifetime, in game time.
         public bool isPlaying => playing && !paused && (loop || Time.time - startAt < duration + startLifetime);
         public bool isPaused => paused;
-        public bool isStopped => !isPlaying && !paused;
         public float time => paused ? pausedTime : playing ? (loop ? (Time.time - startAt) % duration : Math.Min(Time.time - startAt, duration)) : 0;
 
         public void Play() => Play(true);
@@ -311,12 +282,10 @@ namespace UnityEngine
         public void Stop() => Stop(true);
         public void Stop(bool withChildren)
         {
-            playing = paused = false; particleCount = 0;
+            playing = paused = false;
             if (withChildren) foreach (var p in Children()) p.Stop(false);
         }
-        public void Pause() { if (isPlaying) { pausedTime = time; paused = true; } }
-        public void Clear() => particleCount = 0;
-        public void Emit(int count) => particleCount += count;
+        public void Emit(int count) { }
         public void Simulate(float t, bool withChildren, bool restart)
         {
             if (restart || !playing) { playing = true; startAt = Time.time; }
@@ -333,9 +302,7 @@ namespace UnityEngine
 
         public struct MinMaxCurve
         {
-            public float constant, curveMultiplier;
-            public AnimationCurve curve;
-            public MinMaxCurve(float multiplier, AnimationCurve curve) { constant = 0; curveMultiplier = multiplier; this.curve = curve; }
+            public MinMaxCurve(float multiplier, AnimationCurve curve) { }
         }
         // The modules are views on their system: setting through a copy sets the system.
         public struct VelocityOverLifetimeModule
@@ -379,7 +346,7 @@ namespace UnityEngine
 
     public struct Resolution
     {
-        public int width, height, refreshRate;
+        public int width, height;
     }
 
     public static class Screen
@@ -387,10 +354,9 @@ namespace UnityEngine
         public static int width { get; private set; } = 1280;
         public static int height { get; private set; } = 720;
         public static float dpi = 320;
-        public static bool fullScreen = true;
         public static int sleepTimeout = SleepTimeout.SystemSetting;
-        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
-        public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; fullScreen = fullscreen; }
+        public static Resolution currentResolution => new Resolution { width = width, height = height };
+        public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
     }
 
     public static class SystemInfo

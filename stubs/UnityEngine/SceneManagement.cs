@@ -6,7 +6,6 @@ namespace UnityEngine.SceneManagement
     {
         public int buildIndex { get; internal set; }
         public string name { get; internal set; }
-        public bool isLoaded { get { return buildIndex >= 0; } }
     }
 
     public static class SceneManager
@@ -14,7 +13,6 @@ namespace UnityEngine.SceneManagement
         public static int sceneCount { get { return 1; } }
         public static Scene GetActiveScene() { return new Scene { buildIndex = Host.s_SceneIndex, name = Host.s_SceneName }; }
         public static void LoadScene(int sceneBuildIndex) { Host.RequestLoad(sceneBuildIndex); }
-        public static void LoadScene(string sceneName) { Host.RequestLoad(sceneName); }
         // The only loaded scene cannot be unloaded; LoadScene replaces it.
         public static bool UnloadScene(string sceneName) { return false; }
     }

@@ -3,7 +3,6 @@
 // coroutine resumes once the request has finished (Host.cs waits for it, so the frame loop stays
 // deterministic). error is null on success, else the HTTP status line or the connection failure.
 using System;
-using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
 using System.Text;
@@ -21,7 +20,6 @@ namespace UnityEngine
         }
         public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
         public byte[] data { get { return Encoding.UTF8.GetBytes(m_Data.ToString()); } }
-        public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
     }
 
     public sealed class WWW : IDisposable
@@ -31,7 +29,6 @@ namespace UnityEngine
         byte[] m_Bytes = new byte[0];
         string m_Error;
 
-        public WWW(string url) : this(url, (WWWForm)null) { }
         public WWW(string url, WWWForm form)
         {
             m_Task = Send(url, form);
@@ -57,7 +54,6 @@ namespace UnityEngine
 
         public bool isDone { get { return m_Task.IsCompleted; } }
         public string error { get { return isDone ? m_Error : null; } }
-        public byte[] bytes { get { return isDone ? m_Bytes : new byte[0]; } }
         public string text { get { return isDone ? Encoding.UTF8.GetString(m_Bytes) : ""; } }
         public void Dispose() { }
 

@@ -1,5 +1,4 @@
 using System.Reflection;
-using UnityEngine;
 using Xunit;
 
 // The save: what User.SaveData writes into PlayerData, the next launch's User load reads back.

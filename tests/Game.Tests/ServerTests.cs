@@ -29,7 +29,7 @@ public class ServerTests
 	{
 		Scenes.Garage();
 		User.Params[RewardType.coin] = coins;
-		FB.SetTestUser("fb-7", "token");
+		FB.SetTestUser("fb-7");
 		PluginManager.social.Login(eSocialAdapter.Facebook);
 		Hashtable fbUser = null;
 		Scenes.StepUntil(() => (fbUser = GetFBUser("fb-7"))["sd"] != null);

@@ -36,7 +36,7 @@ static class Scenes
 		AdManager.AdsEnabled = true;
 		foreach (string sku in PlatformData.IAPs)
 			Billing.Consume(sku);
-		FB.SetTestUser(null, null);
+		FB.SetTestUser(null);
 		Host.RegisterScene(1, "Garage", Player.GarageScene);
 		Host.RegisterScene(2, "Endless", Player.MissionScene);
 	}
