@@ -15,7 +15,7 @@ using Object = UnityEngine.Object;
 
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Game.Tests")]
 
-static class Player
+static partial class Player
 {
 	static readonly ePartType[] Weapons = ((ePartType[])Enum.GetValues(typeof(ePartType)))
 		.Where(p => p > ePartType.MIN_WEAPON && p < ePartType.MAX_WEAPON || p > ePartType.MIN_TURRET && p < ePartType.MAX_TURRET).ToArray();
