@@ -59,6 +59,8 @@ public class GUI_Map : MonoBehaviour
 	eLevelMode shownMode = eLevelMode.level;
 	Vector3 lastDragPos;
 	float dragDistance;
+	// The tutorials are checked once each time the map opens.
+	bool tutorialsChecked;
 
 	void Awake()
 	{
@@ -86,6 +88,7 @@ public class GUI_Map : MonoBehaviour
 	/// </summary>
 	public void ReInit(bool fullMap)
 	{
+		tutorialsChecked = false;
 		if (mapButtons.Count == 0)
 			InitMissions();
 		GameMode gm = GetLastSelectedLevel();
@@ -282,11 +285,21 @@ public class GUI_Map : MonoBehaviour
 		{
 			if (MissionSystem.needToHandleLevelUp)
 				GUI_2D.Instance.StartCoroutine(OnLevelUp());
+			else if (!tutorialsChecked)
+			{
+				// A new player's welcome, and the tutorials due now, as after a level-up.
+				tutorialsChecked = true;
+				MenuTutorial.CheckTutorialsAfterLevelUp();
+			}
 			else if (!DailyBonus.isActualBonusClaimed)
 				GUI_2D.Instance.Show<GUI_DailyBonus>();
 			else
 				CheckChallengeCompleted();
 		}
+
+		// The back key on the map, the screen under all the others, offers to quit.
+		if (Input.GetKeyDown(KeyCode.Escape) && !GUI_2D.Instance.HasPopup() && (int)User.ActualTutorialId == 0)
+			GUI_2D.Instance.Show<GUI_QuitPopup>();
 
 		RefreshDailyRewardBox();
 		UpdateScroll();

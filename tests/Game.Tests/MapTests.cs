@@ -14,6 +14,11 @@ public class MapTests
 		User.LastSelectedLevelId = 3;
 		User.IsAvatarSet = true;
 		User.Age = 30;
+		// A player back in the game, past the tutorials that the map starts.
+		User.ForceCompleteTutorial(MenuTutorial.eID.welcome);
+		User.ForceCompleteTutorial(MenuTutorial.eID.upgradeFuel);
+		User.ActualTutorialId = MenuTutorial.eID.none;
+		MenuTutorial.ActualTutorialIdx = 0;
 	}
 
 	// The garage as the start loads it: once the connection window has closed (2 s at least), its start
@@ -98,5 +103,49 @@ public class MapTests
 		Assert.Equal(coins + 500, User.Params[RewardType.coin]);
 		Assert.Equal(1, DailyBonus.GetActualDay());
 		Assert.Null(GUI_2D.Instance.Get<GUI_DailyBonus>());
+	}
+
+	[Fact]
+	public void ANewPlayersMapOpensTheWelcomeWhoseOkPointsAtTheStartOfLevelOne()
+	{
+		User.CompletedTutorials.Clear();
+		User.ActualMissionLevel[eTier.tier1] = 1;
+		User.LastSelectedLevelId = 1;
+		GUI_Map map = OpenMap();
+
+		GUI_WelcomePopup welcome = GUI_2D.Instance.Get<GUI_WelcomePopup>();
+		Assert.NotNull(welcome);
+		Host.Tap(welcome.btn_ok.gameObject);
+		Host.Run(2f);
+
+		Assert.Null(GUI_2D.Instance.Get<GUI_WelcomePopup>());
+		Assert.NotNull(map.GetActualStartButton().GetComponent<GUI_HighlightObject>());
+		Host.Tap(map.GetActualStartButton().gameObject);
+		Host.Run(1f);
+		Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
+		Assert.Equal(1, CGame.ActualLevelId);
+	}
+
+	[Fact]
+	public void TheBackKeyOnTheMapOffersToQuitAndOnlyOkQuits()
+	{
+		OpenMap();
+		Host.Tap(GUI_2D.Instance.Get<GUI_DailyBonus>().btn_claim.gameObject);
+		Host.Run(2f);
+		Host.Tap(GUI_2D.Instance.Get<GUI_GetReward_2D>().btn_ok.gameObject);
+		Host.Run(2f);
+
+		Host.PressKey(KeyCode.Escape);
+		Host.Run(1f);
+		Host.Tap(GUI_2D.Instance.Get<GUI_QuitPopup>().btn_cancel.gameObject);
+		Host.Run(1f);
+		Assert.Null(GUI_2D.Instance.Get<GUI_QuitPopup>());
+		Assert.False(Host.QuitRequested);
+
+		Host.PressKey(KeyCode.Escape);
+		Host.Run(1f);
+		Host.Tap(GUI_2D.Instance.Get<GUI_QuitPopup>().btn_ok.gameObject);
+		Host.Run(1f);
+		Assert.True(Host.QuitRequested);
 	}
 }
