@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 using Xunit;
 
 // The game's data and economy: a new player's starting money buys the first weapon and its first
@@ -58,11 +59,12 @@ public class DataTests
 		foreach (WeaponDatas wd in WeaponDatas.datas)
 			Assert.True(wd.LoadWeaponDatas());
 
-		// The empty vehicle default is refused, which keeps the catalogue's own tables.
+		// The vehicle default repeats the catalogue's upgrade tables: one value more than steps.
 		VehicleDatas.balanceString = CGame.GetBalanceDefaultValue(CGame.eBalanceType.vehicle);
 		VehicleDatas musclecar = VehicleDatas.GetVehicleDatas(eVehicle.musclecar);
-		Assert.False(musclecar.LoadVehicleDatas());
+		Assert.True(musclecar.LoadVehicleDatas());
 		Assert.Equal(8, musclecar.fuelUpgradeValues.Count);
+		Assert.Equal(7, musclecar.fuelUpgradeRequirement.Count);
 
 		Level.balanceString = CGame.GetBalanceDefaultValue(CGame.eBalanceType.level);
 		Level.RerfeshBalanceStrings();
@@ -112,6 +114,71 @@ public class DataTests
 		Assert.Contains(RewardType.coin, GameDatas.GetIAPData(eIAP.watch_video_coin).Convert().Keys);
 		Assert.Contains(RewardType.gold, GameDatas.GetIAPData(eIAP.watch_video_gold).Convert().Keys);
 		Assert.NotNull(GameDatas.GetIAPData(eIAP.convert_token_weapon_silver).TokenConvert);
+	}
+
+	[Fact]
+	public void BuyingACarTakesItsPriceAndAPlayerShortOfItGetsTheNotEnoughPopup()
+	{
+		User.IsAvatarSet = true;
+		User.Age = 30;
+		Scenes.Garage();
+		Host.Run(3f);
+		GUI_2D.Instance.StartCoroutine(GUI_2D.Instance.ShowIE<GUI_Garage>());
+		Host.Run(1f);
+		GUI_Garage garage = GUI_2D.Instance.Get<GUI_Garage>();
+		garage.SelectVehicle(VehicleDatas.datas.FindIndex(v => v.vType == eVehicle.mustang));
+		int price = VehicleDatas.GetVehicleDatas(eVehicle.mustang).Requirement.Get(RewardType.coin);
+		Assert.True(price > 0);
+
+		User.Params[RewardType.coin] = price - 1;
+		Host.Tap(garage.btn_buy.gameObject);
+		Host.Run(1f);
+		Assert.NotNull(GUI_2D.Instance.Get<GUI_NotEnoughPopup>());
+		Assert.Equal(price - 1, User.Params[RewardType.coin]);
+		Assert.Null(User.GetTimerSaveData(eTimerType.car));
+
+		GUI_2D.Instance.StartCoroutine(GUI_2D.Instance.CloseIE<GUI_NotEnoughPopup>());
+		Host.Run(1f);
+		User.Params[RewardType.coin] = price;
+		Host.Tap(garage.btn_buy.gameObject);
+		Host.Run(1f);
+		Assert.Equal(0, User.Params[RewardType.coin]);
+		Assert.Equal((int)eVehicle.mustang, User.GetTimerSaveData(eTimerType.car).id);
+	}
+
+	[Fact]
+	public void VipPointsFromAGoldBoxRaiseTheLevelAndItsFuelBonusFillsTheRunsTank()
+	{
+		User.IsAvatarSet = true;
+		User.Age = 30;
+		Scenes.Garage();
+		Host.Run(3f);
+		VIPSystem.Instance.SetPoints(0);
+		Assert.Equal(0, VIPSystem.Instance.Level);
+		int raised = -1;
+		Action<int> onLevelUp = level => raised = level;
+		VIPSystem.OnLevelUp += onLevelUp;
+
+		// As GUI_GetReward does for a box bought with gold.
+		VIPSystem.Instance.AddPoints(VIPSystem.VIP_POINTS_PER_GOLD * GameDatas.GetMysteryBoxData(1).GoldPrice);
+		VIPSystem.OnLevelUp -= onLevelUp;
+
+		Assert.Equal(1, raised);
+		Assert.Equal(1, VIPSystem.Instance.Level);
+		// It shows once the map's daily bonus and its reward are out of the way.
+		Host.Tap(GUI_2D.Instance.Get<GUI_DailyBonus>().btn_claim.gameObject);
+		Host.Run(2f);
+		Host.Tap(GUI_2D.Instance.Get<GUI_GetReward_2D>().btn_ok.gameObject);
+		Host.Run(2f);
+		Assert.NotNull(GUI_2D.Instance.Get<GUI_VIPLevelUp>());
+
+		GUI_2D.Instance.StartCoroutine(GUI_2D.Instance.CloseIE<GUI_VIPLevelUp>());
+		Host.Run(1f);
+		Host.Tap(GUI_2D.Instance.guiMap.GetActualStartButton().gameObject);
+		Host.Run(2f);
+		Vehicle car = GameLogic.Instance.vehicle;
+		Assert.True(VIPSystem.Instance.FuelBonus > 0);
+		Assert.Equal(car.Parameters.fuel + VIPSystem.Instance.FuelBonus, car.maxFuel);
 	}
 
 	[Fact]
