@@ -1,7 +1,7 @@
 // Stand-in for the game's own server (the game.php behind ServerCommunication.URL_game): answers the
 // form POSTs of ServerCommunication (cmd 1002-1013) with Base64 of gzipped JSON, the way
-// ServerCommunication.WaitForRequest decodes them, from users, saves, scores and challenge counts that
-// clients sent before and that it keeps in memory for the run. Start: `dotnet run --project
+// ServerCommunication.WaitForRequest decodes them, from users, saves, scores, challenge counts and device
+// tokens that clients sent before and that it keeps in memory for the run. Start: `dotnet run --project
 // stubs/Server [port]` (default 8787), or new GameServerStandIn().Start(port) from a test or the start.
 using System;
 using System.Collections.Generic;
@@ -17,7 +17,7 @@ using System.Threading;
 
 public class GameServerStandIn
 {
-	class Player { public string Name = ""; public int Avatar; public Dictionary<int, Dictionary<int, int>> Challenges = new(); }
+	class Player { public string Name = "", Token; public int Avatar; public Dictionary<int, Dictionary<int, int>> Challenges = new(); }
 	class Save { public string Data; public int Version; public int UserID; }
 
 	readonly Dictionary<int, Player> users = new();
@@ -46,6 +46,8 @@ public class GameServerStandIn
 		thread = new Thread(Serve) { IsBackground = true };
 		thread.Start();
 	}
+
+	public string DeviceToken(int userID) => users.TryGetValue(userID, out Player p) ? p.Token : null;
 
 	public void Stop()
 	{
@@ -128,7 +130,9 @@ public class GameServerStandIn
 					s.Version = Int("sdv");
 				}
 				break;
-			case 1009: // device token: push is not rebuilt, so it is not kept
+			case 1009: // device token: kept, though no push is sent
+				p.Token = Get("token");
+				Console.WriteLine("Game server stand-in: user " + id + " device token " + p.Token);
 				break;
 			case 1010: // Facebook user
 				if (saves.TryGetValue(Get("fbID"), out Save kept) && kept.Data != null)

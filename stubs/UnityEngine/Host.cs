@@ -1,6 +1,6 @@
 // Stands in for the Unity engine's player loop: the frame loop that the start drives (Host.Step/Run),
 // the messages sent by reflection (Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate,
-// OnDisable, OnDestroy, OnApplicationQuit; private and inherited ones too), coroutines,
+// OnDisable, OnDestroy, OnApplicationFocus/Pause/Quit; private and inherited ones too), coroutines,
 // Invoke timers, delayed Destroy, scene loading through the builders the start registers, and Time.
 //
 // One Step: pending scene load; Time advances; Start of new behaviours; FixedUpdate steps (then
@@ -95,6 +95,7 @@ namespace UnityEngine
             QuitRequested = false;
             Time.Reset();
             Input.Reset();
+            TouchScreenKeyboard.s_Open = null;
             Resources.Reset();
             PlayerPrefs.Reset();
         }
@@ -107,6 +108,31 @@ namespace UnityEngine
             Input.Release();
             Step(dt);
             Input.Clear();
+        }
+
+        /// <summary>A finger press on the object, a move of (dx, dy) pixels over five frames and a release (seven Steps).</summary>
+        public static void Drag(GameObject go, float dx, float dy, float dt = 1f / 30f)
+        {
+            Input.Press(go);
+            Step(dt);
+            for (int i = 0; i < 5; i++)
+            {
+                Input.Move(new Vector3(dx, dy, 0) / 5);
+                Step(dt);
+            }
+            Input.Release();
+            Step(dt);
+            Input.Clear();
+        }
+
+        /// <summary>Typing on the open keyboard: it takes the text and closes. False if none is open.</summary>
+        public static bool Type(string text)
+        {
+            var k = TouchScreenKeyboard.s_Open;
+            if (k == null || !k.active) return false;
+            k.text = text;
+            k.active = false;
+            return true;
         }
 
         /// <summary>The key goes down in one frame and up in the next (two Steps).</summary>
@@ -124,6 +150,14 @@ namespace UnityEngine
             if (QuitRequested) return;
             QuitRequested = true;
             SendLive("OnApplicationQuit", null);
+        }
+
+        /// <summary>The app goes to the background (focus lost, then paused) or comes back (resumed, then focused).</summary>
+        public static void ApplicationPause(bool pause)
+        {
+            if (pause) SendLive("OnApplicationFocus", false);
+            SendLive("OnApplicationPause", pause);
+            if (!pause) SendLive("OnApplicationFocus", true);
         }
 
         // ---- object registry and messages ----

@@ -1,8 +1,8 @@
-// Stands in for the Unity engine: Input, driven by the start through Host.Tap and Host.PressKey.
+// Stands in for the Unity engine: Input, driven by the start through Host.Tap, Host.Drag and Host.PressKey.
 // A tap presses mouse button 0 and one touch (Began) in one frame and releases them (Ended) in the
-// next, at the centre of the screen; while the tap lasts, Physics2D's point queries answer with the
-// tapped object's 2D colliders (Physics2D.cs), so the game's own raycast from the pointer lands on
-// it as a finger would. Axes and acceleration stay zero.
+// next, at the centre of the screen; a drag moves them (Moved) between press and release. While
+// either lasts, Physics2D's point queries answer with the pressed object's 2D colliders (Physics2D.cs),
+// so the game's own raycast from the pointer lands on it as a finger would. Axes and acceleration stay zero.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -45,6 +45,12 @@ namespace UnityEngine
             mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
             s_Down = s_Held = true; s_Up = false;
             s_Touches = new[] { new Touch { position = mousePosition, phase = TouchPhase.Began } };
+        }
+        internal static void Move(Vector2 delta)
+        {
+            s_Down = false;
+            mousePosition += (Vector3)delta;
+            s_Touches = new[] { new Touch { position = mousePosition, deltaPosition = delta, phase = TouchPhase.Moved } };
         }
         internal static void Release()
         {

@@ -2,15 +2,16 @@
 // exception type.
 namespace UnityEngine
 {
-    // No one types on a headless device: the keyboard closes at once, confirmed, with the text it
-    // was opened with.
+    // The keyboard stays open until the start types on it (Host.Type): it then takes the typed text
+    // and closes, confirmed, as a phone's keyboard does on Done.
     public class TouchScreenKeyboard
     {
+        internal static TouchScreenKeyboard s_Open;
         public string text { get; set; }
         public bool active { get; set; }
         public bool wasCanceled { get; private set; }
         public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType = TouchScreenKeyboardType.Default) =>
-            new TouchScreenKeyboard { text = text ?? "" };
+            s_Open = new TouchScreenKeyboard { text = text ?? "", active = true };
     }
 
     public class UnityException : System.Exception

@@ -1,5 +1,5 @@
 // Stands in for the Unity engine: the 2D colliders and Physics2D's point queries (no 2D physics
-// simulation). While a Host.Tap lasts, a query answers with the tapped object's active, enabled 2D
+// simulation). While a Host.Tap or Host.Drag lasts, a query answers with the tapped object's active, enabled 2D
 // colliders whatever the point (see Input.cs); a tapped object with no 2D collider at all answers as
 // if it had one, since the stand-in's scenes carry no collider data. Otherwise a query returns the active, enabled
 // BoxCollider2Ds whose box (size around offset, in the object's transform) contains the point. A

@@ -4,7 +4,8 @@
 // in its plainest form; the engine stand-in fills the other serialized fields with blank placeholders.
 // Settings: GAME_DATA_DIR or --data DIR (persistentDataPath, default ./PlayerData), GAME_SERVER_PORT or
 // --port N (the loopback game server stand-in, default 8787), GAME_SERVER_URL (another game server).
-// Reads commands from standard input, one a line: tap NAME, key KEYCODE, wait SECONDS, quit (EOF = quit).
+// Reads commands from standard input, one a line: tap NAME, drag NAME DX DY, type TEXT, key KEYCODE, pause,
+// resume, wait SECONDS, quit (EOF = quit).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,6 +22,8 @@ static partial class Player
 		.Where(p => p > ePartType.MIN_WEAPON && p < ePartType.MAX_WEAPON || p > ePartType.MIN_TURRET && p < ePartType.MAX_TURRET).ToArray();
 
 	const float RoadLength = 100f;
+	const System.Globalization.NumberStyles Float = System.Globalization.NumberStyles.Float;
+	static readonly System.Globalization.CultureInfo Invariant = System.Globalization.CultureInfo.InvariantCulture;
 
 	static float Dt { get { return Application.targetFrameRate > 0 ? 1f / Application.targetFrameRate : 1f / 30f; } }
 
@@ -59,6 +62,21 @@ static partial class Player
 					if (go == null) Console.WriteLine("Player: no active object named '" + arg + "'");
 					else Host.Tap(go, Dt);
 					break;
+				case "drag":
+					var d = arg.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+					var dragged = d.Length == 3 ? Find(d[0]) : null;
+					if (dragged != null && float.TryParse(d[1], Float, Invariant, out float dx) && float.TryParse(d[2], Float, Invariant, out float dy))
+						Host.Drag(dragged, dx, dy, Dt);
+					else Console.WriteLine("Player: drag takes the name of an active object and DX DY in pixels");
+					break;
+				case "type":
+					if (arg == "") Console.WriteLine("Player: type takes the text to type");
+					else if (!Host.Type(arg)) Console.WriteLine("Player: no keyboard is open");
+					break;
+				case "pause":
+				case "resume":
+					Host.ApplicationPause(parts[0] == "pause");
+					break;
 				case "key":
 					if (Enum.TryParse(arg, true, out KeyCode key)) Host.PressKey(key, Dt);
 					else Console.WriteLine("Player: no key code '" + arg + "'");
@@ -72,7 +90,7 @@ static partial class Player
 					Host.ApplicationQuit();
 					break;
 				default:
-					Console.WriteLine("Player: commands are tap NAME, key KEYCODE, wait SECONDS, quit");
+					Console.WriteLine("Player: commands are tap NAME, drag NAME DX DY, type TEXT, key KEYCODE, pause, resume, wait SECONDS, quit");
 					break;
 			}
 		}
@@ -208,6 +226,7 @@ static partial class Player
 			foreach (var b in ((Component)Resources.Load(t.Name, t)).GetComponentsInChildren<Transform>(true))
 				if (b.name.StartsWith("btn") && !b.GetComponent<BoxCollider2D>()) b.gameObject.AddComponent<BoxCollider2D>();
 		foreach (var b in topBar.menuButtons) b.gameObject.AddComponent<BoxCollider2D>();
+		AgeVerification();
 	}
 
 	/// <summary>The road pattern lists the modes load (story tiers by their TierMap rows, alleys, challenge tasks, endurance):
@@ -309,6 +328,7 @@ static partial class Player
 	{
 		var splash = Root<ZZSplash>("ZZSplash");
 		splash.cam = MainCamera();
+		PushNotifications();
 	}
 
 	static void BenchmarkScene()

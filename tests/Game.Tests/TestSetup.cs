@@ -18,7 +18,7 @@ using Xunit;
 // and the start's scenes.
 static class Scenes
 {
-	static GameServerStandIn server;
+	internal static GameServerStandIn server;
 
 	public static void Reset()
 	{

@@ -1,0 +1,87 @@
+using System.Collections;
+using UnityEngine;
+using Xunit;
+
+// What a finger, the keyboard and the phone do, as the start's commands do them: typed text, a drag,
+// going to the background, and the push token.
+public class InputTests
+{
+	public InputTests()
+	{
+		Scenes.Reset();
+		User.IsAvatarSet = true;
+		User.Age = 30;
+	}
+
+	// The name the server answers a login with (cmd 1004, as ServerCommunication.Login sends it).
+	static string ServerName()
+	{
+		Hashtable data = null;
+		ServerCommunication.Instance.AddParams("cmd", "1004");
+		ServerCommunication.Instance.StartGameRequest(msg => data = (Hashtable)msg.data, null);
+		Scenes.StepUntil(() => data != null);
+		return (string)data["n"];
+	}
+
+	// First run: the player goes on as a guest and, on the avatar screen, types a name.
+	[Fact]
+	public void ANameTypedOnTheKeyboardReachesTheServerAndIsKept()
+	{
+		User.IsAvatarSet = false;
+		Scenes.Garage();
+		Scenes.StepUntil(() => GUI_2D.Instance.Get<GUI_ServerConnection>() != null);
+		Host.Run(1f);
+		GUI_ServerConnection connection = GUI_2D.Instance.Get<GUI_ServerConnection>();
+		Host.Tap(connection.btn_login_guest.gameObject);
+		Host.Run(1f);
+		Host.Tap(connection.btn_login_guest_ok.gameObject);
+		Scenes.StepUntil(() => GUI_2D.Instance.Get<GUI_AvatarSelection>() != null);
+		Host.Run(1f);
+		Host.Tap(GUI_2D.Instance.Get<GUI_AvatarSelection>().btn_change_name.gameObject);
+		Assert.True(Host.Type("Zed"));
+		Scenes.StepUntil(() => ServerName() == "Zed");
+
+		// The next start loads the save again.
+		User.Name = "";
+		typeof(User).GetMethod("LoadData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null);
+		Assert.Equal("Zed", User.Name);
+	}
+
+	[Fact]
+	public void DraggingTheAgeListTo25TurnsGoreModeOn()
+	{
+		User.Age = -1;
+		User.IsGoreModeEnabled = false;
+		Scenes.Garage();
+		Scenes.StepUntil(() => GUI_2D.Instance.Get<GUI_AgeVerification>() != null);
+		Host.Run(1f);
+		GUI_AgeVerification age = GUI_2D.Instance.Get<GUI_AgeVerification>();
+
+		// From the row of age 12, thirteen rows up (a pixel moves the list a unit at 30 frames a second).
+		Host.Drag(age.scrollList.gameObject, 0, 13);
+		Host.Run(1f);
+		Host.Tap(age.btn_continue.gameObject);
+
+		Assert.Equal(25, User.Age);
+		Assert.True(User.IsGoreModeEnabled);
+	}
+
+	[Fact]
+	public void PausingSchedulesTheLocalNotifications()
+	{
+		Scenes.Garage();
+		Host.ApplicationPause(true);
+
+		Assert.Equal(2, PlayerPrefs.GetString("LN", "").Split(',').Length);   // 3 days and a week; no timer runs
+	}
+
+	[Fact]
+	public void TheDeviceTokenReachesTheServer()
+	{
+		Player.PushNotifications();
+		Host.Step();   // its Start keeps it through the garage's load
+		Scenes.Garage();
+
+		Scenes.StepUntil(() => Scenes.server.DeviceToken(User.ID) != null);
+	}
+}
