@@ -202,6 +202,7 @@ static partial class Player
 		var reward = Resources.Load<GUI_GetReward_2D>("GUI_GetReward_2D");
 		reward.particles.Add(Resources.Load<ParticleSystem>(reward.GetInstanceID() + "/particle"));
 		reward.particles[0].transform.SetParent(reward.transform, false);
+		Menus();
 		// Every screen's buttons carry the 2D collider that taps hit and the layout code sizes.
 		var screens = typeof(GUI_Base).Assembly.GetTypes().Where(t => typeof(GUI_Base).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters);
 		foreach (var t in screens)
@@ -262,7 +263,10 @@ static partial class Player
 	{
 		var l = Root<Localization>("Localization");
 		l.defaultLanguageId = Language.eLanguage.USA;
-		l.languages = new List<Language> { new Language { language = Language.eLanguage.USA, Enabled = true } };
+		// The languages Options offers.
+		l.languages = new[] { Language.eLanguage.USA, Language.eLanguage.German, Language.eLanguage.Portugal, Language.eLanguage.Spanish, Language.eLanguage.Russian,
+			Language.eLanguage.Chinese, Language.eLanguage.Japanese, Language.eLanguage.Korean, Language.eLanguage.Thai, Language.eLanguage.Hungarian }
+			.Select(id => new Language { language = id, Enabled = true }).ToList();
 	}
 
 	static Storage AddStorage(GameObject on)

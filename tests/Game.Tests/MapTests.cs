@@ -91,6 +91,8 @@ public class MapTests
 		OpenMap();
 		GUI_DailyBonus bonus = GUI_2D.Instance.Get<GUI_DailyBonus>();
 		int coins = User.Params[RewardType.coin];
+		// Each day has its card in its slot, today's the active one.
+		Assert.True(bonus.slots[0].GetComponentInChildren<GUI_Profile_DailyBonus_Item>().go_active.activeSelf);
 
 		Host.Tap(bonus.btn_claim.gameObject);
 		Host.Run(2f);

@@ -1,0 +1,122 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The garage's menus as the start builds them, opened from the top bar by taps: the store's tiles, the
+// inventory's forge, the VIP benefits, the achievement claims and the languages of the options.
+public class MenuTests
+{
+	public MenuTests()
+	{
+		Scenes.Reset();
+		MissionSystem.needToHandleLevelUp = false;
+		User.IsAvatarSet = true;
+		User.Age = 30;
+		User.ForceCompleteTutorial(MenuTutorial.eID.welcome);
+		PlayerPrefs.SetString("DB_date", DateTime.Now.ToString("yyyyMMdd"));
+		DailyBonus.isActualBonusClaimed = true;
+	}
+
+	// The garage, once its start has opened the map, and one of the top bar's menus.
+	static T Open<T>(int menuButton) where T : GUI_Base
+	{
+		Scenes.Garage();
+		Host.Run(3f);
+		Host.Tap(GUI_2D.Instance.guiTopBar.menuButtons[menuButton].gameObject);
+		Host.Run(1f);
+		return GUI_2D.Instance.Get<T>();
+	}
+
+	static void Tap(Component c)
+	{
+		Host.Tap(c.gameObject);
+		Host.Run(1f);
+	}
+
+	[Fact]
+	public void StoreTabsListTheirTilesAPaidPackGrantsNothingAndAVideoPaysOnce()
+	{
+		GameDatas.bundleString = "1#20#1#0#0#BUNDLE_1#1#50";
+		GameDatas.LoadBundleDatas();
+		GUI_Store store = Open<GUI_Store>(6);
+		GameDatas.bundleString = GameDatas.DEFAULT_BUNDLE_BALANCE;
+		GameDatas.LoadBundleDatas();
+		Assert.Equal(eIAP.bundle_tier_10, Assert.Single(store.goScrollListItems).type);
+
+		Tap(store.btnSubMenus[3]);
+		GUI_Store_IAP_Pack[] tiles = store.GetComponentsInChildren<GUI_Store_IAP_Pack>();
+		Assert.Equal(new[] { eIAP.noAds, eIAP.permanent_pack, eIAP.gold_pack_1, eIAP.gold_pack_2, eIAP.gold_pack_3, eIAP.gold_pack_4, eIAP.watch_video_gold },
+			tiles.Select(t => t.type));
+		int gold = User.Params[RewardType.gold];
+
+		Tap(tiles[2]);
+		Assert.Equal(gold, User.Params[RewardType.gold]);
+		Tap(tiles[6]);
+		Assert.Equal(gold + 3, User.Params[RewardType.gold]);
+	}
+
+	[Fact]
+	public void AConversionStartedFromTheForgesTokenPackFinishesOnGUI_ForgeFinished()
+	{
+		User.ActualMissionLevel[eTier.tier1] = GameDatas.FORGE_TUTORIAL_LEVEL + 1;
+		User.Params[RewardType.token_vehicle_bronze] = GameDatas.FORGE_TOKEN_BRONZE_TO_SILVER;
+		User.Params[RewardType.gold] = 500;
+		GUI_Inventory inventory = Open<GUI_Inventory>(3);
+		// The token tab shows no forge packs.
+		Assert.Empty(inventory.GetComponentsInChildren<GUI_Store_IAP_Pack>());
+
+		Tap(inventory.btnSubMenus[0]);
+		Tap(inventory.GetComponentsInChildren<GUI_Store_IAP_Pack>().First(p => p.type == eIAP.convert_token_vehicle_bronze));
+		Tap(GUI_2D.Instance.Get<GUI_ForgeStart>().btn_forge_start);
+		Assert.Equal(0, User.Params[RewardType.token_vehicle_bronze]);
+
+		Tap(inventory.guiForge.slots[0].btnSpeedUpGold);
+		Tap(GUI_2D.Instance.guiTopBar.menuButtons[0]);
+		Assert.NotNull(GUI_2D.Instance.Get<GUI_ForgeFinished>());
+		Assert.Equal(1, User.Params[RewardType.token_vehicle_silver]);
+	}
+
+	[Fact]
+	public void AVIPLevelButtonOpensThatLevelsBenefits()
+	{
+		VIPSystem.balanceString = "0#0#0#0#1#1#1#1#1#1#1#1;1#100#1#2#1.1#1#1#1#1#1#1#1|10#300#500000#30";
+		VIPSystem.LoadVipSystemDatas();
+		Tap(Open<GUI_Store>(6).btn_vip);
+		GUI_VIPInfo info = GUI_2D.Instance.Get<GUI_VIPInfo>();
+
+		Tap(info.vipButtons[0].transform);
+		VIPSystem.balanceString = CGame.GetBalanceDefaultValue(CGame.eBalanceType.vipSystem);
+		VIPSystem.LoadVipSystemDatas();
+
+		Assert.True(info.goBenefits.activeSelf);
+		Assert.True(info.btnCloseBenefits.gameObject.activeInHierarchy);
+	}
+
+	[Fact]
+	public void OnlyACompletedAchievementCanBeClaimed()
+	{
+		AchievementSystem.IncreaseValue(eAchievement.Kill_Zombie_Level1, 350f);
+		GUI_Achievements screen = Open<GUI_Achievements>(4);
+		GUI_Achievement_Component[] rows = screen.scrollList.GetComponentsInChildren<GUI_Achievement_Component>();
+		GUI_Achievement_Component completed = Assert.Single(rows, r => r.btn_claim.gameObject.activeInHierarchy);
+		int gold = User.Params[RewardType.gold];
+
+		Tap(rows.First(r => r != completed).btn_claim);
+		Assert.Equal(gold, User.Params[RewardType.gold]);
+
+		Tap(completed.btn_claim);
+		Assert.True(User.Params[RewardType.gold] > gold);
+	}
+
+	[Fact]
+	public void ChoosingGermanAndBackSwitchesTheLanguage()
+	{
+		Tap(Open<GUI_Options>(5).btn_lang_ge);
+		Assert.Equal(Language.eLanguage.German, Localization.Instance.CurrentLanguageId);
+		Assert.Equal(string.Empty, Localization.Localize("no such key"));
+
+		Tap(GUI_2D.Instance.Get<GUI_Options>().btn_lang_en);
+		Assert.Equal(Language.eLanguage.USA, Localization.Instance.CurrentLanguageId);
+	}
+}
