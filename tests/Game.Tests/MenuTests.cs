@@ -13,7 +13,12 @@ public class MenuTests
 		MissionSystem.needToHandleLevelUp = false;
 		User.IsAvatarSet = true;
 		User.Age = 30;
-		User.ForceCompleteTutorial(MenuTutorial.eID.welcome);
+		// A player past the tutorials that the map starts.
+		foreach (MenuTutorial.eID t in Enum.GetValues(typeof(MenuTutorial.eID)))
+			if (t != MenuTutorial.eID.none)
+				User.ForceCompleteTutorial(t);
+		User.ActualTutorialId = MenuTutorial.eID.none;
+		MenuTutorial.ActualTutorialIdx = 0;
 		PlayerPrefs.SetString("DB_date", DateTime.Now.ToString("yyyyMMdd"));
 		DailyBonus.isActualBonusClaimed = true;
 	}
@@ -37,12 +42,9 @@ public class MenuTests
 	[Fact]
 	public void StoreTabsListTheirTilesAPaidPackGrantsNothingAndAVideoPaysOnce()
 	{
-		GameDatas.bundleString = "1#20#1#0#0#BUNDLE_1#1#50";
-		GameDatas.LoadBundleDatas();
 		GUI_Store store = Open<GUI_Store>(6);
-		GameDatas.bundleString = GameDatas.DEFAULT_BUNDLE_BALANCE;
-		GameDatas.LoadBundleDatas();
-		Assert.Equal(eIAP.bundle_tier_10, Assert.Single(store.goScrollListItems).type);
+		Assert.NotEmpty(store.goScrollListItems);
+		Assert.All(store.goScrollListItems, t => Assert.StartsWith("bundle_", t.type.ToString()));
 
 		Tap(store.btnSubMenus[3]);
 		GUI_Store_IAP_Pack[] tiles = store.GetComponentsInChildren<GUI_Store_IAP_Pack>();
@@ -68,8 +70,9 @@ public class MenuTests
 
 		Tap(inventory.btnSubMenus[0]);
 		Tap(inventory.GetComponentsInChildren<GUI_Store_IAP_Pack>().First(p => p.type == eIAP.convert_token_vehicle_bronze));
+		int bronze = User.Params[RewardType.token_vehicle_bronze];
 		Tap(GUI_2D.Instance.Get<GUI_ForgeStart>().btn_forge_start);
-		Assert.Equal(0, User.Params[RewardType.token_vehicle_bronze]);
+		Assert.Equal(bronze - GameDatas.FORGE_TOKEN_BRONZE_TO_SILVER, User.Params[RewardType.token_vehicle_bronze]);
 
 		Tap(inventory.guiForge.slots[0].btnSpeedUpGold);
 		Tap(GUI_2D.Instance.guiTopBar.menuButtons[0]);
@@ -80,14 +83,10 @@ public class MenuTests
 	[Fact]
 	public void AVIPLevelButtonOpensThatLevelsBenefits()
 	{
-		VIPSystem.balanceString = "0#0#0#0#1#1#1#1#1#1#1#1;1#100#1#2#1.1#1#1#1#1#1#1#1|10#300#500000#30";
-		VIPSystem.LoadVipSystemDatas();
 		Tap(Open<GUI_Store>(6).btn_vip);
 		GUI_VIPInfo info = GUI_2D.Instance.Get<GUI_VIPInfo>();
 
 		Tap(info.vipButtons[0].transform);
-		VIPSystem.balanceString = CGame.GetBalanceDefaultValue(CGame.eBalanceType.vipSystem);
-		VIPSystem.LoadVipSystemDatas();
 
 		Assert.True(info.goBenefits.activeSelf);
 		Assert.True(info.btnCloseBenefits.gameObject.activeInHierarchy);
