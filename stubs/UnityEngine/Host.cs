@@ -3,9 +3,9 @@
 // OnDisable, OnDestroy, OnApplicationQuit; private and inherited ones too), coroutines,
 // Invoke timers, delayed Destroy, scene loading through the builders the start registers, and Time.
 //
-// One Step: pending scene load; Time advances; Start of new behaviours; FixedUpdate steps (then
-// WaitForFixedUpdate); Update; Invokes; coroutines waiting on null/frames/WaitForSeconds/WWW;
-// LateUpdate; WaitForEndOfFrame; delayed destroys. A scene builder runs like Unity's scene loading:
+// One Step: pending scene load; Time advances; Start of new behaviours; FixedUpdate steps (each
+// followed by Physics.cs's step, then WaitForFixedUpdate); Update; Invokes; coroutines waiting on
+// null/frames/WaitForSeconds/WWW; LateUpdate; WaitForEndOfFrame; delayed destroys. A scene builder runs like Unity's scene loading:
 // objects it makes do not wake while it runs; afterwards null serialized fields are filled with
 // placeholders (Serialization.cs) and the active objects get Awake and OnEnable. Exceptions thrown by
 // messages and coroutines are printed as error lines and do not stop the loop.
@@ -50,6 +50,7 @@ namespace UnityEngine
                 Time.s_FixedTime += Time.fixedDeltaTime;
                 Time.s_InFixed = true;
                 Send("FixedUpdate");
+                Physics.Simulate(Time.fixedDeltaTime);
                 Time.s_InFixed = false;
                 s_FixedCount++;
                 foreach (var c in s_Routines.ToArray())
@@ -94,6 +95,7 @@ namespace UnityEngine
             s_SceneIndex = -1; s_SceneName = ""; s_PendingScene = null; s_Building = s_FillDepth = s_FixedCount = s_Phase = 0;
             QuitRequested = false;
             Time.Reset();
+            Physics.Reset();
             Input.Reset();
             Resources.Reset();
             PlayerPrefs.Reset();
