@@ -5,10 +5,11 @@
 //
 // One Step: pending scene load; Time advances; Start of new behaviours; FixedUpdate steps (each
 // followed by Physics.cs's step, then WaitForFixedUpdate); Update; Invokes; coroutines waiting on
-// null/frames/WaitForSeconds/WWW; LateUpdate; WaitForEndOfFrame; delayed destroys. A scene builder runs like Unity's scene loading:
-// objects it makes do not wake while it runs; afterwards null serialized fields are filled with
-// placeholders (Serialization.cs) and the active objects get Awake and OnEnable. Exceptions thrown by
-// messages and coroutines are printed as error lines and do not stop the loop.
+// null/frames/WaitForSeconds/WWW; LateUpdate; WaitForEndOfFrame; delayed destroys. A scene builder
+// runs like Unity's scene loading: objects it makes do not wake while it runs; afterwards null
+// serialized fields are filled with placeholders (Serialization.cs) and the active objects get Awake
+// and OnEnable. Exceptions thrown by messages and coroutines are printed as error lines and do not
+// stop the loop.
 using System;
 using System.Collections;
 using System.Collections.Generic;
