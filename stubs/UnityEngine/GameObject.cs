@@ -87,7 +87,8 @@ namespace UnityEngine
         }
         static bool Collect<T>(Transform t, bool inactive, List<T> into, bool first, bool root = true)
         {
-            if (!inactive && !(root ? t.m_GameObject.activeInHierarchy : t.m_GameObject.m_Active)) return false;
+            // GetComponentInChildren (first) also looks at the object it is called on, active or not.
+            if (!inactive && !(root ? first || t.m_GameObject.activeInHierarchy : t.m_GameObject.m_Active)) return false;
             foreach (var c in t.m_GameObject.m_Components)
                 if (c is T x) { into.Add(x); if (first) return true; }
             foreach (var ch in t.m_Children) if (Collect(ch, inactive, into, first, false)) return true;

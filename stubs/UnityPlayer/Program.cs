@@ -208,10 +208,11 @@ static partial class Player
 			foreach (var b in ((Component)Resources.Load(t.Name, t)).GetComponentsInChildren<Transform>(true))
 				if (b.name.StartsWith("btn") && !b.GetComponent<BoxCollider2D>()) b.gameObject.AddComponent<BoxCollider2D>();
 		foreach (var b in topBar.menuButtons) b.gameObject.AddComponent<BoxCollider2D>();
+		RunPrefabs();
 	}
 
 	/// <summary>The road pattern lists the modes load (story tiers by their TierMap rows, alleys, challenge tasks, endurance):
-	/// one pattern a road long with no objects, given once (the modes are read when a mission scene loads).</summary>
+	/// one pattern a road long with a few objects (Run.cs), given once (the modes are read when a mission scene loads).</summary>
 	static void PatternLists()
 	{
 		var paths = Enumerable.Range(1, 4).SelectMany(t => Resources.Load<TextAsset>("Patterns/Tier_" + t + "/TierMap").text.Split('\n')
@@ -224,6 +225,7 @@ static partial class Player
 			pattern.transform.SetParent(list, false);
 			pattern.length = RoadLength;
 			pattern.patternType = list.name == "Narrow" ? RoadObjectPattern.ePattern.Narrow : RoadObjectPattern.ePattern.General;
+			PatternElements(pattern);
 		}
 	}
 
@@ -362,7 +364,7 @@ static partial class Player
 		road.pool = new RoadPool { prefabs = Enum.GetValues(typeof(Road.eID)).Cast<Road.eID>().Select(id => new RoadItem { ID = id, prefabName = "Roads/" + id, length = RoadLength }).ToList() };
 		road.gameObject.AddComponent<RoadEffect>();
 		road.gameObject.AddComponent<AmbientEffects>();
-		Root<RoadObjectGenerator>("RoadObjectGenerator");
+		RunScene(cam.GetComponent<CameraLogic>());
 		PatternLists();
 		Gui();
 		Game(typeof(RoadControll));
