@@ -95,8 +95,8 @@ static partial class Player
 	/// <summary>A few elements along a pattern: zombies in the car's lane, pickups, a barrel and a brick beside it.</summary>
 	static void PatternElements(RoadObjectPattern pattern)
 	{
-		var elements = new (RO, float, float)[] { (RO.zombie_normal, 0, 15), (RO.powerup_coin, 0, 25), (RO.zombie_normal, -2, 35), (RO.barrel, 6, 45),
-			(RO.zombie_fat, 5, 50), (RO.zombie_normal, 1, 55), (RO.zombie_jumper, -5, 65), (RO.roadblock_brick, -6, 75), (RO.zombie_striker, 6, 80),
+		var elements = new (RO, float, float)[] { (RO.zombie_normal, 0, 15), (RO.powerup_coin, 0, 25), (RO.zombie_normal, -6, 35), (RO.barrel, 6, 45),
+			(RO.zombie_fat, 5, 50), (RO.zombie_jumper, -5, 65), (RO.roadblock_brick, -6, 75), (RO.zombie_striker, 6, 80),
 			(RO.powerup_fuel, 0, 88), (RO.powerup_nitro, 3, 95) };
 		foreach (var (type, x, z) in elements)
 		{
