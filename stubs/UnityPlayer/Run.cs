@@ -75,6 +75,9 @@ static partial class Player
 			if (particle.px) Object.DestroyImmediate(particle.px.gameObject);
 			particle.px = None<ParticleFix>();
 		}
+		// The reward cards and their particles carry the animations the level-up popup plays.
+		foreach (var n in new[] { 1, 2, 3 }) Resources.Load<GameObject>("RewardItemCards/RewardItemCardParticle_" + n).AddComponent<Animation>();
+		foreach (var n in new[] { 1, 2, 3, 4 }) Resources.Load<GUI_RewardItemCard>("RewardItemCards/Reward_Item_Card_" + n).gameObject.AddComponent<Animation>();
 		var results = Resources.Load<GUI_Results>("GUI_Results");
 		foreach (var f in typeof(GUI_Results).GetFields().Where(f => f.FieldType == typeof(GUI_Results.Comp_Stat)))
 			foreach (var n in new[] { "lbl_value", "lbl_cash" })
