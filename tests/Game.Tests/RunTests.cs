@@ -1,0 +1,91 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// A story run in the start's Mission scene, and the plain physics it rests on.
+public class RunTests
+{
+	public RunTests()
+	{
+		Scenes.Reset();
+		MissionSystem.needToHandleLevelUp = false;
+	}
+
+	// Runs the frames for that many seconds, tapping OK on the controls tutorial as a player would.
+	static void Play(float seconds)
+	{
+		for (int i = 0; i < seconds; i++)
+		{
+			Host.Run(1f);
+			GUI_TutorialIngame tutorial = Object.FindObjectOfType<GUI_TutorialIngame>();
+			if (tutorial != null) Host.Tap(tutorial.btn_ok.gameObject);
+		}
+	}
+
+	[Fact]
+	public void TierOneLevelOneIsPlayedToTheResults()
+	{
+		User.LastSelectedTier = eTier.tier1;
+		User.LastSelectedLevelId = 1;
+		User.ActualMissionLevel[eTier.tier1] = 1;
+		SceneManager.LoadScene(2);
+		Scenes.StepUntil(() => GUI_2D.Instance.Get<GUI_StartGame>() != null && GUI_2D.Instance.Get<GUI_StartGame>().btn_start != null);
+		Host.Run(1f);
+		Host.Tap(GUI_2D.Instance.Get<GUI_StartGame>().btn_start.gameObject);
+
+		GameLogic gl = GameLogic.Instance;
+		Play(15f);
+		Assert.Equal(GameLogic.eState.inprogress, gl.State);
+		Assert.True(gl.DistanceReal > 100f && gl.Score > 0f);
+		Assert.True(gl.vehicle._actualFuel < gl.vehicle.maxFuel);
+		Play(40f);
+		Assert.Equal(GameLogic.eState.endedFuel, gl.State);
+		Assert.True(gl.Kills > 0);
+		Assert.NotNull(Object.FindObjectOfType<GUI_Results>());
+	}
+
+	static BoxCollider Box(string name, Vector3 position, int layer)
+	{
+		BoxCollider box = new GameObject(name).AddComponent<BoxCollider>();
+		box.transform.position = position;
+		box.gameObject.layer = layer;
+		return box;
+	}
+
+	[Fact]
+	public void RaycastHitsTheNearestBoxOnTheMasksLayers()
+	{
+		Box("road", new Vector3(0f, 0f, 5f), 10);
+		BoxCollider far = Box("far", new Vector3(0f, 0f, 10f), 11);
+		Ray ray = new Ray(new Vector3(0f, 0f, -5f), Vector3.forward);
+
+		Assert.True(Physics.Raycast(ray, out RaycastHit hit, 100f, 1 << 11));
+		Assert.Same(far, hit.collider);
+		Assert.Equal(9.5f, hit.point.z, 3);
+		Assert.False(Physics.Raycast(ray, out hit, 9f, 1 << 11));
+	}
+
+	sealed class Counter : MonoBehaviour
+	{
+		public int enters, exits;
+		void OnTriggerEnter(Collider c) { enters++; }
+		void OnTriggerExit(Collider c) { exits++; }
+	}
+
+	[Fact]
+	public void TriggerEnterIsSentOnceWhileABodyOverlapsAndExitWhenItLeaves()
+	{
+		BoxCollider trigger = Box("trigger", Vector3.zero, 0);
+		trigger.isTrigger = true;
+		Counter counter = trigger.gameObject.AddComponent<Counter>();
+		Rigidbody body = Box("body", new Vector3(0f, 0f, -2f), 0).gameObject.AddComponent<Rigidbody>();
+		body.velocity = Vector3.forward * 3f;
+
+		Host.Run(1f);
+		Assert.Equal(1, counter.enters);
+		Assert.Equal(0, counter.exits);
+		Host.Run(1f);
+		Assert.Equal(1, counter.enters);
+		Assert.Equal(1, counter.exits);
+	}
+}
