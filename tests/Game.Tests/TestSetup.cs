@@ -28,6 +28,10 @@ static class Scenes
 		Player.SetUpPrefabs();
 		// A new launch: User loads the empty folder as a new player, and the server link starts logged out.
 		typeof(User).GetMethod("LoadData", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+		// The levels are built once per process: a new launch starts them with no mission progress and no level-up.
+		foreach (GameMode gm in MissionSystem.MissionLevels)
+			Array.Clear(gm.missionParams);
+		MissionSystem.needToHandleLevelUp = false;
 		// Money changes refresh the GUI root's screens; until a scene is loaded, none are open.
 		GameObject gui = new GameObject("GUI_2D");
 		gui.SetActive(false);
@@ -41,9 +45,17 @@ static class Scenes
 		Host.RegisterScene(2, "Endless", Player.MissionScene);
 	}
 
-	/// <summary>Loads the Garage scene as the start does, with the game server stand-in on a free loopback
-	/// port, and steps until the garage's start has logged in.</summary>
+	/// <summary>Loads the Garage scene as the start does, with the game server stand-in, and steps until
+	/// the garage's start has logged in.</summary>
 	public static void Garage()
+	{
+		Server();
+		SceneManager.LoadScene(1);
+		StepUntil(() => ServerCommunication.Instance.IsLoggedIn);
+	}
+
+	/// <summary>The game server stand-in on a free loopback port, as the start gives it.</summary>
+	public static void Server()
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
@@ -52,8 +64,6 @@ static class Scenes
 		server = new GameServerStandIn();
 		server.Start(port);
 		ServerCommunication.URL_game = server.Url;
-		SceneManager.LoadScene(1);
-		StepUntil(() => ServerCommunication.Instance.IsLoggedIn);
 	}
 
 	public static void StepUntil(Func<bool> done)
