@@ -490,7 +490,7 @@ public class GUI_Weapons : GUI_Base
             Util.SetLayerRecursive(weapon.transform, LayerMask.NameToLayer("UI 3D"));
         }
 
-        weapon.GetComponentInChildren<Weapon>().SetStandVisible(false);
+        weapon.GetComponentInChildren<Weapon>(true).SetStandVisible(false);
 
         WeaponDatas wd = WeaponDatas.GetDatas(User.SelectedWeaponType);
         WeaponSaveData wsd = User.GetWeaponSaveData(User.SelectedWeaponType);

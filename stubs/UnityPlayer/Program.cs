@@ -81,10 +81,11 @@ static partial class Player
 		return 0;
 	}
 
-	/// <summary>The newest active object of that name (a path "a/b" as GameObject.Find takes it).</summary>
+	/// <summary>The newest active object of that name (a path "a/b" as GameObject.Find takes it; "name#N" the N-th oldest, as a list's N-th tile).</summary>
 	static GameObject Find(string name)
 	{
 		if (name.Contains('/')) return GameObject.Find(name);
+		if (name.Contains('#')) return Object.FindObjectsOfType<Transform>().Where(t => t.name == name.Split('#')[0]).ElementAtOrDefault(int.Parse(name.Split('#')[1]) - 1)?.gameObject;
 		return Object.FindObjectsOfType<Transform>().LastOrDefault(t => t.name == name)?.gameObject;
 	}
 
@@ -202,6 +203,7 @@ static partial class Player
 		var reward = Resources.Load<GUI_GetReward_2D>("GUI_GetReward_2D");
 		reward.particles.Add(Resources.Load<ParticleSystem>(reward.GetInstanceID() + "/particle"));
 		reward.particles[0].transform.SetParent(reward.transform, false);
+		Screens();
 		// Every screen's buttons carry the 2D collider that taps hit and the layout code sizes.
 		var screens = typeof(GUI_Base).Assembly.GetTypes().Where(t => typeof(GUI_Base).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters);
 		foreach (var t in screens)
@@ -332,6 +334,7 @@ static partial class Player
 		AddLocalization();
 		var rig = Root<GarageCamera>("GarageCamera");
 		rig.cam = MainCamera(rig.transform);
+		rig.gameObject.AddComponent<Animation>();
 		rig.cam.gameObject.AddComponent<LCSocialShareCamera>();
 		Root<GarageLogic>("GarageLogic");
 		var garageSounds = Root<GarageSounds>("GarageSounds");
