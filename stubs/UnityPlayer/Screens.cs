@@ -51,6 +51,7 @@ static partial class Player
 		Entries(custom, "menuLines", tabs - 1);
 		Entries(custom, "menuNotifications", tabs);
 		custom.menuButtonMaterials = Enumerable.Range(0, tabs).Select(i => new Material()).ToArray();
+		PrefabFields(custom, "p_guiCarCustomizationPart");
 
 		foreach (eVehicle v in Enum.GetValues(typeof(eVehicle)))
 			CarMountsAndParts(Resources.Load<Vehicle>("Vehicles/" + v));
