@@ -121,6 +121,7 @@ public class DataTests
 	{
 		User.IsAvatarSet = true;
 		User.Age = 30;
+		Scenes.PastTutorials();
 		Scenes.Garage();
 		Host.Run(3f);
 		GUI_2D.Instance.StartCoroutine(GUI_2D.Instance.ShowIE<GUI_Garage>());
@@ -151,6 +152,7 @@ public class DataTests
 	{
 		User.IsAvatarSet = true;
 		User.Age = 30;
+		Scenes.PastTutorials();
 		Scenes.Garage();
 		Host.Run(3f);
 		VIPSystem.Instance.SetPoints(0);

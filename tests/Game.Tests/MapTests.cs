@@ -14,11 +14,7 @@ public class MapTests
 		User.LastSelectedLevelId = 3;
 		User.IsAvatarSet = true;
 		User.Age = 30;
-		// A player back in the game, past the tutorials that the map starts.
-		User.ForceCompleteTutorial(MenuTutorial.eID.welcome);
-		User.ForceCompleteTutorial(MenuTutorial.eID.upgradeFuel);
-		User.ActualTutorialId = MenuTutorial.eID.none;
-		MenuTutorial.ActualTutorialIdx = 0;
+		Scenes.PastTutorials();
 	}
 
 	// The garage as the start loads it: once the connection window has closed (2 s at least), its start

@@ -13,12 +13,7 @@ public class MenuTests
 		MissionSystem.needToHandleLevelUp = false;
 		User.IsAvatarSet = true;
 		User.Age = 30;
-		// A player past the tutorials that the map starts.
-		foreach (MenuTutorial.eID t in Enum.GetValues(typeof(MenuTutorial.eID)))
-			if (t != MenuTutorial.eID.none)
-				User.ForceCompleteTutorial(t);
-		User.ActualTutorialId = MenuTutorial.eID.none;
-		MenuTutorial.ActualTutorialIdx = 0;
+		Scenes.PastTutorials();
 		PlayerPrefs.SetString("DB_date", DateTime.Now.ToString("yyyyMMdd"));
 		DailyBonus.isActualBonusClaimed = true;
 	}
@@ -74,8 +69,8 @@ public class MenuTests
 		Tap(GUI_2D.Instance.Get<GUI_ForgeStart>().btn_forge_start);
 		Assert.Equal(bronze - GameDatas.FORGE_TOKEN_BRONZE_TO_SILVER, User.Params[RewardType.token_vehicle_bronze]);
 
+		// The timer completes under the open inventory.
 		Tap(inventory.guiForge.slots[0].btnSpeedUpGold);
-		Tap(GUI_2D.Instance.guiTopBar.menuButtons[0]);
 		Assert.NotNull(GUI_2D.Instance.Get<GUI_ForgeFinished>());
 		Assert.Equal(1, User.Params[RewardType.token_vehicle_silver]);
 	}

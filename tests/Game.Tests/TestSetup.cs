@@ -66,6 +66,16 @@ static class Scenes
 		ServerCommunication.URL_game = server.Url;
 	}
 
+	/// <summary>A player back in the game: past every tutorial, with none running.</summary>
+	public static void PastTutorials()
+	{
+		User.ActualTutorialId = MenuTutorial.eID.none;
+		MenuTutorial.ActualTutorialIdx = 0;
+		foreach (MenuTutorial.eID t in Enum.GetValues(typeof(MenuTutorial.eID)))
+			if (t != MenuTutorial.eID.none)
+				User.ForceCompleteTutorial(t);
+	}
+
 	public static void StepUntil(Func<bool> done)
 	{
 		Stopwatch sw = Stopwatch.StartNew();
