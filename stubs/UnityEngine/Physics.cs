@@ -20,7 +20,9 @@ namespace UnityEngine
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 
-        // Force and Acceleration act over one fixed step; Impulse and VelocityChange at once.
+        // Force and Acceleration act over one fixed step; Impulse and VelocityChange at once. An
+        // explosion pushes as a force (mass and fixed step), whatever the mode: the game's blasts
+        // (100000 on a car of mass 1000) are sized for that.
         static Vector3 Change(Vector3 f, ForceMode mode, float mass) => mode switch
         {
             ForceMode.Force => f / mass * Time.fixedDeltaTime,
@@ -38,7 +40,7 @@ namespace UnityEngine
             float dist = d.magnitude;
             if (dist > explosionRadius && explosionRadius > 0) return;
             var dir = (dist > 0 ? d / dist : Vector3.up) + Vector3.up * upwardsModifier;
-            AddForce(dir.normalized * explosionForce * (explosionRadius > 0 ? 1 - dist / explosionRadius : 1), mode);
+            AddForce(dir.normalized * explosionForce * (explosionRadius > 0 ? 1 - dist / explosionRadius : 1), ForceMode.Force);
         }
         public void MovePosition(Vector3 position) => this.position = position;
         public void MoveRotation(Quaternion rot) => rotation = rot;

@@ -1,6 +1,7 @@
 // The start's data for a run in the Mission scene, in its plainest form: the road prefabs' flat ground
-// collider, the car's collider, tag and layer, the road-object prefabs the patterns place, the
-// generator's pools, the patterns' elements, the camera's blood and shakes and the results rows.
+// collider, the car's collider, tag, layer, mass and pickup effect, the road-object prefabs the patterns place, the
+// generator's pools, the patterns' elements, the camera's blood, shakes and hit plane, the HUD's pickup
+// popups and the results rows.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -15,8 +16,8 @@ static partial class Player
 		(RO.zombie_normal, typeof(RoadObject_ZombieNormal)), (RO.zombie_fat, typeof(RoadObject_ZombieFat)),
 		(RO.zombie_jumper, typeof(RoadObject_ZombieJumper)), (RO.zombie_striker, typeof(RoadObject_ZombieStriker)),
 		(RO.barrel, typeof(RoadObject_Barrel)), (RO.roadblock_brick, typeof(RoadObject_Barrier)),
-		(RO.powerup_coin, typeof(RoadObject)), (RO.powerup_fuel, typeof(RoadObject)), (RO.powerup_nitro, typeof(RoadObject)),
-		(RO.powerup_repairkit, typeof(RoadObject)), (RO.supply_crate, typeof(RoadObject)),
+		(RO.powerup_coin, typeof(RoadObject_PowerUp)), (RO.powerup_fuel, typeof(RoadObject_PowerUp)), (RO.powerup_nitro, typeof(RoadObject_PowerUp)),
+		(RO.powerup_repairkit, typeof(RoadObject_PowerUp)), (RO.supply_crate, typeof(RoadObject_PowerUp)),
 	};
 
 	/// <summary>A child of a prefab (an asset, as the prefab is), holding that component.</summary>
@@ -47,6 +48,9 @@ static partial class Player
 		{
 			var car = Resources.Load<Vehicle>("Vehicles/" + v);
 			car.gameObject.tag = "Vehicle";
+			// The car's mass: the jumper's pull and the wreck's blasts are tuned to 1000 (VehiclePhysics).
+			car.GetComponent<Rigidbody>().mass = 1000;
+			car.vehicleEffects.powerupEffects.gameObject.AddComponent<Animation>();
 			Box(car, new Vector3(0, 0.8f, 0), new Vector3(2, 1.6f, 4.5f), LayerMask.NameToLayer("Vehicle"));
 			if (car.connectedZombie) Object.DestroyImmediate(car.connectedZombie.gameObject);
 			car.connectedZombie = None<RoadObject>();
@@ -75,6 +79,10 @@ static partial class Player
 			if (particle.px) Object.DestroyImmediate(particle.px.gameObject);
 			particle.px = None<ParticleFix>();
 		}
+		// The HUD's fuel and armour pickup popups play their animation.
+		var hud = Resources.Load<GUI_HUD>("GUI_HUD");
+		hud.anim_fuel_pickup.AddComponent<Animation>();
+		hud.anim_armor_pickup.AddComponent<Animation>();
 		var results = Resources.Load<GUI_Results>("GUI_Results");
 		foreach (var f in typeof(GUI_Results).GetFields().Where(f => f.FieldType == typeof(GUI_Results.Comp_Stat)))
 			foreach (var n in new[] { "lbl_value", "lbl_cash" })
@@ -89,15 +97,19 @@ static partial class Player
 		sounds.l_sounds2D = Enum.GetNames(typeof(SoundManager.eSoundClip2D)).Select(n => Resources.Load<AudioSource>("Sounds2D/" + n)).ToList();
 		Root<RoadObjectGenerator>("RoadObjectGenerator").pools = RoadObjects.Select(r => new Pool { prefab = { (PoolObject)Resources.Load("RoadObjects/" + r.type, r.kind) }, canGenerateNewObject = true }).ToList();
 		Root<CameraBlood>("CameraBlood");
+		// The hit effect's plane is a mesh (its vertex colours fade).
+		cam.roadObjectHit_effect = Child<HitCameraEffect>(cam, "roadObjectHit_effect");
+		cam.roadObjectHit_effect.plane = Child<MeshFilter>(cam.roadObjectHit_effect, "plane").gameObject.AddComponent<MeshRenderer>();
 		cam.shakeInstances = Enum.GetValues(typeof(CameraLogic.eShakeType)).Cast<object>().Select(_ => new EZCameraShake.CameraShakeParams()).ToList();
 	}
 
-	/// <summary>A few elements along a pattern: zombies in the car's lane, pickups, a barrel and a brick beside it.</summary>
+	/// <summary>A few elements along a pattern: zombies in the car's lane, pickups where the car drives after the start
+	/// (x 2.5), a barrel and a brick beside it.</summary>
 	static void PatternElements(RoadObjectPattern pattern)
 	{
-		var elements = new (RO, float, float)[] { (RO.zombie_normal, 0, 15), (RO.powerup_coin, 0, 25), (RO.zombie_normal, -6, 35), (RO.barrel, 6, 45),
-			(RO.zombie_fat, 5, 50), (RO.zombie_jumper, -5, 65), (RO.roadblock_brick, -6, 75), (RO.zombie_striker, 6, 80),
-			(RO.powerup_fuel, 0, 88), (RO.powerup_nitro, 3, 95) };
+		var elements = new (RO, float, float)[] { (RO.zombie_normal, 0, 15), (RO.zombie_normal, -6, 35), (RO.barrel, 6, 45),
+			(RO.zombie_fat, 5, 50), (RO.powerup_coin, 2.5f, 60), (RO.zombie_jumper, -5, 65), (RO.roadblock_brick, -6, 75), (RO.zombie_striker, 6, 80),
+			(RO.powerup_fuel, 2.5f, 88), (RO.powerup_nitro, 3, 95) };
 		foreach (var (type, x, z) in elements)
 		{
 			var el = Part<RoadObjectPatternElement>(pattern, "element" + z);

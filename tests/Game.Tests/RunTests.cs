@@ -23,22 +23,26 @@ public class RunTests
 		}
 	}
 
-	[Fact]
-	public void TierOneLevelOneIsPlayedToTheResults()
+	// Starts the level from the garage's map, as a player starts it.
+	static GameLogic Start(int level)
 	{
 		User.LastSelectedTier = eTier.tier1;
-		User.LastSelectedLevelId = 1;
-		User.ActualMissionLevel[eTier.tier1] = 1;
-		User.ForceCompleteTutorial(MenuTutorial.eID.welcome);
-		// From the garage's map, as a player starts it.
+		User.LastSelectedLevelId = level;
+		User.ActualMissionLevel[eTier.tier1] = level;
 		Scenes.Garage();
 		Host.Run(3f);
 		Host.Tap(GUI_2D.Instance.guiMap.GetActualStartButton().gameObject);
 		Scenes.StepUntil(() => GUI_2D.Instance.Get<GUI_StartGame>() != null && GUI_2D.Instance.Get<GUI_StartGame>().btn_start != null);
 		Host.Run(1f);
 		Host.Tap(GUI_2D.Instance.Get<GUI_StartGame>().btn_start.gameObject);
+		return GameLogic.Instance;
+	}
 
-		GameLogic gl = GameLogic.Instance;
+	[Fact]
+	public void TierOneLevelOneIsPlayedToTheResults()
+	{
+		User.ForceCompleteTutorial(MenuTutorial.eID.welcome);
+		GameLogic gl = Start(1);
 		Play(15f);
 		Assert.Equal(GameLogic.eState.inprogress, gl.State);
 		Assert.True(gl.DistanceReal > 100f && gl.Score > 0f);
@@ -47,6 +51,40 @@ public class RunTests
 		Assert.Equal(GameLogic.eState.endedFuel, gl.State);
 		Assert.True(gl.Kills > 0);
 		Assert.NotNull(Object.FindObjectOfType<GUI_Results>());
+	}
+
+	[Fact]
+	public void AnArmourDeathPastTheUnlockLevelIsRevivedForGold()
+	{
+		Scenes.PastTutorials();
+		User.Params[RewardType.gold] = GameDatas.REVIVE_GOLD_1;
+		GameLogic gl = Start(GameDatas.REVIVE_UNLOCKLEVEL.levelID + 1);
+		Play(4f);
+		gl.AddArmor(-gl.vehicle._actualArmor);
+		Host.Run(0.1f);
+		Assert.Equal(GameLogic.eState.endedArmor, gl.State);
+		Scenes.StepUntil(() => GUI_2D.Instance.Get<GUI_Revive>() != null);
+		Host.Run(1f);
+		Host.Tap(GUI_2D.Instance.Get<GUI_Revive>().compGold.btn.gameObject);
+		Host.Run(2f);
+
+		Assert.Equal(GameLogic.eState.inprogress, gl.State);
+		Assert.Equal(0, User.Params[RewardType.gold]);
+		float z = gl.vehicle.transform.position.z;
+		Host.Run(1f);
+		Assert.True(gl.vehicle.transform.position.z > z + 10f);
+		Assert.NotNull(gl.roadGenerator.GetRoad(gl.vehicle.transform.position.z));
+	}
+
+	[Fact]
+	public void ACoinTheCarDrivesIntoIsCollectedAndLeavesTheRoad()
+	{
+		Scenes.PastTutorials();
+		GameLogic gl = Start(1);
+		RoadObject_PowerUp coin = Object.FindObjectOfType<RoadObject_PowerUp>();
+		Assert.Equal(RoadObject.eRoadObjectType.powerup_coin, coin.type);
+		Scenes.StepUntil(() => gl.CoinsCollected == 1);
+		Assert.False(coin.isActive);
 	}
 
 	static BoxCollider Box(string name, Vector3 position, int layer)
@@ -94,3 +132,5 @@ public class RunTests
 		Assert.Equal(1, counter.exits);
 	}
 }
+
+
