@@ -1,7 +1,7 @@
 // The start's data for a run in the Mission scene, in its plainest form: the road prefabs' flat ground
 // collider, the car's collider, tag, layer, mass and pickup effect, the road-object prefabs the patterns place, the
 // generator's pools, the patterns' elements, the camera's blood, shakes and hit plane, the HUD's pickup
-// popups and the results rows.
+// popups and the results rows and crate reward.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -84,6 +84,9 @@ static partial class Player
 		hud.anim_fuel_pickup.AddComponent<Animation>();
 		hud.anim_armor_pickup.AddComponent<Animation>();
 		var results = Resources.Load<GUI_Results>("GUI_Results");
+		// The supply crate's reward and its items play their animations.
+		results.go_Crate_Reward.AddComponent<Animation>();
+		results.gui_Reward_Item.gameObject.AddComponent<Animation>();
 		foreach (var f in typeof(GUI_Results).GetFields().Where(f => f.FieldType == typeof(GUI_Results.Comp_Stat)))
 			foreach (var n in new[] { "lbl_value", "lbl_cash" })
 				Part<TextMesh>(((GUI_Results.Comp_Stat)f.GetValue(results)).go.transform, n);

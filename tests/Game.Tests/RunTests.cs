@@ -51,6 +51,8 @@ public class RunTests
 		Assert.Equal(GameLogic.eState.endedFuel, gl.State);
 		Assert.True(gl.Kills > 0);
 		Assert.NotNull(Object.FindObjectOfType<GUI_Results>());
+		// The level's objectives (its distance first) counted during play.
+		Assert.True(MissionSystem.GetLevel(eTier.tier1, 1).missionParams[0] > 0f);
 	}
 
 	[Fact]
@@ -63,8 +65,8 @@ public class RunTests
 		gl.AddArmor(-gl.vehicle._actualArmor);
 		Host.Run(0.1f);
 		Assert.Equal(GameLogic.eState.endedArmor, gl.State);
-		Scenes.StepUntil(() => GUI_2D.Instance.Get<GUI_Revive>() != null);
-		Host.Run(1f);
+		// The offer takes taps once it has shown.
+		Scenes.StepUntil(() => GUI_2D.Instance.Get<GUI_Revive>() is GUI_Revive r && r.isShown && r.inputEnabled);
 		Host.Tap(GUI_2D.Instance.Get<GUI_Revive>().compGold.btn.gameObject);
 		Host.Run(2f);
 
@@ -132,5 +134,3 @@ public class RunTests
 		Assert.Equal(1, counter.exits);
 	}
 }
-
-
