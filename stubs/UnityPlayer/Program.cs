@@ -223,6 +223,7 @@ static partial class Player
 		reward.particles[0].transform.SetParent(reward.transform, false);
 		Menus();
 		Screens();
+		Popups();
 		// Every screen's buttons carry the 2D collider that taps hit and the layout code sizes.
 		var screens = typeof(GUI_Base).Assembly.GetTypes().Where(t => typeof(GUI_Base).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters);
 		foreach (var t in screens)
