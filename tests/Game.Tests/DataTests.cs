@@ -172,10 +172,10 @@ public class DataTests
 		Host.Run(2f);
 		Host.Tap(GUI_2D.Instance.Get<GUI_GetReward_2D>().btn_ok.gameObject);
 		Host.Run(2f);
-		Assert.NotNull(GUI_2D.Instance.Get<GUI_VIPLevelUp>());
-
-		GUI_2D.Instance.StartCoroutine(GUI_2D.Instance.CloseIE<GUI_VIPLevelUp>());
+		// Its show clip played, so its OK button takes the tap.
+		Host.Tap(GUI_2D.Instance.Get<GUI_VIPLevelUp>().btn_ok.gameObject);
 		Host.Run(1f);
+		Assert.Null(GUI_2D.Instance.Get<GUI_VIPLevelUp>());
 		Host.Tap(GUI_2D.Instance.guiMap.GetActualStartButton().gameObject);
 		Host.Run(2f);
 		Vehicle car = GameLogic.Instance.vehicle;
