@@ -376,9 +376,12 @@ static partial class Player
 	internal static void MissionScene()
 	{
 		AddLocalization();
+		// The camera sits under CameraLogic's rig (the turret takes the camera and turns the rig off).
 		var cam = MainCamera();
 		cam.gameObject.AddComponent<ZZPostEffect>();
-		cam.gameObject.AddComponent<CameraLogic>().vehicle = None<Vehicle>();
+		var rig = Root<CameraLogic>("CameraLogic");
+		cam.transform.SetParent(rig.transform, false);
+		rig.vehicle = None<Vehicle>();
 		Sounds();
 		Root<ParticleManager>("ParticleManager").pools = Enum.GetNames(typeof(eParticle)).Select(n => Pool<ZParticle>("Particles/" + n)).ToList();
 		Root<DeadBodyPool>("DeadBodyPool").pool = Pool<PoolObject>("DeadBody");
@@ -391,8 +394,9 @@ static partial class Player
 		road.pool = new RoadPool { prefabs = Enum.GetValues(typeof(Road.eID)).Cast<Road.eID>().Select(id => new RoadItem { ID = id, prefabName = "Roads/" + id, length = RoadLength }).ToList() };
 		road.gameObject.AddComponent<RoadEffect>();
 		road.gameObject.AddComponent<AmbientEffects>();
-		RunScene(cam.GetComponent<CameraLogic>());
+		RunScene(rig);
 		PatternLists();
+		Turret();
 		Gui();
 		Game(typeof(RoadControll));
 	}

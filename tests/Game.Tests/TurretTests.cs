@@ -1,0 +1,58 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The turret arena (tier 1, level 9) played through the start's Mission scene.
+public class TurretTests
+{
+	public TurretTests()
+	{
+		Scenes.Reset();
+		User.IsAvatarSet = true;
+		User.Age = 30;
+		Scenes.PastTutorials();
+	}
+
+	[Fact]
+	public void TheTurretShootsWhereTheFingerAimsAndEachKillPaysItsCoins()
+	{
+		User.LastSelectedTier = eTier.tier1;
+		User.LastSelectedLevelId = 9;
+		User.ActualMissionLevel[eTier.tier1] = 9;
+		Scenes.Garage();
+		Host.Run(3f);
+		Host.Tap(GUI_2D.Instance.guiMap.GetActualStartButton().gameObject);
+		Scenes.StepUntil(() => GUI_2D.Instance.Get<GUI_StartGame>() != null && GUI_2D.Instance.Get<GUI_StartGame>().btn_start != null);
+		Host.Run(1f);
+		Host.Tap(GUI_2D.Instance.Get<GUI_StartGame>().btn_start.gameObject);
+		GameLogic gl = GameLogic.Instance;
+		GameObject fire = gl.hud.btn_turret_fire.gameObject;
+		int coins = User.Params[RewardType.coin];
+
+		// Straight ahead: the two zombies in the lane.
+		for (int i = 0; i < 50 && gl.Kills < 2; i++)
+		{
+			Host.Run(0.1f);
+			Host.Tap(fire);
+		}
+
+		Assert.Equal(2, gl.Kills);
+		// A finger dragged right on the fire button turns the turret to the zombie beside the lane.
+		Host.Drag(fire, 190f, 0f);
+		while (gl.State == GameLogic.eState.inprogress)
+		{
+			Host.Run(0.1f);
+			Host.Tap(fire);
+		}
+		Assert.Equal(3, gl.Kills);
+		Assert.Equal(GameLogic.eState.turretFinished, gl.State);
+		Host.Run(4f);
+		GUI_Results_Turret results = GUI_2D.Instance.Get<GUI_Results_Turret>();
+		Assert.NotNull(results);
+		Assert.Equal(coins + 3 * 10, User.Params[RewardType.coin]);
+
+		Host.Tap(results.btn_restart.gameObject);
+		Scenes.StepUntil(() => GameLogic.Instance != null && GameLogic.Instance != gl);
+		Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
+	}
+}
