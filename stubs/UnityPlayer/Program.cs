@@ -231,6 +231,7 @@ static partial class Player
 		foreach (var b in topBar.menuButtons) b.gameObject.AddComponent<BoxCollider2D>();
 		AgeVerification();
 		RunPrefabs();
+		WeaponPrefabs();
 	}
 
 	/// <summary>The road pattern lists the modes load (story tiers by their TierMap rows, alleys, challenge tasks, endurance):

@@ -1,0 +1,43 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// A run with a bought weapon, fired from the HUD's weapon button through the start's Mission scene.
+public class WeaponTests
+{
+	public WeaponTests()
+	{
+		Scenes.Reset();
+		User.IsAvatarSet = true;
+		User.Age = 30;
+		Scenes.PastTutorials();
+	}
+
+	[Fact]
+	public void TheBoughtShotgunShootsZombiesFromTheHudAndUsesItsAmmo()
+	{
+		// Level 7 counts the zombies shot (ShootXZombies).
+		User.LastSelectedTier = eTier.tier1;
+		User.LastSelectedLevelId = 7;
+		User.ActualMissionLevel[eTier.tier1] = 7;
+		User.AddWeapon(ePartType.weapon_shotgun);
+		User.SelectedWeaponType = ePartType.weapon_shotgun;
+		int ammo = User.GetAmmo(ePartType.weapon_shotgun);
+		Scenes.Garage();
+		Host.Run(3f);
+		Host.Tap(GUI_2D.Instance.guiMap.GetActualStartButton().gameObject);
+		Scenes.StepUntil(() => GUI_2D.Instance.Get<GUI_StartGame>() != null && GUI_2D.Instance.Get<GUI_StartGame>().btn_start != null);
+		Host.Run(1f);
+		Host.Tap(GUI_2D.Instance.Get<GUI_StartGame>().btn_start.gameObject);
+		GameLogic gl = GameLogic.Instance;
+		int shot = gl.gameMode.missions.FindIndex(m => m.type == Mission.eType.ShootXZombies);
+
+		Host.Run(3f);
+		Host.Tap(gl.hud.btn_weapon.gameObject);
+		Host.Run(3f);
+		Assert.True(gl.gameMode.missionParams[shot] > 0);
+		Assert.Equal(ammo - 1, gl.vehicle.GetEquipedWeapon().magazines);
+		Scenes.StepUntil(() => GUI_2D.Instance.Get<GUI_Results>() != null);
+		Assert.Equal(ammo - 1, User.GetAmmo(ePartType.weapon_shotgun));
+	}
+}
