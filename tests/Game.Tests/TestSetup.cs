@@ -28,6 +28,8 @@ static class Scenes
 		Player.SetUpPrefabs();
 		// A new launch: User loads the empty folder as a new player, and the server link starts logged out.
 		typeof(User).GetMethod("LoadData", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+		// The VIP level kept from the last test's player is worked out again for the new one.
+		VIPSystem.Instance.Init();
 		// The levels are built once per process: a new launch starts them with no mission progress and no level-up.
 		foreach (GameMode gm in MissionSystem.MissionLevels)
 			Array.Clear(gm.missionParams);
