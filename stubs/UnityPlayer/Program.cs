@@ -232,6 +232,7 @@ static partial class Player
 		foreach (var b in topBar.menuButtons) b.gameObject.AddComponent<BoxCollider2D>();
 		AgeVerification();
 		RunPrefabs();
+		WeaponPrefabs();
 	}
 
 	/// <summary>The road pattern lists the modes load (story tiers by their TierMap rows, alleys, challenge tasks, endurance):
@@ -377,9 +378,12 @@ static partial class Player
 	internal static void MissionScene()
 	{
 		AddLocalization();
+		// The camera sits under CameraLogic's rig (the turret takes the camera and turns the rig off).
 		var cam = MainCamera();
 		cam.gameObject.AddComponent<ZZPostEffect>();
-		cam.gameObject.AddComponent<CameraLogic>().vehicle = None<Vehicle>();
+		var rig = Root<CameraLogic>("CameraLogic");
+		cam.transform.SetParent(rig.transform, false);
+		rig.vehicle = None<Vehicle>();
 		Sounds();
 		Root<ParticleManager>("ParticleManager").pools = Enum.GetNames(typeof(eParticle)).Select(n => Pool<ZParticle>("Particles/" + n)).ToList();
 		Root<DeadBodyPool>("DeadBodyPool").pool = Pool<PoolObject>("DeadBody");
@@ -392,8 +396,9 @@ static partial class Player
 		road.pool = new RoadPool { prefabs = Enum.GetValues(typeof(Road.eID)).Cast<Road.eID>().Select(id => new RoadItem { ID = id, prefabName = "Roads/" + id, length = RoadLength }).ToList() };
 		road.gameObject.AddComponent<RoadEffect>();
 		road.gameObject.AddComponent<AmbientEffects>();
-		RunScene(cam.GetComponent<CameraLogic>());
+		RunScene(rig);
 		PatternLists();
+		Turret();
 		Gui();
 		Game(typeof(RoadControll));
 	}
