@@ -231,6 +231,7 @@ static partial class Player
 		foreach (var b in topBar.menuButtons) b.gameObject.AddComponent<BoxCollider2D>();
 		AgeVerification();
 		RunPrefabs();
+		ModePrefabs();
 	}
 
 	/// <summary>The road pattern lists the modes load (story tiers by their TierMap rows, alleys, challenge tasks, endurance):
@@ -392,6 +393,7 @@ static partial class Player
 		road.gameObject.AddComponent<RoadEffect>();
 		road.gameObject.AddComponent<AmbientEffects>();
 		RunScene(cam.GetComponent<CameraLogic>());
+		ModeScene(cam.GetComponent<CameraLogic>());
 		PatternLists();
 		Gui();
 		Game(typeof(RoadControll));
