@@ -76,7 +76,7 @@ public static class MissionSystem
 		List<GMChallenge.Task> tasks = new List<GMChallenge.Task>();
 		for (int i = 0; i < distances.Length; i++)
 		{
-			List<Mission> missions = new List<Mission> { new Mission(Mission.eType.Distance, distances[i], 0, distances[i], true) };
+			List<Mission> missions = new List<Mission> { new Mission(Mission.eType.Distance, distances[i], 0, 0, true) };
 			if (rule != Mission.eType.NoEvent)
 				missions.Add(new Mission(rule, ruleParam, 0, distances[i], true));
 			LevelUpReward reward = new LevelUpReward { { RewardType.coin, 1000 * (i + 1) }, { RewardType.gold, 5 * (i + 1) } };
