@@ -1,8 +1,11 @@
 // Stand-in for the game's own server (the game.php behind ServerCommunication.URL_game): answers the
 // form POSTs of ServerCommunication (cmd 1002-1013) with Base64 of gzipped JSON, the way
 // ServerCommunication.WaitForRequest decodes them, from users, saves, scores, challenge counts and device
-// tokens that clients sent before and that it keeps in memory for the run. Start: `dotnet run --project
-// stubs/Server [port]` (default 8787), or new GameServerStandIn().Start(port) from a test or the start.
+// tokens that clients sent before and that it keeps in memory for the run. A league day ends at each
+// midnight UTC (or each GAME_SERVER_LEAGUE_SECONDS seconds since the epoch): each level's group is ranked,
+// and each player in it gets its position at the next login or rewards request, with the scores reset.
+// Start: `dotnet run --project stubs/Server [port]` (default 8787), or new GameServerStandIn().Start(port)
+// from a test or the start.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -23,6 +26,9 @@ public class GameServerStandIn
 	readonly Dictionary<int, Player> users = new();
 	readonly Dictionary<string, Save> saves = new();                       // by Facebook id
 	readonly Dictionary<int, Dictionary<int, double>> scores = new();      // level -> user -> best score
+	readonly Dictionary<int, List<Dictionary<string, object>>> rewards = new();   // user -> positions of the ended league day
+	readonly long leagueSeconds = long.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_LEAGUE_SECONDS"), out long s) && s > 0 ? s : 86400;
+	long leagueDay;
 	int nextID = 1;
 	HttpListener listener;
 	Thread thread;
@@ -43,11 +49,29 @@ public class GameServerStandIn
 		listener = new HttpListener();
 		listener.Prefixes.Add(Url);
 		listener.Start();
+		leagueDay = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / leagueSeconds;
 		thread = new Thread(Serve) { IsBackground = true };
 		thread.Start();
 	}
 
 	public string DeviceToken(int userID) => users.TryGetValue(userID, out Player p) ? p.Token : null;
+
+	/// <summary>Ends the league day: each level's group is ranked by score (those with none get no position), and its scores start again.</summary>
+	public void EndLeagueDay()
+	{
+		foreach (var (level, board) in scores)
+		{
+			int position = 0;
+			foreach (var (user, _) in board.OrderByDescending(e => e.Value))
+			{
+				if (!rewards.TryGetValue(user, out var list))
+					rewards[user] = list = new();
+				if (board[user] > 0)
+					list.Add(new Dictionary<string, object> { ["levelID"] = level, ["leagueID"] = 1, ["position"] = position++ });
+			}
+		}
+		scores.Clear();
+	}
 
 	public void Stop()
 	{
@@ -81,6 +105,11 @@ public class GameServerStandIn
 		string Get(string key) => f.TryGetValue(key, out string v) ? v : "";
 		int Int(string key) => int.TryParse(Get(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : -1;
 
+		if (DateTimeOffset.UtcNow.ToUnixTimeSeconds() / leagueSeconds != leagueDay)
+		{
+			EndLeagueDay();
+			leagueDay = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / leagueSeconds;
+		}
 		int cmd = Int("cmd");
 		int id = Int("userID");
 		if (id < 1 && cmd == 1004)
@@ -101,12 +130,14 @@ public class GameServerStandIn
 					data["cc"] = p.Challenges.Select(c => new Dictionary<string, object> { ["i"] = c.Key,
 						["sl"] = c.Value.ToDictionary(s => (s.Key + 1).ToString(CultureInfo.InvariantCulture), s => (object)s.Value) }).ToList();
 				data["bal"] = new Dictionary<string, object>();   // no balance update: the client keeps its own
+				LeagueRewards(id, data);
 				break;
 			case 1005: // update user
 				if (f.ContainsKey("un")) p.Name = Get("un");
 				if (f.ContainsKey("ua")) p.Avatar = Int("ua");
 				break;
-			case 1006: // user rewards: no league week ends in the stand-in, so there are none
+			case 1006: // user rewards: the positions of the ended league day, once
+				LeagueRewards(id, data);
 				break;
 			case 1007: // challenge count
 				if (!p.Challenges.TryGetValue(Int("l"), out Dictionary<int, int> stages))
@@ -159,6 +190,15 @@ public class GameServerStandIn
 				return Reply(id, 1, null);
 		}
 		return Reply(id, 0, data);
+	}
+
+	/// <summary>The player's positions in the ended league day ("r"), with the reset of its best scores ("rs"), sent once.</summary>
+	void LeagueRewards(int id, Dictionary<string, object> data)
+	{
+		if (!rewards.Remove(id, out var list))
+			return;
+		data["r"] = list;
+		data["rs"] = "1";
 	}
 
 	static Dictionary<string, object> Reply(int id, int errorCode, object data) => new()

@@ -1,0 +1,120 @@
+using UnityEngine;
+using Xunit;
+
+// The endurance and challenge modes, started from the garage map's panels with a ticket and played in
+// the start's Mission scene to their results, with the server stand-in's replies.
+public class ModeTests
+{
+	public ModeTests()
+	{
+		Scenes.Reset();
+		User.IsAvatarSet = true;
+		User.Age = 30;
+		User.ActualMissionLevel[eTier.tier1] = 10;
+		Scenes.PastTutorials();
+		// Today's daily bonus is claimed, so its popup does not come before the modes' own.
+		PlayerPrefs.SetString("DB_date", System.DateTime.Now.ToString("yyyyMMdd"));
+		DailyBonus.isActualBonusClaimed = true;
+	}
+
+	// Opens the mode's panel on the map and starts its run, a video paying for the ticket when there is none.
+	static GameLogic StartFromMap(System.Func<GUI_Map, Transform> modeButton, System.Func<GUI_NotEnoughPopup, Transform> videoButton)
+	{
+		Scenes.Garage();
+		Host.Run(3f);
+		Host.Tap(modeButton(GUI_2D.Instance.guiMap).gameObject);
+		Host.Tap(GUI_2D.Instance.guiMap.GetActualStartButton().gameObject);
+		Scenes.StepUntil(() => GUI_2D.Instance.Get<GUI_StartGame>() != null && GUI_2D.Instance.Get<GUI_StartGame>().btn_start != null);
+		Host.Run(1f);
+		Host.Tap(GUI_2D.Instance.Get<GUI_StartGame>().btn_start.gameObject);
+		Host.Run(1f);
+		if (GUI_2D.Instance.Get<GUI_NotEnoughPopup>() != null)
+		{
+			Host.Tap(videoButton(GUI_2D.Instance.Get<GUI_NotEnoughPopup>()).gameObject);
+			Host.Run(3f);
+			Host.Tap(GUI_2D.Instance.Get<GUI_GetReward_2D>().btn_ok.gameObject);
+			Host.Run(1f);
+			Host.Tap(GUI_2D.Instance.Get<GUI_StartGame>().btn_start.gameObject);
+		}
+		return GameLogic.Instance;
+	}
+
+	// Runs the frames until that results screen shows, tapping OK on the controls tutorial as a player would.
+	static T PlayTo<T>() where T : GUI_Base
+	{
+		for (int i = 0; i < 60 && GUI_2D.Instance.Get<T>() == null; i++)
+		{
+			Host.Run(1f);
+			GUI_TutorialIngame tutorial = Object.FindObjectOfType<GUI_TutorialIngame>();
+			if (tutorial != null) Host.Tap(tutorial.btn_ok.gameObject);
+		}
+		Host.Run(2f);
+		return GUI_2D.Instance.Get<T>();
+	}
+
+	[Fact]
+	public void AnEnduranceRunKeepsItsBestScoreRanksInTheGroupAndTheLeagueDayPaysItsPosition()
+	{
+		GMEndurance gm = (GMEndurance)MissionSystem.GetLevel(eTier.gm_endurance, 20001);
+		GameLogic gl = StartFromMap(m => m.btn_endurances, p => p.btnWatchVideoEnduranceTicket);
+		GUI_Results_Endurance results = PlayTo<GUI_Results_Endurance>();
+
+		Assert.Equal(GameLogic.eState.enduranceEnded, gl.State);
+		Assert.Equal(0, User.Params[RewardType.enduranceTicket]);
+		Assert.True(gm.BestScore > 1000f);
+		// The score went to the server (1002), and the group it sent back (1003) ranks the player first.
+		Assert.Equal("#1", results.rankingSlots[0].lbl_rank.text);
+		Assert.True(results.rankingSlots[0].go_me.activeSelf);
+		Assert.Equal(string.Empty, results.rankingSlots[1].lbl_rank.text);
+
+		Host.Tap(results.btn_back.gameObject);
+		Scenes.StepUntil(() => GUI_2D.Instance != null && GUI_2D.Instance.guiMap != null);
+		Host.Run(3f);
+		GUI_Map_InfoPanel_Endurance panel = GUI_2D.Instance.guiMap.guiEnduranceInfo;
+		Assert.Same(panel, GUI_2D.Instance.guiMap.currentInfoGUI);
+		Assert.Equal("#1", panel.rankingSlots[0].lbl_rank.text);
+
+		// The league day ends; back in the game, the player's first place pays its reward.
+		int coins = User.Params[RewardType.coin];
+		Scenes.server.EndLeagueDay();
+		Host.ApplicationPause(true);
+		Host.ApplicationPause(false);
+		Scenes.StepUntil(() => GUI_2D.Instance.Get<GUI_GetReward_Endurance>() != null);
+		Assert.Equal("#1", GUI_2D.Instance.Get<GUI_GetReward_Endurance>().lbl_rank.text);
+		Assert.Equal(coins + gm.coinRewards[1][0], User.Params[RewardType.coin]);
+		Assert.Equal(0f, gm.BestScore);
+	}
+
+	[Fact]
+	public void AChallengeRunReachingItsDistanceAdvancesTheChallengeLevel()
+	{
+		GMChallenge gm = (GMChallenge)MissionSystem.GetLevel(eTier.gm_challenge, 10001);
+		GameLogic gl = StartFromMap(m => m.btn_challenges, p => p.btnWatchVideoChallengeTicket);
+		GUI_Results_Challenge results = PlayTo<GUI_Results_Challenge>();
+
+		Assert.Equal(GameLogic.eState.challengeCompleted, gl.State);
+		Assert.True(results.goCompleted.activeSelf);
+		Assert.Equal(0, User.Params[RewardType.challengeTicket]);
+		Assert.Equal(1, gm.ActualLevel);
+		Assert.Equal(1, ChallengeManager.Instance.GetChallengeComplete(10001, 0).Count);
+
+		Host.Tap(results.btn_continue.gameObject);
+		Scenes.StepUntil(() => GUI_2D.Instance != null && GUI_2D.Instance.Get<GUI_ChallengeCompleted>() != null);
+	}
+
+	[Fact]
+	public void TheClearRoadChallengeFailsWhenAZombieIsLeftBehindAlive()
+	{
+		User.ActualMissionLevel[eTier.tier1] = 36;
+		User.Params[RewardType.challengeTicket] = 1;
+		User.ActualChallengeLevel = 10006;
+		GameLogic gl = StartFromMap(m => m.btn_challenges, p => p.btnWatchVideoChallengeTicket);
+		Assert.NotNull(ClearRoadDeadline.instance);
+		GUI_Results_Challenge results = PlayTo<GUI_Results_Challenge>();
+
+		Assert.Equal(GameLogic.eState.challengeFailed, gl.State);
+		Assert.True(gl.DistanceReal < 500f);
+		Assert.True(results.goFailed.activeSelf);
+		Assert.Equal(0, ((GMChallenge)MissionSystem.GetLevel(eTier.gm_challenge, 10006)).ActualLevel);
+	}
+}
