@@ -233,6 +233,7 @@ static partial class Player
 		AgeVerification();
 		RunPrefabs();
 		WeaponPrefabs();
+		ModePrefabs();
 	}
 
 	/// <summary>The road pattern lists the modes load (story tiers by their TierMap rows, alleys, challenge tasks, endurance):
@@ -397,6 +398,7 @@ static partial class Player
 		road.gameObject.AddComponent<RoadEffect>();
 		road.gameObject.AddComponent<AmbientEffects>();
 		RunScene(rig);
+		ModeScene();
 		PatternLists();
 		Turret();
 		Gui();
