@@ -69,7 +69,9 @@ public static class MissionSystem
 
 	/// <summary>
 	/// A challenge of one task per distance: reach the distance in one run, keeping to the rule
-	/// mission on the way (NoEvent for none).
+	/// mission on the way (NoEvent for none). A rule to keep (don't..., kill all) holds for the
+	/// whole run, as a window ending at the distance fails it on the frame the distance is reached;
+	/// a count to reach (kill 50) must be done by the distance.
 	/// </summary>
 	static GMChallenge Challenge(int id, int reqLevel, Mission.eType rule, float ruleParam, params float[] distances)
 	{
@@ -78,7 +80,7 @@ public static class MissionSystem
 		{
 			List<Mission> missions = new List<Mission> { new Mission(Mission.eType.Distance, distances[i], 0, 0, true) };
 			if (rule != Mission.eType.NoEvent)
-				missions.Add(new Mission(rule, ruleParam, 0, distances[i], true));
+				missions.Add(new Mission(rule, ruleParam, 0, rule == Mission.eType.KillZombies ? distances[i] : 0, true));
 			LevelUpReward reward = new LevelUpReward { { RewardType.coin, 1000 * (i + 1) }, { RewardType.gold, 5 * (i + 1) } };
 			tasks.Add(new GMChallenge.Task(missions.ToArray(), distances[i], "CHALLENGE_" + id + "_task", Util.FormatFloat(distances[i] / 1000f), "CHALLENGE_" + id + "_special", reward));
 		}

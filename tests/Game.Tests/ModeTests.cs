@@ -103,6 +103,19 @@ public class ModeTests
 	}
 
 	[Fact]
+	public void AChallengeKeptToItsRuleCompletesWhenItsDistanceIsReached()
+	{
+		User.ActualMissionLevel[eTier.tier1] = 12;
+		User.Params[RewardType.challengeTicket] = 1;
+		User.ActualChallengeLevel = 10002;
+		GameLogic gl = StartFromMap(m => m.btn_challenges, p => p.btnWatchVideoChallengeTicket);
+		PlayTo<GUI_Results_Challenge>();
+
+		Assert.Equal(GameLogic.eState.challengeCompleted, gl.State);
+		Assert.Equal(1, ((GMChallenge)MissionSystem.GetLevel(eTier.gm_challenge, 10002)).ActualLevel);
+	}
+
+	[Fact]
 	public void TheClearRoadChallengeFailsWhenAZombieIsLeftBehindAlive()
 	{
 		User.ActualMissionLevel[eTier.tier1] = 36;
