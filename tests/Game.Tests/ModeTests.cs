@@ -39,6 +39,15 @@ public class ModeTests
 		return GameLogic.Instance;
 	}
 
+	// A later challenge, with a ticket, from the map of a player at that tier-1 level.
+	static GameLogic StartChallenge(int levelID, int tierLevel)
+	{
+		User.ActualMissionLevel[eTier.tier1] = tierLevel;
+		User.Params[RewardType.challengeTicket] = 1;
+		User.ActualChallengeLevel = levelID;
+		return StartFromMap(m => m.btn_challenges, p => p.btnWatchVideoChallengeTicket);
+	}
+
 	// Runs the frames until that results screen shows, tapping OK on the controls tutorial as a player would.
 	static T PlayTo<T>() where T : GUI_Base
 	{
@@ -105,10 +114,7 @@ public class ModeTests
 	[Fact]
 	public void AChallengeKeptToItsRuleCompletesWhenItsDistanceIsReached()
 	{
-		User.ActualMissionLevel[eTier.tier1] = 12;
-		User.Params[RewardType.challengeTicket] = 1;
-		User.ActualChallengeLevel = 10002;
-		GameLogic gl = StartFromMap(m => m.btn_challenges, p => p.btnWatchVideoChallengeTicket);
+		GameLogic gl = StartChallenge(10002, 12);
 		PlayTo<GUI_Results_Challenge>();
 
 		Assert.Equal(GameLogic.eState.challengeCompleted, gl.State);
@@ -118,10 +124,7 @@ public class ModeTests
 	[Fact]
 	public void TheClearRoadChallengeFailsWhenAZombieIsLeftBehindAlive()
 	{
-		User.ActualMissionLevel[eTier.tier1] = 36;
-		User.Params[RewardType.challengeTicket] = 1;
-		User.ActualChallengeLevel = 10006;
-		GameLogic gl = StartFromMap(m => m.btn_challenges, p => p.btnWatchVideoChallengeTicket);
+		GameLogic gl = StartChallenge(10006, 36);
 		Assert.NotNull(ClearRoadDeadline.instance);
 		GUI_Results_Challenge results = PlayTo<GUI_Results_Challenge>();
 
