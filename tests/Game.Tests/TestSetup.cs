@@ -34,6 +34,13 @@ static class Scenes
 		foreach (GameMode gm in MissionSystem.MissionLevels)
 			Array.Clear(gm.missionParams);
 		MissionSystem.needToHandleLevelUp = false;
+		// And no achievement progress (the table is built once, by its static constructor).
+		var achievements = (System.Collections.Generic.Dictionary<eAchievement, GameAchievement>)typeof(AchievementSystem).GetField("achievements", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		foreach (GameAchievement a in achievements.Values)
+		{
+			a.currentValue = 0;
+			a.isRewardClaimed = false;
+		}
 		// Money changes refresh the GUI root's screens; until a scene is loaded, none are open.
 		GameObject gui = new GameObject("GUI_2D");
 		gui.SetActive(false);
