@@ -23,10 +23,7 @@ public class ModeTests
 		Scenes.Garage();
 		Host.Run(3f);
 		Host.Tap(modeButton(GUI_2D.Instance.guiMap).gameObject);
-		Host.Tap(GUI_2D.Instance.guiMap.GetActualStartButton().gameObject);
-		Scenes.StepUntil(() => GUI_2D.Instance.Get<GUI_StartGame>() != null && GUI_2D.Instance.Get<GUI_StartGame>().btn_start != null);
-		Host.Run(1f);
-		Host.Tap(GUI_2D.Instance.Get<GUI_StartGame>().btn_start.gameObject);
+		Scenes.StartFromMap();
 		Host.Run(1f);
 		if (GUI_2D.Instance.Get<GUI_NotEnoughPopup>() != null)
 		{

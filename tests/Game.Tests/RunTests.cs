@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 // A story run in the start's Mission scene, and the plain physics it rests on.
@@ -23,26 +22,11 @@ public class RunTests
 		}
 	}
 
-	// Starts the level from the garage's map, as a player starts it.
-	static GameLogic Start(int level)
-	{
-		User.LastSelectedTier = eTier.tier1;
-		User.LastSelectedLevelId = level;
-		User.ActualMissionLevel[eTier.tier1] = level;
-		Scenes.Garage();
-		Host.Run(3f);
-		Host.Tap(GUI_2D.Instance.guiMap.GetActualStartButton().gameObject);
-		Scenes.StepUntil(() => GUI_2D.Instance.Get<GUI_StartGame>() != null && GUI_2D.Instance.Get<GUI_StartGame>().btn_start != null);
-		Host.Run(1f);
-		Host.Tap(GUI_2D.Instance.Get<GUI_StartGame>().btn_start.gameObject);
-		return GameLogic.Instance;
-	}
-
 	[Fact]
 	public void TierOneLevelOneIsPlayedToTheResults()
 	{
 		User.ForceCompleteTutorial(MenuTutorial.eID.welcome);
-		GameLogic gl = Start(1);
+		GameLogic gl = Scenes.StartLevel(1);
 		Play(15f);
 		Assert.Equal(GameLogic.eState.inprogress, gl.State);
 		Assert.True(gl.DistanceReal > 100f && gl.Score > 0f);
@@ -60,7 +44,7 @@ public class RunTests
 	{
 		Scenes.PastTutorials();
 		User.Params[RewardType.gold] = GameDatas.REVIVE_GOLD_1;
-		GameLogic gl = Start(GameDatas.REVIVE_UNLOCKLEVEL.levelID + 1);
+		GameLogic gl = Scenes.StartLevel(GameDatas.REVIVE_UNLOCKLEVEL.levelID + 1);
 		Play(4f);
 		gl.AddArmor(-gl.vehicle._actualArmor);
 		Host.Run(0.1f);
@@ -82,7 +66,7 @@ public class RunTests
 	public void ACoinTheCarDrivesIntoIsCollectedAndLeavesTheRoad()
 	{
 		Scenes.PastTutorials();
-		GameLogic gl = Start(1);
+		GameLogic gl = Scenes.StartLevel(1);
 		RoadObject_PowerUp coin = Object.FindObjectOfType<RoadObject_PowerUp>();
 		Assert.Equal(RoadObject.eRoadObjectType.powerup_coin, coin.type);
 		Scenes.StepUntil(() => gl.CoinsCollected == 1);

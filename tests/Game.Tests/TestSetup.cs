@@ -75,6 +75,27 @@ static class Scenes
 		ServerCommunication.URL_game = server.Url;
 	}
 
+	/// <summary>Starts tier-1 story level n from the garage's map, as a player starts it.</summary>
+	public static GameLogic StartLevel(int level)
+	{
+		User.LastSelectedTier = eTier.tier1;
+		User.LastSelectedLevelId = level;
+		User.ActualMissionLevel[eTier.tier1] = level;
+		Garage();
+		Host.Run(3f);
+		return StartFromMap();
+	}
+
+	/// <summary>Taps the map's start button, then the start screen's once it has shown.</summary>
+	public static GameLogic StartFromMap()
+	{
+		Host.Tap(GUI_2D.Instance.guiMap.GetActualStartButton().gameObject);
+		StepUntil(() => GUI_2D.Instance.Get<GUI_StartGame>() != null && GUI_2D.Instance.Get<GUI_StartGame>().btn_start != null);
+		Host.Run(1f);
+		Host.Tap(GUI_2D.Instance.Get<GUI_StartGame>().btn_start.gameObject);
+		return GameLogic.Instance;
+	}
+
 	/// <summary>A player back in the game: past every tutorial, with none running.</summary>
 	public static void PastTutorials()
 	{

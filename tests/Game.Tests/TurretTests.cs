@@ -16,16 +16,7 @@ public class TurretTests
 	[Fact]
 	public void TheTurretShootsWhereTheFingerAimsAndEachKillPaysItsCoins()
 	{
-		User.LastSelectedTier = eTier.tier1;
-		User.LastSelectedLevelId = 9;
-		User.ActualMissionLevel[eTier.tier1] = 9;
-		Scenes.Garage();
-		Host.Run(3f);
-		Host.Tap(GUI_2D.Instance.guiMap.GetActualStartButton().gameObject);
-		Scenes.StepUntil(() => GUI_2D.Instance.Get<GUI_StartGame>() != null && GUI_2D.Instance.Get<GUI_StartGame>().btn_start != null);
-		Host.Run(1f);
-		Host.Tap(GUI_2D.Instance.Get<GUI_StartGame>().btn_start.gameObject);
-		GameLogic gl = GameLogic.Instance;
+		GameLogic gl = Scenes.StartLevel(9);
 		GameObject fire = gl.hud.btn_turret_fire.gameObject;
 		int coins = User.Params[RewardType.coin];
 

@@ -16,20 +16,11 @@ public class WeaponTests
 	[Fact]
 	public void TheBoughtShotgunShootsZombiesFromTheHudAndUsesItsAmmo()
 	{
-		// Level 7 counts the zombies shot (ShootXZombies).
-		User.LastSelectedTier = eTier.tier1;
-		User.LastSelectedLevelId = 7;
-		User.ActualMissionLevel[eTier.tier1] = 7;
 		User.AddWeapon(ePartType.weapon_shotgun);
 		User.SelectedWeaponType = ePartType.weapon_shotgun;
 		int ammo = User.GetAmmo(ePartType.weapon_shotgun);
-		Scenes.Garage();
-		Host.Run(3f);
-		Host.Tap(GUI_2D.Instance.guiMap.GetActualStartButton().gameObject);
-		Scenes.StepUntil(() => GUI_2D.Instance.Get<GUI_StartGame>() != null && GUI_2D.Instance.Get<GUI_StartGame>().btn_start != null);
-		Host.Run(1f);
-		Host.Tap(GUI_2D.Instance.Get<GUI_StartGame>().btn_start.gameObject);
-		GameLogic gl = GameLogic.Instance;
+		// Level 7 counts the zombies shot (ShootXZombies).
+		GameLogic gl = Scenes.StartLevel(7);
 		int shot = gl.gameMode.missions.FindIndex(m => m.type == Mission.eType.ShootXZombies);
 
 		Host.Run(3f);
