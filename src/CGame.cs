@@ -92,6 +92,7 @@ public class CGame : MonoBehaviour
 		{
 			User.ForceCompleteTutorial(User.ActualTutorialId);
 			User.ActualTutorialId = MenuTutorial.eID.none;
+			MenuTutorial.ActualTutorialIdx = 0;
 		}
 	}
 

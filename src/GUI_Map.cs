@@ -450,7 +450,8 @@ public class GUI_Map : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A challenge level finished in the last match is announced once, back on the map.
+	/// A challenge level finished in the last match is announced once, back on the map, and the
+	/// completed task's reward is paid and shown.
 	/// </summary>
 	void CheckChallengeCompleted()
 	{
@@ -458,8 +459,16 @@ public class GUI_Map : MonoBehaviour
 		if (challenge != null && challenge.IsJustCompleted)
 		{
 			challenge.IsJustCompleted = false;
-			GUI_2D.Instance.Show<GUI_ChallengeCompleted>(challenge);
+			LevelUpReward reward = challenge.GetRewardAtLevel(challenge.ActualLevel - 1);
+			User.AddReward(reward, true);
+			GUI_2D.Instance.StartCoroutine(ShowChallengeCompleted(challenge, reward));
 		}
+	}
+
+	IEnumerator ShowChallengeCompleted(GMChallenge challenge, LevelUpReward reward)
+	{
+		yield return GUI_2D.Instance.StartCoroutine(GUI_2D.Instance.ShowIE<GUI_ChallengeCompleted>(challenge));
+		yield return GUI_2D.Instance.StartCoroutine(GUI_2D.Instance.ShowReward2D(reward));
 	}
 
 	/// <summary>

@@ -122,6 +122,15 @@ public class MapTests
 		Host.Run(1f);
 		Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
 		Assert.Equal(1, CGame.ActualLevelId);
+
+		// The first run shows the controls tutorial, whose OK goes on with the run.
+		Scenes.StepUntil(() => GUI_2D.Instance.Get<GUI_StartGame>() != null && GUI_2D.Instance.Get<GUI_StartGame>().btn_start != null);
+		Host.Run(1f);
+		Host.Tap(GUI_2D.Instance.Get<GUI_StartGame>().btn_start.gameObject);
+		Host.Run(8f);
+		Host.Tap(GUI_2D.Instance.Get<GUI_TutorialIngame>().btn_ok.gameObject);
+		Host.Run(1f);
+		Assert.True(User.IsCompletedTutorial(MenuTutorial.eID.controls));
 	}
 
 	[Fact]

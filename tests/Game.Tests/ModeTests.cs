@@ -104,8 +104,23 @@ public class ModeTests
 		Assert.Equal(1, gm.ActualLevel);
 		Assert.Equal(1, ChallengeManager.Instance.GetChallengeComplete(10001, 0).Count);
 
+		// Back on the map, the completed task's reward (1000 coins, 5 gold) is paid once, beyond the run's cash, and shown.
+		int coins = User.Params[RewardType.coin], gold = User.Params[RewardType.gold];
 		Host.Tap(results.btn_continue.gameObject);
 		Scenes.StepUntil(() => GUI_2D.Instance != null && GUI_2D.Instance.Get<GUI_ChallengeCompleted>() != null);
+		Host.Run(1f);
+		Host.Tap(GUI_2D.Instance.Get<GUI_ChallengeCompleted>().btn_share.gameObject);
+		Scenes.StepUntil(() => GUI_2D.Instance.Get<GUI_GetReward_2D>() != null);
+		Assert.Equal(coins + 1000, User.Params[RewardType.coin]);
+		Assert.Equal(gold + 5, User.Params[RewardType.gold]);
+		for (int i = 0; i < 2; i++)
+		{
+			Host.Run(2f);
+			Host.Tap(GUI_2D.Instance.Get<GUI_GetReward_2D>().btn_ok.gameObject);
+		}
+		Host.Run(2f);
+		Assert.Null(GUI_2D.Instance.Get<GUI_GetReward_2D>());
+		Assert.Equal(gold + 5, User.Params[RewardType.gold]);
 	}
 
 	[Fact]
@@ -129,5 +144,12 @@ public class ModeTests
 		Assert.True(gl.DistanceReal < 500f);
 		Assert.True(results.goFailed.activeSelf);
 		Assert.Equal(0, ((GMChallenge)MissionSystem.GetLevel(eTier.gm_challenge, 10006)).ActualLevel);
+
+		// Back on the map, a failed challenge pays no task reward.
+		int gold = User.Params[RewardType.gold];
+		Host.Tap(results.btn_back.gameObject);
+		Scenes.StepUntil(() => GUI_2D.Instance != null && GUI_2D.Instance.guiMap != null);
+		Host.Run(3f);
+		Assert.Equal(gold, User.Params[RewardType.gold]);
 	}
 }
