@@ -251,6 +251,7 @@ static partial class Player
 			pattern.length = RoadLength;
 			pattern.patternType = list.name == "Narrow" ? RoadObjectPattern.ePattern.Narrow : RoadObjectPattern.ePattern.General;
 			PatternElements(pattern);
+			if (pattern.patternType == RoadObjectPattern.ePattern.General) RampPattern(list, pattern);
 		}
 	}
 

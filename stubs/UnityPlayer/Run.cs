@@ -1,7 +1,7 @@
 // The start's data for a run in the Mission scene, in its plainest form: the road prefabs' flat ground
-// collider, the car's collider, tag, layer, mass and pickup effect, the road-object prefabs the patterns place, the
-// generator's pools, the patterns' elements, the camera's blood, shakes and hit plane, the HUD's pickup
-// popups and the results rows and crate reward.
+// collider, the car's collider, tag, layer, mass and pickup effect, the road-object prefabs the patterns place
+// (the ramp's pitched slope among them), the generator's pools, the patterns' elements, the camera's blood,
+// shakes and hit plane, the HUD's pickup popups and the results rows and crate reward.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -18,6 +18,7 @@ static partial class Player
 		(RO.barrel, typeof(RoadObject_Barrel)), (RO.roadblock_brick, typeof(RoadObject_Barrier)),
 		(RO.powerup_coin, typeof(RoadObject_PowerUp)), (RO.powerup_fuel, typeof(RoadObject_PowerUp)), (RO.powerup_nitro, typeof(RoadObject_PowerUp)),
 		(RO.powerup_repairkit, typeof(RoadObject_PowerUp)), (RO.supply_crate, typeof(RoadObject_PowerUp)),
+		(RO.ramp, typeof(RoadObject)),
 	};
 
 	/// <summary>A child of a prefab (an asset, as the prefab is), holding that component.</summary>
@@ -59,6 +60,15 @@ static partial class Player
 		{
 			var ro = (RoadObject)Resources.Load("RoadObjects/" + type, kind);
 			ro.type = type;
+			if (type == RO.ramp)
+			{
+				// The ramp: a lane-wide slope 12 long pitched up 15 degrees (3 high at its end), on the road's layer, where the
+				// car's ground ray finds it (and takes its pitch for the take-off).
+				var slope = Part<Transform>(ro, "slope");
+				slope.localEulerAngles = new Vector3(-15, 0, 0);
+				Box(slope, new Vector3(0, -0.5f, 6), new Vector3(4, 1, 12), LayerMask.NameToLayer("Road"));
+				continue;
+			}
 			bool zombie = type < RO.MAX_ZOMBIE;
 			Box(ro, new Vector3(0, 1, 0), new Vector3(1, 2, 1), LayerMask.NameToLayer(zombie ? "Zombie" : "RoadObject"));
 			ro.gameObject.AddComponent<Rigidbody>().isKinematic = true;
@@ -111,13 +121,27 @@ static partial class Player
 	static void PatternElements(RoadObjectPattern pattern)
 	{
 		var elements = new (RO, float, float)[] { (RO.zombie_normal, 0, 15), (RO.zombie_normal, -6, 35), (RO.barrel, 6, 45),
-			(RO.zombie_fat, 5, 50), (RO.powerup_coin, 2.5f, 60), (RO.zombie_jumper, -5, 65), (RO.roadblock_brick, -6, 75), (RO.zombie_striker, 6, 80),
-			(RO.powerup_fuel, 2.5f, 88), (RO.powerup_nitro, 3, 95) };
+			(RO.zombie_fat, 5, 50), (RO.zombie_jumper, -5, 65), (RO.roadblock_brick, -6, 75), (RO.zombie_striker, 6, 80),
+			(RO.powerup_coin, 2.5f, 85), (RO.powerup_fuel, 2.5f, 88), (RO.powerup_nitro, 3, 95) };
 		foreach (var (type, x, z) in elements)
 		{
 			var el = Part<RoadObjectPatternElement>(pattern, "element" + z);
 			el.type = type;
 			el.transform.localPosition = new Vector3(x, 0, z);
 		}
+	}
+
+	/// <summary>Past the first two roads, where the start's cinematic steers the car, a general pattern takes over that has
+	/// a ramp in the car's lane as well (at speeds of 45-75 the car flies 35-65 m off it, landing before the coin).</summary>
+	static void RampPattern(Transform list, RoadObjectPattern first)
+	{
+		first.maxDistance = 1.5f * RoadLength;
+		var pattern = Part<RoadObjectPattern>(list, "ramped");
+		pattern.length = RoadLength;
+		pattern.minDistance = first.maxDistance;
+		PatternElements(pattern);
+		var ramp = Part<RoadObjectPatternElement>(pattern, "ramp");
+		ramp.type = RO.ramp;
+		ramp.transform.localPosition = new Vector3(2.5f, 0, 5);
 	}
 }

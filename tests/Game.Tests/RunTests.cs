@@ -73,6 +73,23 @@ public class RunTests
 		Assert.False(coin.isActive);
 	}
 
+	[Fact]
+	public void ACarDrivenOverARampLandsAndCountsOneJump()
+	{
+		Scenes.PastTutorials();
+		// Tier-1 level 3's third objective is to jump; past the first roads a ramp lies in the car's lane.
+		GameLogic gl = Scenes.StartLevel(3);
+		int jumps = gl.gameMode.missions.FindIndex(m => m.type == Mission.eType.Jump);
+		VehiclePhysics car = gl.vehicle.vehiclePhysics;
+		Scenes.StepUntil(() => !car.IsGrounded && car.transform.position.y > 2f);
+		Scenes.StepUntil(() => car.IsGrounded);
+		Assert.Equal(1f, gl.gameMode.missionParams[jumps]);
+		// The run's end hands its jumps to the Jump achievements.
+		gl.AddArmor(-gl.vehicle._actualArmor);
+		Scenes.StepUntil(() => Object.FindObjectOfType<GUI_Results>() != null);
+		Assert.Equal(1f, AchievementSystem.GetAvailableAchievements().Find(a => a.type == eAchievement.Jump_Level1).currentValue);
+	}
+
 	static BoxCollider Box(string name, Vector3 position, int layer)
 	{
 		BoxCollider box = new GameObject(name).AddComponent<BoxCollider>();
