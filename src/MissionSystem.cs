@@ -40,9 +40,9 @@ public static class MissionSystem
 		Add(Challenge(10006, 36, Mission.eType.KillAllZombies, 1, 1000f, 1500f, 2000f));
 
 		Add(Endurance(20001, 10, Mission.eType.Distance, Mission.eType.Die_OutOfFuel, "KM"));
-		Add(Endurance(20002, 20, Mission.eType.KillZombies, Mission.eType.Die_OutOfFuel, string.Empty));
+		Add(Endurance(20002, 20, Mission.eType.KillZombies, Mission.eType.Die_OutOfFuel, "KILLS"));
 		Add(Endurance(20003, 28, Mission.eType.Distance, Mission.eType.LoseArmor, "KM"));
-		Add(Endurance(20004, 34, Mission.eType.KillZombies, Mission.eType.LoseArmor, string.Empty));
+		Add(Endurance(20004, 34, Mission.eType.KillZombies, Mission.eType.LoseArmor, "KILLS"));
 
 		Add(new GMExplore(eTier.gm_explore, 30001, eTier.tier1, 8, "EXPLORE_30001_name", "EXPLORE_30001_desc", 1, 3600f, 70f, new Vector2(0f, 0f)));
 		Add(new GMExplore(eTier.gm_explore, 30002, eTier.tier1, 16, "EXPLORE_30002_name", "EXPLORE_30002_desc", 2, 4f * 3600f, 60f, new Vector2(0.5f, 0f)));

@@ -293,6 +293,13 @@ static partial class Player
 		l.languages = new[] { Language.eLanguage.USA, Language.eLanguage.German, Language.eLanguage.Portugal, Language.eLanguage.Spanish, Language.eLanguage.Russian,
 			Language.eLanguage.Chinese, Language.eLanguage.Japanese, Language.eLanguage.Korean, Language.eLanguage.Thai, Language.eLanguage.Hungarian }
 			.Select(id => new Language { language = id, Enabled = true }).ToList();
+		// The scene's word lists, from src/Localization.tsv (key, English, German; tab-separated, one key a line):
+		// the others keep empty lists, so GetWord falls back to English.
+		foreach (var f in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Localization.tsv")).Select(line => line.Split('\t')))
+		{
+			l.languages[0].dictionary.Add(new Language.Word(f[0], f[1], false));
+			l.languages[1].dictionary.Add(new Language.Word(f[0], f[2], false));
+		}
 	}
 
 	static Storage AddStorage(GameObject on)

@@ -108,9 +108,11 @@ public class MenuTests
 	{
 		Tap(Open<GUI_Options>(5).btn_lang_ge);
 		Assert.Equal(Language.eLanguage.German, Localization.Instance.CurrentLanguageId);
+		Assert.Equal("Karte", GUI_2D.Instance.guiTopBar.menuTitles[0].text);
 		Assert.Equal(string.Empty, Localization.Localize("no such key"));
 
 		Tap(GUI_2D.Instance.Get<GUI_Options>().btn_lang_en);
 		Assert.Equal(Language.eLanguage.USA, Localization.Instance.CurrentLanguageId);
+		Assert.Equal("Map", GUI_2D.Instance.guiTopBar.menuTitles[0].text);
 	}
 }
