@@ -1,9 +1,10 @@
 // Stands in for the Unity engine: the 2D colliders and Physics2D's point queries (no 2D physics
 // simulation). While a Host.Tap or Host.Drag lasts, a query answers with the tapped object's active, enabled 2D
-// colliders whatever the point (see Input.cs); a tapped object with no 2D collider at all answers as
-// if it had one, since the stand-in's scenes carry no collider data. Otherwise a query returns the active, enabled
-// BoxCollider2Ds whose box (size around offset, in the object's transform) contains the point. A
-// cast direction is not followed: the game casts with Vector2.zero, a point test.
+// colliders whatever the point (see Input.cs), and nothing once that object is destroyed (as by a scene load);
+// a tapped object with no 2D collider at all answers as if it had one, since the stand-in's scenes carry no
+// collider data. Otherwise a query returns the active, enabled BoxCollider2Ds whose box (size around offset,
+// in the object's transform) contains the point. A cast direction is not followed: the game casts with
+// Vector2.zero, a point test.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -53,9 +54,9 @@ namespace UnityEngine
         {
             var hits = new List<RaycastHit2D>();
             var target = Input.s_Target;
-            if (target != null)
+            if ((object)target != null)
             {
-                if (!target.activeInHierarchy || (layerMask & (1 << target.layer)) == 0) return hits;
+                if (target == null || !target.activeInHierarchy || (layerMask & (1 << target.layer)) == 0) return hits;
                 var own = target.GetComponents<Collider2D>();
                 foreach (var c in own) if (c.enabled) hits.Add(new RaycastHit2D(c, c.transform));
                 if (own.Length == 0) hits.Add(new RaycastHit2D(null, target.transform));

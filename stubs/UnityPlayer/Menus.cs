@@ -2,7 +2,7 @@
 // the store's tab contents (the bundle and mystery box lists, the IAP and video tiles), the inventory's tab
 // panels with the forge's token packs, the daily bonus slots and card, the VIP level buttons and benefits
 // panel, and the achievement row prefab with its claim button. Tiles are named after their eIAP, so the
-// start can tap them by name.
+// start can tap them by name; the store's carry the title, value and price labels their pack shows.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -18,9 +18,26 @@ static partial class Player
 	}
 
 	/// <summary>One tile (GUI_Store_IAP_Pack) per pack, under the panel that holds it.</summary>
-	static void Packs(GameObject panel, params eIAP[] types)
+	static GUI_Store_IAP_Pack[] Packs(GameObject panel, params eIAP[] types)
 	{
-		foreach (var type in types) Part<GUI_Store_IAP_Pack>(panel.transform, type.ToString()).type = type;
+		return types.Select(type =>
+		{
+			var tile = Part<GUI_Store_IAP_Pack>(panel.transform, type.ToString());
+			tile.type = type;
+			return tile;
+		}).ToArray();
+	}
+
+	/// <summary>The store's tiles, each with the labels its pack shows: its title, the coins or gold it gives, and the price of one bought.</summary>
+	static void StorePacks(GameObject panel, params eIAP[] types)
+	{
+		foreach (var tile in Packs(panel, types))
+		{
+			var data = GameDatas.GetIAPData(tile.type);
+			var labels = new[] { ("lbl_title", true), ("lbl_value_cash", data.GetCash() > 0), ("lbl_value_gold", data.GetGold() > 0), ("lbl_price", data.tier > 0 || data.GoldPrice > 0) };
+			foreach (var (name, shown) in labels)
+				if (shown) Part<TextMesh>(tile.transform, name);
+		}
 	}
 
 	static void Menus()
@@ -30,10 +47,10 @@ static partial class Player
 		var store = Resources.Load<GUI_Store>("GUI_Store");
 		store.bundleScrollList.transform.SetParent(store.goSubMenusContent[0].transform, false);
 		store.mysteryScrollList.transform.SetParent(store.goSubMenusContent[1].transform, false);
-		Packs(store.goSubMenusContent[2], eIAP.coin_pack_1, eIAP.coin_pack_2, eIAP.coin_pack_3, eIAP.coin_pack_4,
+		StorePacks(store.goSubMenusContent[2], eIAP.coin_pack_1, eIAP.coin_pack_2, eIAP.coin_pack_3, eIAP.coin_pack_4,
 			eIAP.doubleCash_timer_1, eIAP.doubleCash_timer_2, eIAP.watch_video_coin);
-		Packs(store.goSubMenusContent[3], eIAP.gold_pack_1, eIAP.gold_pack_2, eIAP.gold_pack_3, eIAP.gold_pack_4, eIAP.watch_video_gold);
-		Packs(store.goAds, eIAP.noAds, eIAP.permanent_pack);
+		StorePacks(store.goSubMenusContent[3], eIAP.gold_pack_1, eIAP.gold_pack_2, eIAP.gold_pack_3, eIAP.gold_pack_4, eIAP.watch_video_gold);
+		StorePacks(store.goAds, eIAP.noAds, eIAP.permanent_pack);
 
 		// Inventory: tab 0 the forge with its token conversions, 1 the tokens, 2 the mystery boxes.
 		var inventory = Resources.Load<GUI_Inventory>("GUI_Inventory");

@@ -349,7 +349,7 @@ static partial class Player
 		b.cam_ultra = MainCamera();
 	}
 
-	static void IntroScene()
+	internal static void IntroScene()
 	{
 		AddLocalization();
 		MainCamera();

@@ -38,9 +38,10 @@ static partial class Player
 		buyWeapon.weapon_icon.AddComponent<MeshRenderer>();
 		buyWeapon.particles.Add(PrefabChild<ParticleSystem>(buyWeapon, "weapon_particle"));
 
-		// The full-screen menus are not popups, so timers complete while they are open.
+		// The full-screen menus and the results are not popups, so timers complete while they are open and
+		// the rate popup's wait ends when it closes.
 		foreach (var t in new[] { typeof(GUI_Garage), typeof(GUI_Weapons), typeof(GUI_Inventory), typeof(GUI_Store),
-			typeof(GUI_Profile), typeof(GUI_Achievements), typeof(GUI_Options) })
+			typeof(GUI_Profile), typeof(GUI_Achievements), typeof(GUI_Options), typeof(GUI_Results) })
 			((GUI_Base)Resources.Load(t.Name, t)).isPopup = false;
 
 		// Customization: one tab a placement (named btn_ so they take taps), the lines between them, a badge each.

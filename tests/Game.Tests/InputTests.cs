@@ -1,9 +1,10 @@
 using System.Collections;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // What a finger, the keyboard and the phone do, as the start's commands do them: typed text, a drag,
-// going to the background, and the push token.
+// going to the background, the push token, and a double tap that skips the intro.
 public class InputTests
 {
 	public InputTests()
@@ -64,6 +65,27 @@ public class InputTests
 
 		Assert.Equal(25, User.Age);
 		Assert.True(User.IsGoreModeEnabled);
+	}
+
+	// The intro, replayed from the options: its second tap skips it, and that tap's release in the garage taps nothing.
+	[Fact]
+	public void ADoubleTapOnTheIntroLandsOnTheGaragesMapWithNoMenuOpen()
+	{
+		Scenes.PastTutorials();
+		Host.RegisterScene(3, "Intro", Player.IntroScene);
+		Scenes.Garage();
+		Host.Run(3f);
+		Host.Tap(GUI_2D.Instance.guiTopBar.menuButtons[5].gameObject);
+		Host.Run(1f);
+		Host.Tap(GUI_2D.Instance.Get<GUI_Options>().btn_intro.gameObject);
+		Scenes.StepUntil(() => Object.FindObjectOfType<GUI_IntroSubtitle>() is GUI_IntroSubtitle s && s.enabled);
+		GameObject subtitle = Object.FindObjectOfType<GUI_IntroSubtitle>().gameObject;
+		Host.Tap(subtitle);
+		Host.Tap(subtitle);
+
+		Scenes.StepUntil(() => GUI_2D.Instance != null && GUI_2D.Instance.IsMapShowed);
+		Host.Run(3f);
+		Assert.Null(GUI_2D.Instance.Get<GUI_Inventory>());
 	}
 
 	[Fact]

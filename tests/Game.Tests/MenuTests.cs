@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // The garage's menus as the start builds them, opened from the top bar by taps: the store's tiles, the
-// inventory's forge, the VIP benefits, the achievement claims and the languages of the options.
+// inventory's forge, the VIP benefits, the achievement claims and the languages and credits of the options.
 public class MenuTests
 {
 	public MenuTests()
@@ -45,6 +45,11 @@ public class MenuTests
 		GUI_Store_IAP_Pack[] tiles = store.GetComponentsInChildren<GUI_Store_IAP_Pack>();
 		Assert.Equal(new[] { eIAP.noAds, eIAP.permanent_pack, eIAP.gold_pack_1, eIAP.gold_pack_2, eIAP.gold_pack_3, eIAP.gold_pack_4, eIAP.watch_video_gold },
 			tiles.Select(t => t.type));
+		// A gold pack's tile shows its title (no text data ships), its gold and its price (the store lists none: "-").
+		TextMesh Label(string name) => tiles[2].transform.FindChild(name)?.GetComponent<TextMesh>();
+		Assert.NotNull(Label("lbl_title"));
+		Assert.Equal("50", Label("lbl_value_gold").text);
+		Assert.Equal("-", Label("lbl_price").text);
 		int gold = User.Params[RewardType.gold];
 
 		Tap(tiles[2]);
@@ -104,13 +109,22 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void ChoosingGermanAndBackSwitchesTheLanguage()
+	public void ChoosingGermanAndBackSwitchesTheLanguageAndTheCreditsOpenAndClose()
 	{
 		Tap(Open<GUI_Options>(5).btn_lang_ge);
 		Assert.Equal(Language.eLanguage.German, Localization.Instance.CurrentLanguageId);
 		Assert.Equal(string.Empty, Localization.Localize("no such key"));
 
-		Tap(GUI_2D.Instance.Get<GUI_Options>().btn_lang_en);
+		GUI_Options options = GUI_2D.Instance.Get<GUI_Options>();
+		Tap(options.btn_lang_en);
 		Assert.Equal(Language.eLanguage.USA, Localization.Instance.CurrentLanguageId);
+
+		options = GUI_2D.Instance.Get<GUI_Options>();
+		Tap(options.btn_credits);
+		Assert.True(options.go_credits.activeSelf);
+		Assert.False(options.btn_close.gameObject.activeInHierarchy);
+		Tap(options.btn_credits_close);
+		Assert.False(options.go_credits.activeSelf);
+		Assert.True(options.btn_close.gameObject.activeInHierarchy);
 	}
 }

@@ -63,6 +63,24 @@ public class RunTests
 	}
 
 	[Fact]
+	public void AtTheTwentyEighthPlayALostRunsContinueAsksForARatingAndCloseGoesOnToTheStartScreen()
+	{
+		Scenes.PastTutorials();
+		User.PlayCount = 27;
+		GameLogic gl = Scenes.StartLevel(2);
+		Play(4f);
+		gl.AddArmor(-gl.vehicle._actualArmor);
+		Scenes.StepUntil(() => GUI_2D.Instance.Get<GUI_Results>() is GUI_Results r && r.btn_continue.gameObject.activeSelf && r.inputEnabled);
+		Host.Tap(GUI_2D.Instance.Get<GUI_Results>().btn_continue.gameObject);
+		Scenes.StepUntil(() => GUI_2D.Instance.Get<GUI_RateNowPopup>() is GUI_RateNowPopup p && p.inputEnabled);
+
+		Host.Tap(GUI_2D.Instance.Get<GUI_RateNowPopup>().btn_close.gameObject);
+		Scenes.StepUntil(() => GUI_2D.Instance.Get<GUI_StartGame>() != null);
+		Assert.Null(GUI_2D.Instance.Get<GUI_Results>());
+		Assert.Equal(28, User.PlayCount);
+	}
+
+	[Fact]
 	public void ACoinTheCarDrivesIntoIsCollectedAndLeavesTheRoad()
 	{
 		Scenes.PastTutorials();

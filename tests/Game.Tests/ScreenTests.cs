@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 // The garage's menus as the start builds them: reward, purchase and customization screens, the
-// cars' mounts, timers completing under a menu, the screenshot.
+// cars' mounts, timers completing under a menu, a gold shortfall's offers, the screenshot.
 public class ScreenTests
 {
 	public ScreenTests()
@@ -133,6 +133,22 @@ public class ScreenTests
 		Assert.Contains(forge.cardParent.GetComponentsInChildren<Animation>(), a => a.IsPlaying("RewardItemCardParticle_Special"));
 		Tap(forge.btn_ok);
 		Assert.Null(GUI_2D.Instance.Get<GUI_ForgeFinished>());
+	}
+
+	[Fact]
+	public void AGoldShortfallsPopupTakesTapsOnItsGoldOffersOnlyAndItsVideoPays()
+	{
+		OpenMenu(1);
+		GUI_2D.Instance.StartCoroutine(GUI_2D.Instance.ShowIE<GUI_NotEnoughPopup>(RewardType.gold, 100));
+		Host.Run(1f);
+		GUI_NotEnoughPopup popup = GUI_2D.Instance.Get<GUI_NotEnoughPopup>();
+		int coins = User.Params[RewardType.coin];
+		int gold = User.Params[RewardType.gold];
+
+		Tap(popup.btnWatchVideoCash);
+		Assert.Equal(coins, User.Params[RewardType.coin]);
+		Tap(popup.btnWatchVideoGold);
+		Assert.Equal(gold + GameDatas.GetIAPData(eIAP.watch_video_gold).GetGold(), User.Params[RewardType.gold]);
 	}
 
 	[Fact]

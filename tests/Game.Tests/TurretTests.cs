@@ -42,8 +42,8 @@ public class TurretTests
 		Assert.NotNull(results);
 		Assert.Equal(coins + 3 * 10, User.Params[RewardType.coin]);
 
-		Host.Tap(results.btn_restart.gameObject);
-		Scenes.StepUntil(() => GameLogic.Instance != null && GameLogic.Instance != gl);
-		Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
+		// The completed panel's continue goes back to the garage (restart sits on the failed panel).
+		Host.Tap(results.btn_continue.gameObject);
+		Scenes.StepUntil(() => SceneManager.GetActiveScene().buildIndex == 1);
 	}
 }
