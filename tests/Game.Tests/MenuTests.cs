@@ -45,7 +45,7 @@ public class MenuTests
 		GUI_Store_IAP_Pack[] tiles = store.GetComponentsInChildren<GUI_Store_IAP_Pack>();
 		Assert.Equal(new[] { eIAP.noAds, eIAP.permanent_pack, eIAP.gold_pack_1, eIAP.gold_pack_2, eIAP.gold_pack_3, eIAP.gold_pack_4, eIAP.watch_video_gold },
 			tiles.Select(t => t.type));
-		// A gold pack's tile shows its title (no text data ships), its gold and its price (the store lists none: "-").
+		// A gold pack's tile shows its title, its gold and its price (the store lists none: "-").
 		TextMesh Label(string name) => tiles[2].transform.FindChild(name)?.GetComponent<TextMesh>();
 		Assert.NotNull(Label("lbl_title"));
 		Assert.Equal("50", Label("lbl_value_gold").text);
