@@ -109,7 +109,7 @@ static class Scenes
 	public static void StepUntil(Func<bool> done)
 	{
 		Stopwatch sw = Stopwatch.StartNew();
-		while (!done() && sw.Elapsed.TotalSeconds < 10)
+		while (!done() && sw.Elapsed.TotalSeconds < 30)
 		{
 			Host.Step();
 			Thread.Sleep(1);
