@@ -128,6 +128,21 @@ namespace UnityEngine
             Input.Clear();
         }
 
+        /// <summary>A finger pressed at screen x (mid height), held still while that many seconds of frames run, and lifted (one more Step).</summary>
+        public static void Hold(float x, float seconds, float dt = 1f / 30f)
+        {
+            Input.Press(null, x);
+            Step(dt);
+            Input.Move(Vector2.zero);
+            Run(seconds - dt, dt);
+            Input.Release();
+            Step(dt);
+            Input.Clear();
+        }
+
+        /// <summary>The phone tilts sideways: Input.acceleration.x is x until the next tilt.</summary>
+        public static void Tilt(float x) { Input.acceleration = new Vector3(x, 0f, 0f); }
+
         /// <summary>Typing on the open keyboard: it takes the text and closes. False if none is open.</summary>
         public static bool Type(string text)
         {

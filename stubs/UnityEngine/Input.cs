@@ -1,8 +1,10 @@
-// Stands in for the Unity engine: Input, driven by the start through Host.Tap, Host.Drag and Host.PressKey.
+// Stands in for the Unity engine: Input, driven by the start through Host.Tap, Host.Drag, Host.Hold, Host.Tilt and Host.PressKey.
 // A tap presses mouse button 0 and one touch (Began) in one frame and releases them (Ended) in the
 // next, at the centre of the screen; a drag moves them (Moved) between press and release. While
 // either lasts, Physics2D's point queries answer with the pressed object's 2D colliders (Physics2D.cs),
-// so the game's own raycast from the pointer lands on it as a finger would. Axes and acceleration stay zero.
+// so the game's own raycast from the pointer lands on it as a finger would. A hold presses at a point of
+// the screen (no object) and keeps the touch there (Stationary) until its release. Axes stay zero;
+// acceleration is the start's last tilt.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -35,14 +37,14 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_KeysUp.Contains(key); }
         public static float GetAxis(string axisName) { return 0f; }
-        public static Vector3 acceleration { get { return Vector3.zero; } }
+        public static Vector3 acceleration { get; internal set; }
         public static bool multiTouchEnabled { get; set; } = true;
         public static string[] GetJoystickNames() { return new string[0]; }
 
-        internal static void Press(GameObject target)
+        internal static void Press(GameObject target, float? x = null)
         {
             s_Target = target;
-            mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+            mousePosition = new Vector3(x ?? Screen.width / 2f, Screen.height / 2f, 0f);
             s_Down = s_Held = true; s_Up = false;
             s_Touches = new[] { new Touch { position = mousePosition, phase = TouchPhase.Began } };
         }
@@ -50,7 +52,7 @@ namespace UnityEngine
         {
             s_Down = false;
             mousePosition += (Vector3)delta;
-            s_Touches = new[] { new Touch { position = mousePosition, deltaPosition = delta, phase = TouchPhase.Moved } };
+            s_Touches = new[] { new Touch { position = mousePosition, deltaPosition = delta, phase = delta == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved } };
         }
         internal static void Release()
         {
@@ -66,7 +68,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             Clear();
-            mousePosition = Vector3.zero;
+            mousePosition = acceleration = Vector3.zero;
             s_KeysDown.Clear(); s_KeysHeld.Clear(); s_KeysUp.Clear();
             multiTouchEnabled = true;
         }

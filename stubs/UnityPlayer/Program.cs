@@ -69,6 +69,16 @@ static partial class Player
 						Host.Drag(dragged, dx, dy, Dt);
 					else Console.WriteLine("Player: drag takes the name of an active object and DX DY in pixels");
 					break;
+				case "hold":
+					var h = arg.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+					if (h.Length == 2 && float.TryParse(h[0], Float, Invariant, out float hx) && float.TryParse(h[1], Float, Invariant, out float held))
+						Host.Hold(hx, held, Dt);
+					else Console.WriteLine("Player: hold takes X in pixels and SECONDS");
+					break;
+				case "tilt":
+					if (float.TryParse(arg, Float, Invariant, out float tilt)) Host.Tilt(tilt);
+					else Console.WriteLine("Player: tilt takes the sideways acceleration X");
+					break;
 				case "type":
 					if (arg == "") Console.WriteLine("Player: type takes the text to type");
 					else if (!Host.Type(arg)) Console.WriteLine("Player: no keyboard is open");
@@ -90,7 +100,7 @@ static partial class Player
 					Host.ApplicationQuit();
 					break;
 				default:
-					Console.WriteLine("Player: commands are tap NAME, drag NAME DX DY, type TEXT, key KEYCODE, pause, resume, wait SECONDS, quit");
+					Console.WriteLine("Player: commands are tap NAME, drag NAME DX DY, hold X SECONDS, tilt X, type TEXT, key KEYCODE, pause, resume, wait SECONDS, quit");
 					break;
 			}
 		}

@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 // What a finger, the keyboard and the phone do, as the start's commands do them: typed text, a drag,
-// going to the background, the push token, and a double tap that skips the intro.
+// a finger held to steer, going to the background, the push token, and a double tap that skips the intro.
 public class InputTests
 {
 	public InputTests()
@@ -86,6 +86,18 @@ public class InputTests
 		Scenes.StepUntil(() => GUI_2D.Instance != null && GUI_2D.Instance.IsMapShowed);
 		Host.Run(3f);
 		Assert.Null(GUI_2D.Instance.Get<GUI_Inventory>());
+	}
+
+	// The first touch controls (the default): a touch on the left half of the screen steers left.
+	[Fact]
+	public void AFingerHeldOnTheLeftHalfSteersTheCarLeft()
+	{
+		Scenes.PastTutorials();
+		GameLogic gl = Scenes.StartLevel(1);
+		Host.Run(3f);
+		float x = gl.vehicle.transform.position.x;
+		Host.Hold(100f, 1f);
+		Assert.True(gl.vehicle.transform.position.x < x - 1f);
 	}
 
 	[Fact]
