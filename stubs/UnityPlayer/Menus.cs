@@ -2,7 +2,8 @@
 // the store's tab contents (the bundle and mystery box lists, the IAP and video tiles), the inventory's tab
 // panels with the forge's token packs, the daily bonus slots and card, the VIP level buttons and benefits
 // panel, and the achievement row prefab with its claim button. Tiles are named after their eIAP, so the
-// start can tap them by name; the store's carry the title, value and price labels their pack shows.
+// start can tap them by name; the store's carry the title, value and price labels their pack shows, the bundle
+// and crate lists' tiles their title, price and contents.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -40,6 +41,20 @@ static partial class Player
 		}
 	}
 
+	/// <summary>A bundle or crate list's tile template with the labels its pack shows: its title, its price and its contents
+	/// (a bundle's slots, each an icon and its count; a crate's two showcased rewards and the count of its other ones).</summary>
+	static void ListPack(GUI_Store_IAP_Pack tile, bool crate)
+	{
+		foreach (var name in crate ? new[] { "lbl_title", "lbl_price", "lbl_otherCount" } : new[] { "lbl_title", "lbl_price" })
+			Part<TextMesh>(tile.transform, name);
+		Entries(tile, crate ? "mysterySlots" : "bundleSlots", crate ? 2 : 3);
+		foreach (var slot in tile.bundleSlots)
+		{
+			Part<ZZSprite>(slot.transform, "icon");
+			Part<TextMesh>(slot.transform, "lbl_value");
+		}
+	}
+
 	static void Menus()
 	{
 		// Store: tabs 0 and 1 hold the bundle and mystery box lists, built from their data; 2 is cash, 3 gold;
@@ -47,6 +62,9 @@ static partial class Player
 		var store = Resources.Load<GUI_Store>("GUI_Store");
 		store.bundleScrollList.transform.SetParent(store.goSubMenusContent[0].transform, false);
 		store.mysteryScrollList.transform.SetParent(store.goSubMenusContent[1].transform, false);
+		ListPack(store.bundle_go_scrollListItem, false);
+		ListPack(store.bundleCar_go_scrollListItem, false);
+		ListPack(store.mystery_go_scrollListItem, true);
 		StorePacks(store.goSubMenusContent[2], eIAP.coin_pack_1, eIAP.coin_pack_2, eIAP.coin_pack_3, eIAP.coin_pack_4,
 			eIAP.doubleCash_timer_1, eIAP.doubleCash_timer_2, eIAP.watch_video_coin);
 		StorePacks(store.goSubMenusContent[3], eIAP.gold_pack_1, eIAP.gold_pack_2, eIAP.gold_pack_3, eIAP.gold_pack_4, eIAP.watch_video_gold);

@@ -45,6 +45,10 @@ static partial class Player
 		Under(options, "go_main", "btn_close", "btn_menu_general", "btn_menu_controls", "btn_menu_quality", "btn_menu_language", "btn_menu_language_lock",
 			"btn_menu_selected", "btn_credits", "btn_intro", "btn_tos", "btn_privacy", "btn_support", "btn_restore");
 		Under(options, "go_credits", "btn_credits_close");
+		// Its tabs: each one's buttons in its panel (the language buttons stay: no languages tab opens).
+		Under(options, "go_general", "btn_music", "btn_sound", "btn_noti", "btn_goremode", "btn_facebook");
+		Under(options, "go_controls", "btn_control_touch_1", "btn_control_touch_2", "btn_control_tilt", "btn_tilt_sensitivity_plus", "btn_tilt_sensitivity_minus");
+		Under(options, "go_quality", "btn_quality_low", "btn_quality_med", "btn_quality_high", "btn_quality_ultra");
 
 		var revive = Resources.Load<GUI_Revive>("GUI_Revive");
 		foreach (var comp in new[] { revive.compVideo, revive.compGold, revive.compTut })

@@ -363,7 +363,11 @@ static partial class Player
 		MainCamera();
 		var subtitle = Root<GUI_IntroSubtitle>("GUI_IntroSubtitle");
 		subtitle.enabled = false;
-		Root<ZZIntro>("ZZIntro").text = subtitle;
+		var intro = Root<ZZIntro>("ZZIntro");
+		intro.text = subtitle;
+		// The camera clip runs as long as the subtitles (their last goes at 54 s), then the garage loads.
+		intro.anim = Child<Animation>(intro, "anim");
+		intro.anim.AddClip(new AnimationClip { length = 54f }, "Intro_Camera");
 	}
 
 	internal static void GarageScene()

@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 // What a finger, the keyboard and the phone do, as the start's commands do them: typed text, a drag,
-// going to the background, the push token, and a double tap that skips the intro.
+// going to the background, the push token, and the intro left alone or skipped by a double tap.
 public class InputTests
 {
 	public InputTests()
@@ -61,15 +61,16 @@ public class InputTests
 		// From the row of age 12, thirteen rows up (a pixel moves the list a unit at 30 frames a second).
 		Host.Drag(age.scrollList.gameObject, 0, 13);
 		Host.Run(1f);
+		// The row picked shows its age.
+		Assert.Equal("25", age.scrollList.snapToObjects[age.scrollList.GetSnappedObjectIndex()].GetComponent<TextMesh>().text);
 		Host.Tap(age.btn_continue.gameObject);
 
 		Assert.Equal(25, User.Age);
 		Assert.True(User.IsGoreModeEnabled);
 	}
 
-	// The intro, replayed from the options: its second tap skips it, and that tap's release in the garage taps nothing.
-	[Fact]
-	public void ADoubleTapOnTheIntroLandsOnTheGaragesMapWithNoMenuOpen()
+	// The intro, replayed from the options, once its subtitles show.
+	static GUI_IntroSubtitle Intro()
 	{
 		Scenes.PastTutorials();
 		Host.RegisterScene(3, "Intro", Player.IntroScene);
@@ -79,7 +80,25 @@ public class InputTests
 		Host.Run(1f);
 		Host.Tap(GUI_2D.Instance.Get<GUI_Options>().btn_intro.gameObject);
 		Scenes.StepUntil(() => Object.FindObjectOfType<GUI_IntroSubtitle>() is GUI_IntroSubtitle s && s.enabled);
-		GameObject subtitle = Object.FindObjectOfType<GUI_IntroSubtitle>().gameObject;
+		return Object.FindObjectOfType<GUI_IntroSubtitle>();
+	}
+
+	// Left alone, the intro shows its last subtitle (at 49.8 s) and then opens the garage's map.
+	[Fact]
+	public void TheIntroLeftAlonePlaysItsSubtitlesToTheirEndThenOpensTheGaragesMap()
+	{
+		GUI_IntroSubtitle subtitle = Intro();
+		Host.Run(52f);
+		Assert.Equal("Drive or die.", subtitle.lbl_text.text);
+
+		Scenes.StepUntil(() => GUI_2D.Instance != null && GUI_2D.Instance.IsMapShowed);
+	}
+
+	// Its second tap skips it, and that tap's release in the garage taps nothing.
+	[Fact]
+	public void ADoubleTapOnTheIntroLandsOnTheGaragesMapWithNoMenuOpen()
+	{
+		GameObject subtitle = Intro().gameObject;
 		Host.Tap(subtitle);
 		Host.Tap(subtitle);
 

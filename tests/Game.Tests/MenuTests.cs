@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // The garage's menus as the start builds them, opened from the top bar by taps: the store's tiles, the
-// inventory's forge, the VIP benefits, the achievement claims and the languages and credits of the options.
+// inventory's forge, the VIP benefits, the achievement claims and the languages, tabs and credits of the options.
 public class MenuTests
 {
 	public MenuTests()
@@ -40,16 +40,24 @@ public class MenuTests
 		GUI_Store store = Open<GUI_Store>(6);
 		Assert.NotEmpty(store.goScrollListItems);
 		Assert.All(store.goScrollListItems, t => Assert.StartsWith("bundle_", t.type.ToString()));
+		// A bundle's tile shows its title, its price (the store lists none: "-") and its contents (a crate, coins, gold).
+		string Label(Component tile, string name) => tile.transform.FindChild(name)?.GetComponent<TextMesh>().text;
+		GUI_Store_IAP_Pack bundle = store.goScrollListItems[0];
+		Assert.Equal(new[] { "Starter Bundle", "-", "1", "40,000", "400" },
+			new[] { Label(bundle, "lbl_title"), Label(bundle, "lbl_price") }.Concat(bundle.bundleSlots.Select(s => Label(s.transform, "lbl_value"))));
+		// A crate's its title and gold price.
+		Tap(store.btnSubMenus[1]);
+		Assert.Equal("Small Box", Label(store.goScrollListItems[0], "lbl_title"));
+		Assert.Equal("30", Label(store.goScrollListItems[0], "lbl_price"));
 
 		Tap(store.btnSubMenus[3]);
 		GUI_Store_IAP_Pack[] tiles = store.GetComponentsInChildren<GUI_Store_IAP_Pack>();
 		Assert.Equal(new[] { eIAP.noAds, eIAP.permanent_pack, eIAP.gold_pack_1, eIAP.gold_pack_2, eIAP.gold_pack_3, eIAP.gold_pack_4, eIAP.watch_video_gold },
 			tiles.Select(t => t.type));
-		// A gold pack's tile shows its title, its gold and its price (the store lists none: "-").
-		TextMesh Label(string name) => tiles[2].transform.FindChild(name)?.GetComponent<TextMesh>();
-		Assert.NotNull(Label("lbl_title"));
-		Assert.Equal("50", Label("lbl_value_gold").text);
-		Assert.Equal("-", Label("lbl_price").text);
+		// A gold pack's tile shows its title, its gold and its price.
+		Assert.NotNull(Label(tiles[2], "lbl_title"));
+		Assert.Equal("50", Label(tiles[2], "lbl_value_gold"));
+		Assert.Equal("-", Label(tiles[2], "lbl_price"));
 		int gold = User.Params[RewardType.gold];
 
 		Tap(tiles[2]);
@@ -121,10 +129,16 @@ public class MenuTests
 		Assert.Equal(Language.eLanguage.USA, Localization.Instance.CurrentLanguageId);
 		Assert.Equal("Map", GUI_2D.Instance.guiTopBar.menuTitles[0].text);
 
+		// Only the open tab's buttons take taps: on the general tab the controls' do not, and under the credits the music's does not.
 		options = GUI_2D.Instance.Get<GUI_Options>();
+		float tilt = User.TiltSensitivity;
+		Tap(options.btn_tilt_sensitivity_plus);
+		Assert.Equal(tilt, User.TiltSensitivity);
 		Tap(options.btn_credits);
 		Assert.True(options.go_credits.activeSelf);
 		Assert.False(options.btn_close.gameObject.activeInHierarchy);
+		Tap(options.btn_music);
+		Assert.True(User.IsMusicEnabled);
 		Tap(options.btn_credits_close);
 		Assert.False(options.go_credits.activeSelf);
 		Assert.True(options.btn_close.gameObject.activeInHierarchy);
