@@ -38,7 +38,7 @@ static partial class Player
 		return box;
 	}
 
-	/// <summary>Prefab data: road ground, the cars' collider, the road-object prefabs and the results rows.</summary>
+	/// <summary>Prefab data: road ground, the cars' collider and zombie slots, the road-object prefabs and the results rows.</summary>
 	static void RunPrefabs()
 	{
 		foreach (Road.eID id in Enum.GetValues(typeof(Road.eID)))
@@ -53,6 +53,10 @@ static partial class Player
 			car.GetComponent<Rigidbody>().mass = 1000;
 			car.vehicleEffects.powerupEffects.gameObject.AddComponent<Animation>();
 			Box(car, new Vector3(0, 0.8f, 0), new Vector3(2, 1.6f, 4.5f), LayerMask.NameToLayer("Vehicle"));
+			// The jumpers' slots, left (negative x, first) and right of the car, just off its sides.
+			Entries(car.vehicleModel, "zombieSlots", 2);
+			car.vehicleModel.zombieSlots[0].transform.localPosition = new Vector3(-1.6f, 0.5f, 0);
+			car.vehicleModel.zombieSlots[1].transform.localPosition = new Vector3(1.6f, 0.5f, 0);
 			if (car.connectedZombie) Object.DestroyImmediate(car.connectedZombie.gameObject);
 			car.connectedZombie = None<RoadObject>();
 		}
@@ -125,6 +129,8 @@ static partial class Player
 			(RO.powerup_coin, 2.5f, 85), (RO.powerup_fuel, 2.5f, 88), (RO.powerup_nitro, 3, 95) };
 		foreach (var (type, x, z) in elements)
 		{
+			// Jumpers come in at tier 1's level 7 (GameDatas.JUMPER_ZOMBIE_1_UNLOCKLEVEL): the list of the levels before has none.
+			if (type == RO.zombie_jumper && pattern.transform.parent.name == "1_6") continue;
 			var el = Part<RoadObjectPatternElement>(pattern, "element" + z);
 			el.type = type;
 			el.transform.localPosition = new Vector3(x, 0, z);

@@ -1,7 +1,8 @@
 // The start's data for the turret arena (the story levels with IsTurretMode), in its plainest form: the
 // turret weapon's aim pivot (the camera's parent), the layers its ray hits and its bullet, the turret_finish
 // trigger and its pool, and each turret level's own first pattern: the path its car moves on (a spline), a
-// few zombies along it and the finish at its end; the HUD reload animation's child; Lean Touch in the Mission scene.
+// few zombies along it (two fat ones in its lane, whose hits take the turret's 1 armour) and the finish at its
+// end; the HUD reload animation's child; Lean Touch in the Mission scene.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -31,7 +32,7 @@ static partial class Player
 
 		foreach (var level in MissionSystem.MissionLevels.Where(l => l.IsTurretMode && l.LevelMode == eLevelMode.story))
 		{
-			var list = Resources.Load<Transform>("Patterns/Tier_" + (int)level.tier + "/" + Resources.Load<TextAsset>("Patterns/Tier_" + (int)level.tier + "/TierMap").text.Trim());
+			var list = Resources.Load<Transform>("Patterns/Tier_" + (int)level.tier + "/" + Resources.Load<TextAsset>("Patterns/Tier_" + (int)level.tier + "/TierMap").text.Split('\n').Last().Trim());
 			var pattern = Part<RoadObjectPattern>(list, "turret" + level.levelID);
 			// Longer than the generator looks ahead in turret mode (170), so the path stays the first pattern's.
 			pattern.length = 240;
@@ -39,7 +40,7 @@ static partial class Player
 			pattern.levelFixes = new List<LevelFix> { new LevelFix { levelID = level.levelID, fixedID = 1 } };
 			pattern.spline = Part<CatmullRomSpline>(pattern, "spline");
 			pattern.spline.controlPoints = new List<Vector2> { new Vector2(0, 0), new Vector2(0, 10), new Vector2(0, 65), new Vector2(0, 75) };
-			foreach (var (type, x, z) in new[] { (RO.zombie_normal, 0f, 30f), (RO.zombie_normal, 4f, 40f), (RO.zombie_fat, 0f, 50f), (RO.turret_finish, 0f, 60f) })
+			foreach (var (type, x, z) in new[] { (RO.zombie_normal, 0f, 30f), (RO.zombie_normal, 4f, 40f), (RO.zombie_fat, 1.2f, 45f), (RO.zombie_fat, 0f, 50f), (RO.turret_finish, 0f, 60f) })
 			{
 				var el = Part<RoadObjectPatternElement>(pattern, "element" + z);
 				el.type = type;

@@ -59,7 +59,7 @@ public class ModeTests
 	}
 
 	[Fact]
-	public void AnEnduranceRunKeepsItsBestScoreRanksInTheGroupAndTheLeagueDayPaysItsPosition()
+	public void AnEnduranceRunKeepsItsBestScoreRanksInTheGroupAndTheLeagueDayPaysItsPositionAndTheGrabberEnduranceRunsCleanly()
 	{
 		GMEndurance gm = (GMEndurance)MissionSystem.GetLevel(eTier.gm_endurance, 20001);
 		GameLogic gl = StartFromMap(m => m.btn_endurances, p => p.btnWatchVideoEnduranceTicket);
@@ -89,6 +89,25 @@ public class ModeTests
 		Assert.Equal("#1", GUI_2D.Instance.Get<GUI_GetReward_Endurance>().lbl_rank.text);
 		Assert.Equal(coins + gm.coinRewards[1][0], User.Params[RewardType.coin]);
 		Assert.Equal(0f, gm.BestScore);
+
+		// At level 34 the grabber endurance (20004), which times the jumpers riding in the car's slots, plays to its
+		// end without an error line.
+		Host.Run(1f);
+		Host.Tap(GUI_2D.Instance.Get<GUI_GetReward_Endurance>().btn_ok.gameObject);
+		User.ActualMissionLevel[eTier.tier1] = 34;
+		User.ActualEnduranceLevel = 20004;
+		User.Params[RewardType.enduranceTicket] = 1;
+		Host.Run(2f);
+		System.IO.TextWriter stdout = System.Console.Out;
+		System.IO.StringWriter log = new System.IO.StringWriter();
+		System.Console.SetOut(log);
+		Host.Tap(GUI_2D.Instance.guiMap.btn_endurances.gameObject);
+		gl = Scenes.StartFromMap();
+		PlayTo<GUI_Results_Endurance>();
+		System.Console.SetOut(stdout);
+		Assert.Equal(20004, gl.gameMode.levelID);
+		Assert.Equal(GameLogic.eState.enduranceEnded, gl.State);
+		Assert.DoesNotContain("Error:", log.ToString());
 	}
 
 	[Fact]

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -78,6 +79,28 @@ public class RunTests
 		Scenes.StepUntil(() => GUI_2D.Instance.Get<GUI_StartGame>() != null);
 		Assert.Null(GUI_2D.Instance.Get<GUI_Results>());
 		Assert.Equal(28, User.PlayCount);
+	}
+
+	[Fact]
+	public void AJumperBesideTheLaneGrabsTheCarAndRidesInTheSlotOnItsSide()
+	{
+		Scenes.PastTutorials();
+		GameLogic gl = Scenes.StartLevel(7);
+		// From level 7 the pattern's jumper stands left of the lane the car drives in (x -5 against 2.5): it jumps into
+		// the left slot.
+		ZombieSlot[] slots = gl.vehicle.vehicleModel.zombieSlots;
+		RoadObject_ZombieJumper jumper = null;
+		for (int i = 0; i < 40 && jumper == null; i++)
+		{
+			Host.Run(0.25f);
+			jumper = Object.FindObjectsOfType<RoadObject_ZombieJumper>().FirstOrDefault(z => z.transform.parent.GetComponent<ZombieSlot>() != null);
+		}
+		Assert.NotNull(jumper);
+		Assert.Same(jumper, slots[0].GetZombie());
+		// It lands on the slot and rides there with the car.
+		Host.Run(1.5f);
+		Assert.Same(slots[0].transform, jumper.transform.parent);
+		Assert.Equal(Vector3.zero, jumper.transform.localPosition);
 	}
 
 	[Fact]
