@@ -280,8 +280,8 @@ public class GUI_Map : MonoBehaviour
 		if (GUI_2D.Instance.Get<GUI_Map2>() == null)
 			return;
 
-		// What the last match brought, once the map is the screen with no popup over it.
-		if (!isGMChangeInProgress && !GUI_2D.Instance.HasPopup())
+		// What the last match brought, once the map is the screen with no popup or tutorial highlight over it.
+		if (!isGMChangeInProgress && !GUI_2D.Instance.HasPopup() && GUI_2D.Instance.Get<GUI_MenuHighlight>() == null)
 		{
 			if (MissionSystem.needToHandleLevelUp)
 				GUI_2D.Instance.StartCoroutine(OnLevelUp());

@@ -37,11 +37,20 @@ static partial class Player
 		var buyWeapon = Resources.Load<GUI_Buy_Weapon>("GUI_Buy_Weapon");
 		buyWeapon.weapon_icon.AddComponent<MeshRenderer>();
 		buyWeapon.particles.Add(PrefabChild<ParticleSystem>(buyWeapon, "weapon_particle"));
+		// The part popup: a slot and its particles for each placement its code shows (7).
+		var buyParts = Resources.Load<GUI_Buy_Parts>("GUI_Buy_Parts");
+		for (int i = 0; i < 7; i++)
+		{
+			buyParts.parts.Add(PrefabChild<Transform>(buyParts, "part" + i));
+			buyParts.particles.Add(PrefabChild<Transform>(buyParts, "part_particle" + i));
+		}
+		// A timer's speed-up shows its free finish only when a tutorial makes it free (SetFree).
+		Resources.Load<GUI_TimerInProgress>("GUI_TimerInProgress").btn_free.gameObject.SetActive(false);
 
-		// The full-screen menus and the results are not popups, so timers complete while they are open and
-		// the rate popup's wait ends when it closes.
+		// The full-screen menus, the results and the tutorial's highlight are not popups, so timers complete while
+		// they are open, the rate popup's wait ends when it closes and a tutorial's next step waits not for its highlight.
 		foreach (var t in new[] { typeof(GUI_Garage), typeof(GUI_Weapons), typeof(GUI_Inventory), typeof(GUI_Store),
-			typeof(GUI_Profile), typeof(GUI_Achievements), typeof(GUI_Options), typeof(GUI_Results) })
+			typeof(GUI_Profile), typeof(GUI_Achievements), typeof(GUI_Options), typeof(GUI_Results), typeof(GUI_MenuHighlight) })
 			((GUI_Base)Resources.Load(t.Name, t)).isPopup = false;
 
 		// Customization: one tab a placement (named btn_ so they take taps), the lines between them, a badge each.

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 // The garage's menus as the start builds them: reward, purchase and customization screens, the
-// cars' mounts, timers completing under a menu, a gold shortfall's offers, the screenshot.
+// cars' mounts, timers completing under a menu or unseen, the customization tutorial, a gold shortfall's offers, the screenshot.
 public class ScreenTests
 {
 	public ScreenTests()
@@ -105,6 +105,39 @@ public class ScreenTests
 		Tap(custom.btn_close);
 		Assert.True(User.HasPart(User.SelectedVehicle, part));
 		Assert.Contains(GarageLogic.Instance.GetVehicle().addedParts, p => p.partType == part);
+	}
+
+	[Fact]
+	public void APartWhoseTimerEndedUnseenIsThereOnTheNextStartAndItsInstallButtonInstallsIt()
+	{
+		PlayerPrefs.SetString("DB_date", DateTime.Now.ToString("yyyyMMdd"));
+		DailyBonus.isActualBonusClaimed = true;
+		User.AddTimer(new TimerSaveData(eTimerType.car_part, (int)eVehicle.musclecar, (int)ePartType.front_bumper_musclecar1, 10, DateTime.Now.Ticks));
+		Scenes.Garage();
+		Host.Run(5f);
+
+		Tap(GUI_2D.Instance.Get<GUI_Buy_Parts>().btn_install_it);
+		Assert.Null(GUI_2D.Instance.Get<GUI_Buy_Parts>());
+		Assert.Contains(GarageLogic.Instance.GetVehicle().addedParts, p => p.partType == ePartType.front_bumper_musclecar1);
+	}
+
+	[Fact]
+	public void TheCustomizationTutorialRunsToItsEnd()
+	{
+		User.CompletedTutorials.Remove(MenuTutorial.eID.customization);
+		User.Params[RewardType.coin] = 1000;
+		int gold = User.Params[RewardType.gold];
+		OpenMenu(1);
+		GUI_Garage garage = GUI_2D.Instance.Get<GUI_Garage>();
+		Tap(garage.btn_customization);
+		GUI_CarCustomization custom = garage.guiCarCustomization;
+		Tap(custom.GetPart(ePartType.front_bumper_musclecar1).btn_bgr);
+		Tap(custom.btn_buy_part);
+		Tap(custom.btn_speedup_free);
+
+		Assert.True(User.IsCompletedTutorial(MenuTutorial.eID.customization));
+		Assert.Equal(gold, User.Params[RewardType.gold]);
+		Assert.Contains(GarageLogic.Instance.GetVehicle().addedParts, p => p.partType == ePartType.front_bumper_musclecar1);
 	}
 
 	[Fact]
