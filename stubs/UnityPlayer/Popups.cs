@@ -40,12 +40,14 @@ static partial class Player
 			"btnBuyChallengeTicket1", "btnBuyChallengeTicket2", "btnWatchVideoChallengeTicket", "lblChallengeTicket1Gold", "lblChallengeTicket2Gold",
 			"lblChallengeTicket1Plus", "lblChallengeTicket2Plus", "lblVideoChallengeTicketPlus");
 
-		// Options: the credits replace the main panel (its tabs, the credits button and the others).
+		// Options: the credits replace the main panel (its tabs, the credits button, the language buttons, as no languages
+		// tab opens, and the others).
 		var options = Resources.Load<GUI_Options>("GUI_Options");
 		Under(options, "go_main", "btn_close", "btn_menu_general", "btn_menu_controls", "btn_menu_quality", "btn_menu_language", "btn_menu_language_lock",
-			"btn_menu_selected", "btn_credits", "btn_intro", "btn_tos", "btn_privacy", "btn_support", "btn_restore");
+			"btn_menu_selected", "btn_credits", "btn_intro", "btn_tos", "btn_privacy", "btn_support", "btn_restore",
+			"btn_lang_en", "btn_lang_ge", "btn_lang_sp", "btn_lang_po", "btn_lang_ru", "btn_lang_cn", "btn_lang_jp", "btn_lang_ko", "btn_lang_th", "btn_lang_hu");
 		Under(options, "go_credits", "btn_credits_close");
-		// Its tabs: each one's buttons in its panel (the language buttons stay: no languages tab opens).
+		// Its tabs: each one's buttons in its panel.
 		Under(options, "go_general", "btn_music", "btn_sound", "btn_noti", "btn_goremode", "btn_facebook");
 		Under(options, "go_controls", "btn_control_touch_1", "btn_control_touch_2", "btn_control_tilt", "btn_tilt_sensitivity_plus", "btn_tilt_sensitivity_minus");
 		Under(options, "go_quality", "btn_quality_low", "btn_quality_med", "btn_quality_high", "btn_quality_ultra");

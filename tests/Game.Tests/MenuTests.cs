@@ -45,7 +45,7 @@ public class MenuTests
 		GUI_Store_IAP_Pack bundle = store.goScrollListItems[0];
 		Assert.Equal(new[] { "Starter Bundle", "-", "1", "40,000", "400" },
 			new[] { Label(bundle, "lbl_title"), Label(bundle, "lbl_price") }.Concat(bundle.bundleSlots.Select(s => Label(s.transform, "lbl_value"))));
-		// A crate's its title and gold price.
+		// A crate's tile shows its title and gold price.
 		Tap(store.btnSubMenus[1]);
 		Assert.Equal("Small Box", Label(store.goScrollListItems[0], "lbl_title"));
 		Assert.Equal("30", Label(store.goScrollListItems[0], "lbl_price"));
