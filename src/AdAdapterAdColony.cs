@@ -33,14 +33,14 @@ public class AdAdapterAdColony : IADAdapter {
     }
 
     /// <summary>
-    /// Runs after a V4VC video. The grant is a fixed 500 whatever success flag, name or amount
-    /// AdColony passes. The volume saved in ShowRewardedVideo is restored here.
+    /// Runs after a V4VC video. The grant is a fixed 500, given only when AdColony reports success;
+    /// name and amount are ignored. The volume saved in ShowRewardedVideo is restored here.
     /// </summary>
     private void OnRewardedVideoFinished(bool success, string name, int amount) {
         if(PluginManager.ads.OnVideoFinished != null) {
             PluginManager.ads.OnVideoFinished();
         }
-        if(PluginManager.ads.OnVirtualCurrencyEarned != null) {
+        if(success && PluginManager.ads.OnVirtualCurrencyEarned != null) {
             PluginManager.ads.OnVirtualCurrencyEarned(500);
         }
         UnityEngine.AudioListener.volume = this.oVolume;
