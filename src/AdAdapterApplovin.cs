@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Adapter for AppLovin. Rewarded videos and interstitials share one saved volume.
@@ -188,8 +189,12 @@ public class AdAdapterApplovin : IADAdapter
             char[] separator = "|".ToCharArray();
             string[] sArray = ev.Split(separator); 
             
-            double amount = double.Parse(sArray[1]);
-            string currency = sArray[2];
+            double amount;
+            if (sArray.Length < 2 || !double.TryParse(sArray[1], NumberStyles.Float, CultureInfo.InvariantCulture, out amount))
+            {
+                return;
+            }
+            string currency = sArray.Length > 2 ? sArray[2] : null;
 			            
             if(PluginManager.ads.OnVirtualCurrencyEarned != null)
             {
