@@ -29,6 +29,7 @@ public class AdAdapterChartboost : IADAdapter {
             this.inited = true;
             ChartboostAndroid.init(PlatformData.ChartboostAppID, PlatformData.ChartboostAppSignature, true);
             ChartboostAndroidManager.didCompleteRewardedVideoEvent += new System.Action<int>(this.OnRewardedVideoFinished);
+            ChartboostAndroidManager.didDismissRewardedVideoEvent += new System.Action<string>(this.OnRewardedVideoDismissed);
         }
     }
 
@@ -43,6 +44,11 @@ public class AdAdapterChartboost : IADAdapter {
         if(PluginManager.ads.OnVirtualCurrencyEarned != null) {
             PluginManager.ads.OnVirtualCurrencyEarned(1);
         }
+        Time.timeScale = 1f;
+        AudioListener.volume = this.oVolume;
+    }
+
+    private void OnRewardedVideoDismissed(string location) {
         Time.timeScale = 1f;
         AudioListener.volume = this.oVolume;
     }
@@ -174,8 +180,8 @@ public class AdAdapterChartboost : IADAdapter {
                     }
                     this.oVolume = AudioListener.volume;
                     AudioListener.volume = 0f;
-                    // Game time nearly stops while the video plays; only OnRewardedVideoFinished
-                    // sets it back.
+                    // Game time nearly stops while the video plays; OnRewardedVideoFinished or
+                    // OnRewardedVideoDismissed sets it back.
                     Time.timeScale = 0.001f;
                     ChartboostAndroid.showRewardedVideo(param);
                 } else {

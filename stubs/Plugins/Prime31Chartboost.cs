@@ -1,5 +1,5 @@
 // Stand-in for Prime31's Chartboost plugin for Android (ChartboostAndroid, ChartboostAndroidManager).
-// Ads are a service: every location has an ad ready, nothing is drawn, and a rewarded video reports at once that it was watched to the end.
+// Ads are a service: every location has an ad ready, nothing is drawn, and a rewarded video reports at once that it was watched to the end, then closes.
 using System;
 
 namespace Prime31
@@ -21,6 +21,7 @@ namespace Prime31
 		public static void showRewardedVideo(string location)
 		{
 			ChartboostAndroidManager.CompleteRewardedVideo(0);
+			ChartboostAndroidManager.DismissRewardedVideo(location);
 		}
 
 		public static void cacheMoreApps(string location) { }
@@ -39,6 +40,15 @@ namespace Prime31
 		{
 			if (didCompleteRewardedVideoEvent != null)
 				didCompleteRewardedVideoEvent(reward);
+		}
+
+		// Raised with the location when a rewarded video closes, watched or not.
+		public static event Action<string> didDismissRewardedVideoEvent;
+
+		internal static void DismissRewardedVideo(string location)
+		{
+			if (didDismissRewardedVideoEvent != null)
+				didDismissRewardedVideoEvent(location);
 		}
 	}
 }
