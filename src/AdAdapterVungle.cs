@@ -6,6 +6,7 @@ public class AdAdapterVungle : IADAdapter
 {
     private bool initied;
     private float originalVolume;
+    private bool rewardedAdPlaying;
     
     public AdAdapterVungle() : base()
     {
@@ -58,6 +59,7 @@ public class AdAdapterVungle : IADAdapter
         originalVolume = AudioListener.volume;
         AudioListener.volume = 0;
 
+        rewardedAdPlaying = true;
         Vungle.playAd(true, "user-tag", 6);
 
         return true;
@@ -98,6 +100,7 @@ public class AdAdapterVungle : IADAdapter
             // The volume is saved but not muted here. OnFinishedAd still restores this saved
             // value.
             originalVolume = AudioListener.volume;
+            rewardedAdPlaying = false;
             Vungle.playAd(false, "user-tag", 6);
             return true;
         }
@@ -126,9 +129,9 @@ public class AdAdapterVungle : IADAdapter
 
         AudioListener.volume = originalVolume;
 
-        // Only a completed view raises OnVideoFinished and grants 1 currency unit. Each delegate
+        // Only a completed rewarded view raises OnVideoFinished and grants 1 currency unit. Each delegate
         // is null-checked because no listener may be attached.
-        if (args.IsCompletedView)
+        if (args.IsCompletedView && rewardedAdPlaying)
         {
             if (PluginManager.ads.OnVideoFinished != null)
             {
