@@ -143,8 +143,8 @@ public class ControlManager
             if (UnityEngine.Input.GetKeyDown(currentProfile.mapping[i]))
             {
                 pressed = true;
-                // A key equal to lastKey is not raised again. lastKey becomes FIRE on any call
-                // with no input.
+                // A key equal to lastKey is not raised again. lastKey matches no button after
+                // any call with no input.
                 if (OnButtonPressed != null && (int)lastKey != i)
                 {
                     lastKey = (ControlManager.eControlButton)i;
@@ -187,7 +187,7 @@ public class ControlManager
         block = axisKey.HasValue;
         if (!pressed)
         {
-            lastKey = ControlManager.eControlButton.FIRE;
+            lastKey = (ControlManager.eControlButton)(-1);
         }
         ControlManagerUpdateInput = false;
     }
