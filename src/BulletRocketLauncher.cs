@@ -101,6 +101,7 @@ public class BulletRocketLauncher : Bullet
                         // Explosion point is put at y -1, below the hit point.
                         v.y = -1;
                         Explode(v);
+                        break;
                     }
                     else
                     {
