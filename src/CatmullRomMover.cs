@@ -97,7 +97,7 @@ public class CatmullRomMover : MonoBehaviour
         // of speed.
         if (i - 1 == maxIterations)
         {
-            t = t + (threshold * Mathf.Sign(speed));
+            t = Mathf.Min(t + (threshold * Mathf.Sign(speed)), spline.GetMaxT());
             transform.position = spline.GetPoint(t);
 
             Debug.Log("ITERATION REACHED");
