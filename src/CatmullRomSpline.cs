@@ -30,7 +30,7 @@ public class CatmullRomSpline : MonoBehaviour
 
         if (t - floorVal == 0 && floorVal > 0)
         {
-            return GetPoint(t, floorVal - 1);
+            return GetPoint(1.0f, floorVal - 1);
         }
         
         return GetPoint(t - floorVal, floorVal);
