@@ -53,5 +53,6 @@ public class DeadBodyPool : MonoBehaviour
 			active_bodies [i].gameObject.SetActive (false);
 			active_bodies [i].Deactivate ();
 		}
+		active_bodies.Clear ();
 	}
 }
