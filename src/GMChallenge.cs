@@ -167,7 +167,7 @@ public class GMChallenge : GameMode
 
 	public override void OnEvent(Mission.eType eventType, float param, bool isAddition)
 	{
-		if (eventType == Mission.eType.Distance && DistanceLimit > 0 && ActualLevel == starterLevel)
+		if (eventType == Mission.eType.Distance && ActualLevel == starterLevel && DistanceLimit > 0)
 		{
 			actualDistance += param;
 			if (actualDistance >= DistanceLimit)
