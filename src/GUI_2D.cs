@@ -188,9 +188,9 @@ public class GUI_2D : MonoBehaviour
 			gui = (GUI_Base)(object)get_g;
 			
 			// If only one popup is allowed, check the second popup if it has to wait
-			if(gui.isPopup && gui.isOnlyOnePopup && HasPopup())
+			if(gui.isPopup && gui.isOnlyOnePopup && HasOtherPopup(gui))
 			{				
-				while(HasPopup())
+				while(HasOtherPopup(gui))
 				{
 					yield return 0;
 				}
@@ -269,6 +269,18 @@ public class GUI_2D : MonoBehaviour
 		foreach (object g in listGuis) 
 		{
 			if(g != null && (g as GUI_Base).isPopup)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+	
+	private bool HasOtherPopup(GUI_Base self)
+	{
+		foreach (object g in new List<object>(guis))
+		{
+			if(g != null && g != (object)self && (g as GUI_Base).isPopup)
 			{
 				return true;
 			}
@@ -614,7 +626,8 @@ public class GUI_2D : MonoBehaviour
 			mesh.material.color = color;
 			yield return 0;
 		}
-		parent.gameObject.SetActive(false);
+		if((idx == 0 && isPopupBGFadingOut) || (idx == 1 && isFullscreenBGFadingOut))
+			parent.gameObject.SetActive(false);
 		
 		if(idx == 0)
 			isPopupBGFadingOut = false;
