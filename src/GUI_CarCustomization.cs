@@ -60,6 +60,7 @@ public class GUI_CarCustomization:MonoBehaviour {
 	
 	TimerSaveData timerSaveData;
 	List<GameObject> priceObjects = new List<GameObject>(); 
+	Dictionary<GameObject, float> priceObjectsX = new Dictionary<GameObject, float>();
 	
 	Part SelectedPart;
 	Part lastValidPartOnCar;
@@ -371,6 +372,9 @@ public class GUI_CarCustomization:MonoBehaviour {
 					go_Token.SetActive(false);
 				}
 				
+				RestorePriceObjectX(go_Coin);
+				RestorePriceObjectX(go_Gold);
+				RestorePriceObjectX(go_Token);
 				priceObjects.Clear();
 				if(go_Coin != null && go_Coin.activeSelf) {
 					priceObjects.Add(go_Coin);
@@ -413,6 +417,18 @@ public class GUI_CarCustomization:MonoBehaviour {
 		}
 	}
 		
+	void RestorePriceObjectX(GameObject go) {
+		if(go == null)
+			return;
+		Vector3 p = go.transform.localPosition;
+		if(!priceObjectsX.ContainsKey(go)) {
+			priceObjectsX[go] = p.x;
+			return;
+		}
+		p.x = priceObjectsX[go];
+		go.transform.localPosition = p;
+	}
+	
 	void RefreshParts() {
 		for(int i=0;i < guiCarCustomizationParts.Count;i++) {
 			guiCarCustomizationParts[i].Refresh();
@@ -421,6 +437,11 @@ public class GUI_CarCustomization:MonoBehaviour {
 	
 	public IEnumerator SelectCategory(ePartPlacement placement, ePartType partType = ePartType.none) {	
 		if(vehicle!=null) {
+			// Runs before the owned and stock checks. A part that was only previewed at the last
+			// placement and isn't owned is swapped back to the part that was selected when the
+			// category was entered.
+			CheckLastValidPart();
+			
 			if(lastPartPlacement != placement)
 				lastPartPlacement = placement;
 			
@@ -430,11 +451,6 @@ public class GUI_CarCustomization:MonoBehaviour {
 			int buttonIdx = GetButtonIdxByPlacement(placement);
 			buttonSelection.gameObject.SetActive(buttonIdx >= 0);
 			buttonSelection.transform.localPosition = menuButtons[buttonIdx].transform.localPosition;
-			
-			// Runs before the owned and stock checks. A part that was only previewed at the last
-			// placement and isn't owned is swapped back to the part that was selected when the
-			// category was entered.
-			CheckLastValidPart();
 			
 			vehicle.vehicleModel.CheckOwnedParts();
 			vehicle.vehicleModel.CheckStockParts();
@@ -651,7 +667,7 @@ public class GUI_CarCustomization:MonoBehaviour {
 				
 				AchievementSystem.IncreaseValue(eAchievement.UseTimerCards_Level1, 1);
 				AchievementSystem.IncreaseValue(eAchievement.UseTimerCards_Level2, 1);
-				AchievementSystem.IncreaseValue(eAchievement.UseTimerCards_Level2, 1);
+				AchievementSystem.IncreaseValue(eAchievement.UseTimerCards_Level3, 1);
 
 			} else {
 				SoundManager.Instance.Play2D(SoundManager.eSoundClip2D.GUI_Button_01);
@@ -679,7 +695,7 @@ public class GUI_CarCustomization:MonoBehaviour {
 			
 			AchievementSystem.IncreaseValue(eAchievement.UseTimerCards_Level1, 1);
 			AchievementSystem.IncreaseValue(eAchievement.UseTimerCards_Level2, 1);
-			AchievementSystem.IncreaseValue(eAchievement.UseTimerCards_Level2, 1);
+			AchievementSystem.IncreaseValue(eAchievement.UseTimerCards_Level3, 1);
 		} else {
 			yield return GUI_2D.Instance.StartCoroutine(GUI_2D.Instance.ShowVideoWarning());
 		}
