@@ -70,6 +70,7 @@ public class GUI_ForgeStart : GUI_Base
         zzTokenTo.gameObject.SetActive(data != null && data.TokenConvert !=null);
 
 		instantGold = 0;
+		isFree = false;
 
         if (data != null && data.TokenConvert !=null)
         {
@@ -267,7 +268,7 @@ public class GUI_ForgeStart : GUI_Base
 
                     AchievementSystem.IncreaseValue(eAchievement.UseTimerCards_Level1, 1);
                     AchievementSystem.IncreaseValue(eAchievement.UseTimerCards_Level2, 1);
-                    AchievementSystem.IncreaseValue(eAchievement.UseTimerCards_Level2, 1);
+                    AchievementSystem.IncreaseValue(eAchievement.UseTimerCards_Level3, 1);
 
                     // A zero duration ending now makes the conversion finish at once rather than
                     // run as a timed conversion.
