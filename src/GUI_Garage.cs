@@ -87,6 +87,7 @@ public class GUI_Garage : GUI_Base
     public Transform scrollListSelection;
 
 	private List<GameObject> priceObjects = new List<GameObject>();
+	private Dictionary<GameObject, float> priceLayoutX = new Dictionary<GameObject, float>();
     
     private TimerSaveData timerSaveData = null;
 
@@ -548,7 +549,15 @@ public class GUI_Garage : GUI_Base
 			priceObjects.Add(go_Token);
 
 		// A lone price is moved to x = -30 to center it. With two or three prices their layout
-		// positions stay as they are.
+		// positions are kept.
+		for(int i = 0; i < priceObjects.Count; i++)
+		{
+			Vector3 pos = priceObjects[i].transform.localPosition;
+			if(!priceLayoutX.ContainsKey(priceObjects[i]))
+				priceLayoutX[priceObjects[i]] = pos.x;
+			pos.x = priceLayoutX[priceObjects[i]];
+			priceObjects[i].transform.localPosition = pos;
+		}
 		if(priceObjects.Count == 1)
 		{
 			Vector3 temp = priceObjects[0].transform.localPosition;
