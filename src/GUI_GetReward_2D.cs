@@ -34,6 +34,8 @@ public class GUI_GetReward_2D : GUI_Base
 	{
 		this.gameObject.SetActive(false);
 		inputEnabled = false;
+		go_cash_particle_rain.SetActive(false);
+		go_gold_particle_rain.SetActive(false);
 
 		// Only timer tickets turn this background on. It is reset here because the same popup
 		// object is reused for other types.
