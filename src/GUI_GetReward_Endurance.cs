@@ -63,6 +63,8 @@ public class GUI_GetReward_Endurance : GUI_Base
 		go_cash.SetActive(false);go_cash_particle.SetActive(false);
 		go_gold.SetActive(false);go_gold_particle.SetActive(false);
 		go_ammo.SetActive(false);go_ammo_particle.SetActive(false);
+		go_ammo_rifle.SetActive(false);go_ammo_shotgun.SetActive(false);
+		go_ammo_machinegun.SetActive(false);go_ammo_rocket.SetActive(false);
 		go_general.SetActive(false);
 
 		switch(type)
