@@ -959,12 +959,14 @@ public class GUI_HUD : MonoBehaviour
 		go_end_of_turret_failed.SetActive(x==5);
 	}
 	
+	bool avatarPositionShifted = false;
 	void SetAvatarPosition()
 	{
-		// The shift is relative, so every call, including each Resume, moves the avatar and pause
-		// button up by another 100 units.
-		if(GameLogic.Instance.gameMode.LevelMode != eLevelMode.level)
+		// The shift is relative, so it is applied only once; later calls, including each Resume,
+		// leave the avatar and pause button where they are.
+		if(!avatarPositionShifted && GameLogic.Instance.gameMode.LevelMode != eLevelMode.level)
 		{
+			avatarPositionShifted = true;
 			Vector3 p = go_avatar.transform.position;
 			p.y += 100.0f;
 			go_avatar.transform.position = p;
