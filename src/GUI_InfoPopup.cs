@@ -19,6 +19,7 @@ public class GUI_InfoPopup : GUI_Base
 		gameObject.SetActive(true);
 		inputEnabled = false;
 
+		_onOk = null;
 		// The optional third value is an Action run once the popup has closed.
 		if(values.Length > 2) 
 		{
