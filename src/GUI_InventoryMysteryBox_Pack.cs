@@ -30,7 +30,7 @@ public class GUI_InventoryMysteryBox_Pack : MonoBehaviour
     void Update()
     {
         // The tap is checked every frame here, without the inventory's inputEnabled flag.
-        if (GUI_2D.Instance.tappedObject == btnOpen)
+        if (GUI_2D.Instance.tappedObject == btnOpen && User.GetMysteryBox(data.mysteryID) > 0)
         {
             GUI_2D.Instance.StartCoroutine(OnOpen());
         }
@@ -43,6 +43,7 @@ public class GUI_InventoryMysteryBox_Pack : MonoBehaviour
 
         // One box is removed from the count before the reward is shown.
         User.AddMysteryBox(data.mysteryID, -1);
+        lbl_count.SetText("" + User.GetMysteryBox(data.mysteryID));
 
         yield return GUI_2D.Instance.StartCoroutine(GUI_2D.Instance.ShowReward3D(data, true));
     }
