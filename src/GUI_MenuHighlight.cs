@@ -158,7 +158,7 @@ public class GUI_MenuHighlight : GUI_Base
 
     private IEnumerator OnOk()
     {
-        GUI_2D.Instance.Close<GUI_MenuTutorial>();
+        GUI_2D.Instance.Close<GUI_MenuHighlight>();
         yield return 0;
     }
 }
