@@ -24,6 +24,7 @@ public class GUI_Notification : GUI_Base
     private List<NotificationData> notis = new List<NotificationData>();
     private List<TimerSaveData> explorerTSDs = new List<TimerSaveData>();
     private List<TimerSaveData> dailyRewardBoxTSDs = new List<TimerSaveData>();
+    private Dictionary<Transform, NotificationData> shownNotis = new Dictionary<Transform, NotificationData>();
 
     public Transform[] trNotis;
 
@@ -157,6 +158,7 @@ public class GUI_Notification : GUI_Base
         StartCoroutine(GUIAnimation.PlayAnim(trNoti.gameObject, start, end, 3f, Space.Self));
 
         // The notice is dequeued as soon as it is shown, so the next call shows the following one.
+        shownNotis[trNoti] = notis[0];
         notis.RemoveAt(0);
 
         while (actualTime >= 0f)
@@ -215,18 +217,18 @@ public class GUI_Notification : GUI_Base
 
         if (GUI_2D.Instance.tappedObject != null)
         {
-            for (int a = 0; a < notis.Count; a++)
+            for (int a = 0; a < trNotis.Length; a++)
             {
-                // Queue entries are matched to slots by index, so only the first trNotis.Length
-                // entries can be tapped.
-                if (a >= trNotis.Length)
+                // Each slot is matched to the notice it is showing.
+                NotificationData shown;
+                if (!shownNotis.TryGetValue(trNotis[a], out shown))
                 {
-                    break;
+                    continue;
                 }
 
                 if (GUI_2D.Instance.tappedObject == trNotis[a].FindChild("bgr"))
                 {
-                    switch (notis[a].type)
+                    switch (shown.type)
                     {
                         case eType.achievement_completed:
                             CloseNotification();
@@ -235,7 +237,7 @@ public class GUI_Notification : GUI_Base
 
                         case eType.explore_completed:
                             // Already on the map at this level, so only the notice is closed.
-                            if (User.LastSelectedLevelId == notis[a].id && GUI_2D.Instance.Get<GUI_Map2>() != null)
+                            if (User.LastSelectedLevelId == shown.id && GUI_2D.Instance.Get<GUI_Map2>() != null)
                             {
                                 CloseNotification();
                             }
@@ -243,7 +245,7 @@ public class GUI_Notification : GUI_Base
                             {
                                 // Set before OnMap and the map restart so both use the explored
                                 // level.
-                                User.LastSelectedLevelId = notis[a].id;
+                                User.LastSelectedLevelId = shown.id;
                                 GUI_2D.Instance.StartCoroutine(GUI_TopBar.OnMap());
                                 if (GUI_2D.Instance.guiMap != null)
                                 {
