@@ -39,8 +39,7 @@ public class GUI_Store : GUI_Base
 
         // values[0] is the tab index and values[1] is a RewardType filter. Both are unboxing
         // casts, so a value of another type throws.
-        if (values.Length > 1)
-            rewardType = (RewardType)values[1];
+        rewardType = values.Length > 1 ? (RewardType)values[1] : RewardType.none;
 
         ShowSubMenu(values.Length > 0 ? (int)values[0] : 0);
 
