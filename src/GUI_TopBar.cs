@@ -97,7 +97,7 @@ public class GUI_TopBar : MonoBehaviour
     private void Start() {
         RefreshBadges();
         RefreshLocalizations();
-        SetTokens(RewardType.none, RewardType.none, true);
+        GUI_2D.Instance.StartCoroutine(SetTokens(RewardType.none, RewardType.none, true));
     }
     
     private void Update()
