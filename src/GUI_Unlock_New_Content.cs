@@ -37,6 +37,7 @@ public class GUI_Unlock_New_Content : GUI_Base {
         gameObject.SetActive(false);
 		OnCloseAction 	= OnOk;
 		inputEnabled = false;
+		needToAdd = false;
 		
 		lbl_title.gameObject.SetActive(false);
 		lbl_desc.gameObject.SetActive(false);
