@@ -995,6 +995,10 @@ public class GUI_Upgrade_Component : MonoBehaviour
 			AmmoDatas ad = AmmoDatas.GetDatas(wd.collection);
 			int price = hasAmmoTutoial ? 0 : wd.GetAmmoPrice ();
 			
+			if (User.GetAmmo(wd.collection) >= wd.ammoSlotCount) {
+				yield break;
+			}
+			
 			// Ammo is added and coins are deducted before OnParamChanged and the save flag, so
 			// listeners and the save see the final values.
 			if (User.Params [RewardType.coin] >= price) {
