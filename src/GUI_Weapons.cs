@@ -145,10 +145,9 @@ public class GUI_Weapons : GUI_Base
 
         RefreshWeapon();
 
-        // This runs after RefreshWeapon has already set the limit from the real item count, so a
-        // fixed 1800-wide content replaces it. On a 1920-wide screen that is 120, capped at
-        // maxContainerPos.
-        scrollList.minContainerPos = Mathf.Min(CGame.GetScreenWidth() - 1800, scrollList.maxContainerPos);
+        // This runs after RefreshWeapon and uses the same 200-per-item content width as the list,
+        // capped at maxContainerPos.
+        scrollList.minContainerPos = Mathf.Min(CGame.GetScreenWidth() - (goScrollListItems.Count * 200), scrollList.maxContainerPos);
 
         yield return GUI_2D.Instance.StartCoroutine(base.Show());
 
