@@ -1289,7 +1289,7 @@ public class GameLogic : MonoBehaviour
 			// For example, a sum of 6 beast modes over 4 runs stores 1.5.
 			float avg = (float)total / (float)count;
 			
-			PlayerPrefs.SetFloat("BeastModeCountAvg" + gameMode.levelID, avg);
+			PlayerPrefs.SetFloat("BeastModeCountAvg" + (int)User.LastSelectedTier + "_" + User.LastSelectedLevelId, avg);
 		}
 	}
 	
@@ -1310,7 +1310,7 @@ public class GameLogic : MonoBehaviour
 		var m = this.gameMode.GetMission(Mission.eType.DontKillMoreZombiesThan);
 		if (m != null)
 		{
-			CheckMissionEnded(Mission.eType.DontKillMoreZombiesThan, (missionKilledZombies < m.paramReach ? 100000 : -1), false, false);
+			CheckMissionEnded(Mission.eType.DontKillMoreZombiesThan, (missionKilledZombies >= 0 && missionKilledZombies < m.paramReach ? 100000 : -1), false, false);
 		}
 		
 		CheckMissionEnded(Mission.eType.DontHaveBiggerComboThanX, 1000000f, false, false);
