@@ -152,7 +152,7 @@ public class HealthBarPool : MonoBehaviour
 	{
 		actives.Remove (hb);
 		hb.transform.parent = this.transform;
-		this.transform.localPosition = new Vector3 (10000f, 10000f, 10000f);
+		hb.transform.localPosition = new Vector3 (10000f, 10000f, 10000f);
 		hb.Deactivate ();
 	}
 
