@@ -97,22 +97,24 @@ public class LCSocialShareCamera : UnityEngine.MonoBehaviour {
 		int w = (int) (UnityEngine.Screen.width * this.TextureScale);
 		int h = (int) (UnityEngine.Screen.height * this.TextureScale);
 
-		// ReadPixels reads from RenderTexture.active, so the capture is made active for the read
-		// and the previous target restored after.
+		// ReadPixels reads from RenderTexture.active, so a scaled copy of the capture is made
+		// active for the read and the previous target restored after.
 		UnityEngine.RenderTexture prevRenderTexture = UnityEngine.RenderTexture.active;
-		UnityEngine.RenderTexture.active = this.keepRenderTexture;
+		UnityEngine.RenderTexture scaledRenderTexture = UnityEngine.RenderTexture.GetTemporary (w, h, 0);
+		UnityEngine.Graphics.Blit (this.keepRenderTexture, scaledRenderTexture);
+		UnityEngine.RenderTexture.active = scaledRenderTexture;
+		if (this.KeepScreenshot != null)
+			UnityEngine.Object.Destroy (this.KeepScreenshot);
 		this.KeepScreenshot = new UnityEngine.Texture2D (w, h, UnityEngine.TextureFormat.RGB24, false);
-		this.KeepScreenshot.ReadPixels (new UnityEngine.Rect (0, 0, UnityEngine.Screen.width, UnityEngine.Screen.height), 0, 0);
+		this.KeepScreenshot.ReadPixels (new UnityEngine.Rect (0, 0, w, h), 0, 0);
 		this.KeepScreenshot.Apply ();
 		UnityEngine.RenderTexture.active = prevRenderTexture;
+		UnityEngine.RenderTexture.ReleaseTemporary (scaledRenderTexture);
 		
 		string path = this.ScreenshotFilePath;
-		// Writes the JPEG at quality 85 and frees both textures, and only then hands the file path
+		// Writes the JPEG at quality 85 and frees the render texture, and only then hands the file path
 		// to the native side.
 		System.IO.File.WriteAllBytes (path, this.KeepScreenshot.EncodeToJPG (85));
-		
-		UnityEngine.Object.Destroy (this.KeepScreenshot);
-		this.KeepScreenshot = null;
 
 		UnityEngine.Object.Destroy (this.keepRenderTexture);
 		this.keepRenderTexture = null;
