@@ -77,7 +77,7 @@ public class Language
         {
             foreach (Word w in dictionary)
             {
-                if (w.isPic)
+                if (w.isPic && !textures.ContainsKey(w.key))
                 {
                     // Pictures load from a Resources folder named after the enum, e.g. "French/" +
                     // val.
