@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class Metascore 
 {
@@ -53,8 +54,10 @@ public class Metascore
             {
                 if (token == null)
                     return false;
-                // A malformed token makes float.Parse throw.
-                var metascore = float.Parse(token);
+                // A malformed token makes loading fail.
+                float metascore;
+                if (!float.TryParse(token, NumberStyles.Float, CultureInfo.InvariantCulture, out metascore))
+                    return false;
                 metascoreRewards.Add((eMetascore)idx, metascore);
                 idx++;
             }
