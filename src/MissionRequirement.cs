@@ -203,10 +203,11 @@ public class MissionRequirement
                 if (data != null && data2 != null && data.collection == data2.collection)
                     return false;
 
-                txt_need = WeaponDatas.GetCollectionName(data.collection);
+                txt_need = data != null ? WeaponDatas.GetCollectionName(data.collection) : string.Empty;
                 OnBtn = () =>
                 {
-                    User.SelectedWeaponType = data.partType;
+                    if (data != null)
+                        User.SelectedWeaponType = data.partType;
                     CGame.Instance.StartCoroutine(GUI_TopBar.OnWeapons());
                 };
                 return true;
