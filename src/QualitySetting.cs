@@ -50,13 +50,16 @@ public class QualitySetting : MonoBehaviour
 			break;
 		case eQuality.ultra:
 			// On low-memory devices, the level is switched without expensive changes. Texture size
-			// is then halved through masterTextureLimit 1 before the full switch.
+			// is then halved through masterTextureLimit 1 instead of a full switch.
 			if (Benchmark.IsLowMemory())
 			{
 				QualitySettings.SetQualityLevel(3, false);
 				QualitySettings.masterTextureLimit = 1;
 			}
-			QualitySettings.SetQualityLevel(3, true);
+			else
+			{
+				QualitySettings.SetQualityLevel(3, true);
+			}
 			break;
 		case eQuality.high:
 			QualitySettings.SetQualityLevel(2, true);
