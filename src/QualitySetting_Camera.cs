@@ -25,6 +25,12 @@ public class QualitySetting_Camera : QualitySetting
 	/// </summary>
 	public List<CameraSetting> cameraSettings = new List<CameraSetting>();
 
+	private bool fogBaseStored;
+
+	private float baseFogStartDistance;
+
+	private float baseFogEndDistance;
+
 	public override void SetQuality(eQuality quality)
 	{
 		CameraSetting cameraSetting = cameraSettings[(int)quality];
@@ -65,11 +71,17 @@ public class QualitySetting_Camera : QualitySetting
 			}
 		}
 		// In build index 3, fog scales with the far plane. For example, 230 / 300 is about 0.77.
-		// The current fog values are multiplied, so repeated calls compound the scale.
+		// The fog values seen on the first call are kept and scaled, so repeated calls do not compound.
 		if (SceneManager.GetActiveScene().buildIndex == 3)
 		{
-			RenderSettings.fogStartDistance *= component2.farClipPlane / 300f;
-			RenderSettings.fogEndDistance *= component2.farClipPlane / 300f;
+			if (!fogBaseStored)
+			{
+				baseFogStartDistance = RenderSettings.fogStartDistance;
+				baseFogEndDistance = RenderSettings.fogEndDistance;
+				fogBaseStored = true;
+			}
+			RenderSettings.fogStartDistance = baseFogStartDistance * (component2.farClipPlane / 300f);
+			RenderSettings.fogEndDistance = baseFogEndDistance * (component2.farClipPlane / 300f);
 		}
 		if (RoadObjectGenerator.Instance != null)
 		{
