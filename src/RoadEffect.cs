@@ -73,7 +73,7 @@ public class RoadEffect : MonoBehaviour
 		var actFogMax = from.GetFogMax ();
 		var actFogMin = from.GetFogMin ();
 
-		if (!instant) {
+		if (!instant && dDiff > 0f) {
 			var cam = Camera.main;
 			var t = 0f;
 			var step = 0.01f;
@@ -103,6 +103,9 @@ public class RoadEffect : MonoBehaviour
 			} 
 		} else {
 			RenderSettings.fogColor = from.fogColor;
+			var scale = Camera.main.farClipPlane / 300f;
+			RenderSettings.fogStartDistance = actFogMin * scale;
+			RenderSettings.fogEndDistance = actFogMax * scale;
 		}
 	}
 }
