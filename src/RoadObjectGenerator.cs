@@ -643,7 +643,7 @@ public class RoadObjectGenerator : MonoBehaviour {
 							{
 								CreateMarkers(ro);
 							}
-							if (el is RoadObjectPatternElement_Spawner) {
+							if (el is RoadObjectPatternElement_Spawner && ro != null) {
 								RoadObjectPatternElement_Spawner el_rs = (RoadObjectPatternElement_Spawner) el;
 								RoadObject_Spawner ro_rs = (RoadObject_Spawner)ro;
 								ro_rs.spawnables = el_rs.spawnables;
