@@ -388,10 +388,12 @@ public class RoadObject_ZombieFat : RoadObject {
             case eCollisionObject.part_slicer:
 			    if (GameLogic.Instance.vehicle.anim_slicer != null && GameLogic.Instance.vehicle.anim_slicer.AttachZombie(this) && GameLogic.Instance.vehicle.vehiclePhysics.currentSpeed > 20) {
 					actor.Play("zombieslicing");
-					MissionSystem.OnEvent(Mission.eType.SawZombies, 1.0f, true, false);
-					GameLogic.Instance.AddAchievementProgress(eAchievement.Saw_Zombie_Level1, 1f);
-					GameLogic.Instance.AddAchievementProgress(eAchievement.Saw_Zombie_Level2, 1f);
-					GameLogic.Instance.AddAchievementProgress(eAchievement.Saw_Zombie_Level3, 1f);
+					if (hasRagDollMode) {
+						MissionSystem.OnEvent(Mission.eType.SawZombies, 1.0f, true, false);
+						GameLogic.Instance.AddAchievementProgress(eAchievement.Saw_Zombie_Level1, 1f);
+						GameLogic.Instance.AddAchievementProgress(eAchievement.Saw_Zombie_Level2, 1f);
+						GameLogic.Instance.AddAchievementProgress(eAchievement.Saw_Zombie_Level3, 1f);
+					}
 
 					die_animation = true;
 							Util.CallWithDelay(actor.GetClip("zombieslicing").length, () => {
@@ -580,7 +582,8 @@ public class RoadObject_ZombieFat : RoadObject {
 	}
 
 	protected void DisableSoftShadow() {
-		shadow.gameObject.SetActive(false);
+		if (shadow != null)
+			shadow.gameObject.SetActive(false);
 	}
 
 	protected void RagdollMode(bool enable, int mode) {
