@@ -1017,20 +1017,6 @@ public class RoadObject_ZombieNormal : RoadObject
         }
         if (oType == eCollisionObject.vehicle)
         {
-            if (leftSide)
-            {
-                MissionSystem.OnEvent(Mission.eType.KillXzombiesLeftSide, 1f);
-                MissionSystem.OnEvent(Mission.eType.DontKillZombiesLeftSide, -1f);
-            }
-            else
-            {
-                MissionSystem.OnEvent(Mission.eType.KillXzombiesRightSide, 1f);
-                MissionSystem.OnEvent(Mission.eType.DontKillZombiesRightSide, -1f);
-            }
-            if (marked)
-            {
-                MissionSystem.OnEvent(Mission.eType.KillSomeMarkedZombies, 1f);
-            }
             GameLogic.Instance.vehicle.OnCollideRoadObject(type);
         }
     }
