@@ -255,7 +255,7 @@ public class SoundManager : MonoBehaviour
             AudioSource s = GetSound3D(clip.ToString());
             foreach (AudioSource src in sources3D)
             {
-                if ((src == s))
+                if (s != null && src.clip == s.clip && src.isPlaying)
                 {
                     return null;
                 }
