@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class TrailRecorder : MonoBehaviour
 {
@@ -45,7 +46,7 @@ public class TrailRecorder : MonoBehaviour
 		for(int i=0; i<trail.Count; i++)
 		{
 			// Each point is stored as x,y,z followed by '#', so the string ends with '#'.
-			str += trail[i].x + "," + trail[i].y + "," + trail[i].z;
+			str += trail[i].x.ToString(CultureInfo.InvariantCulture) + "," + trail[i].y.ToString(CultureInfo.InvariantCulture) + "," + trail[i].z.ToString(CultureInfo.InvariantCulture);
 			str += "#";
 		}
 		PlayerPrefs.SetString(name, str);
@@ -67,7 +68,7 @@ public class TrailRecorder : MonoBehaviour
 		for(int i=0; i<data.Length-1; i++)
 		{
 			var p = data[i].Split(ci);
-			Vector3 pos = new Vector3(float.Parse(p[0]), float.Parse(p[1]), float.Parse(p[2]));
+			Vector3 pos = new Vector3(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture), float.Parse(p[2], CultureInfo.InvariantCulture));
 			trail.Add(pos);
 		}
 	}
