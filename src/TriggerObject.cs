@@ -46,6 +46,11 @@ public class TriggerObject : MonoBehaviour
         triggerObjects.Add(this);
     }
 
+    void OnDestroy()
+    {
+        triggerObjects.Remove(this);
+    }
+
     /// <summary>
     /// Rolls only once. When the vehicle is within distance along z and past kmtreshold, the
     /// component disables itself whether or not the roll hit.
