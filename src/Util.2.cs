@@ -127,6 +127,18 @@ public static class TextExtensions
 			if (ok || label.characterSize < 1) {
 				if (label.characterSize < 1) {
 					label.characterSize = 1;
+					// Lay out every word at size 1, wrapping on width only.
+					labelText = words[0];
+					label.text = labelText;
+					for (int i = 1; i < len; i++) {
+						tempStr = labelText;
+						labelText = tempStr + " " + words[i];
+						label.text = labelText;
+						if (tsRenderer.bounds.size.x > width && tempStr != string.Empty) {
+							labelText = tempStr + "\n" + words[i];
+							label.text = labelText;
+						}
+					}
 				}
 				break;
 			}
