@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text.RegularExpressions;
+using System.Globalization;
 
 public static class Util
 {
@@ -59,7 +60,7 @@ public static class Util
     public static string DecompressString(string zip)
     {
         byte[] bytes = Convert.FromBase64String(zip);
-        byte[] outBytes = new byte[50000];
+        byte[] outBytes = new byte[Math.Max(50000, BitConverter.ToInt32(bytes, bytes.Length - 4))];
         int unGzipLength = lzip.unGzip(bytes, outBytes, true, true);
         byte[] resultCvtBack = new byte[unGzipLength];
         for (int i = 0; i < unGzipLength; i++)
@@ -496,7 +497,7 @@ public static class Util
             priceStr = priceStr.Replace(" ", string.Empty);
             priceStr = priceStr.Replace(',', '.');
             float price = 0;
-            if (float.TryParse(priceStr, out price))
+            if (float.TryParse(priceStr, NumberStyles.Float, CultureInfo.InvariantCulture, out price))
             {
                 price /= 1 - priceDrop * 0.01f;
                 return symbol + Util.FormatFloat(price);
@@ -511,7 +512,7 @@ public static class Util
             priceStr = priceStr.Replace('\u00A0' + string.Empty, string.Empty);
             priceStr = priceStr.Replace(',', '.');
             float price = 0;
-            if (float.TryParse(priceStr, out price))
+            if (float.TryParse(priceStr, NumberStyles.Float, CultureInfo.InvariantCulture, out price))
             {
                 price /= 1 - priceDrop * 0.01f;
                 return Util.FormatFloat(price) + symbol;
