@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Singleton that holds the player's current tier. The tier table in levels is static and shared,
@@ -154,8 +155,12 @@ public class VIPSystem
     public static bool LoadVipSystemDatas()
     {
         // Expected layout is tier entries separated by ';', each with 12 '#' fields, then '|',
-        // then 4 '#' fields. The string must contain '|', or the second section cannot be indexed.
+        // then 4 '#' fields. A string without '|', or with a field that does not parse, fails the
+        // load.
         string[] splittedByVip = balanceString.Trim().Split('|');
+
+        try
+        {
 
         string[] levelsArr = splittedByVip[0].Trim().Split(new char[] { ';' });
         if (levelsArr != null)
@@ -177,19 +182,19 @@ public class VIPSystem
                         VIPLevel vipLevel = new VIPLevel();
 
                         vipLevel.level = int.Parse(cfg[i++]);
-                        vipLevel.pointRequirement = float.Parse(cfg[i++]);
+                        vipLevel.pointRequirement = float.Parse(cfg[i++], CultureInfo.InvariantCulture);
                         vipLevel.armorBonus = int.Parse(cfg[i++]);
-                        vipLevel.fuelBonus = float.Parse(cfg[i++]);
-                        vipLevel.cashBonus = float.Parse(cfg[i++]);
-                        vipLevel.collisionReductionBonus = float.Parse(cfg[i++]);
+                        vipLevel.fuelBonus = float.Parse(cfg[i++], CultureInfo.InvariantCulture);
+                        vipLevel.cashBonus = float.Parse(cfg[i++], CultureInfo.InvariantCulture);
+                        vipLevel.collisionReductionBonus = float.Parse(cfg[i++], CultureInfo.InvariantCulture);
 
-                        vipLevel.beastModeTimeBonus = float.Parse(cfg[i++]);
-                        vipLevel.beastModeFillBonus = float.Parse(cfg[i++]);
-                        vipLevel.comboTimeBonus = float.Parse(cfg[i++]);
-                        vipLevel.maxSpeedBonus = float.Parse(cfg[i++]);
+                        vipLevel.beastModeTimeBonus = float.Parse(cfg[i++], CultureInfo.InvariantCulture);
+                        vipLevel.beastModeFillBonus = float.Parse(cfg[i++], CultureInfo.InvariantCulture);
+                        vipLevel.comboTimeBonus = float.Parse(cfg[i++], CultureInfo.InvariantCulture);
+                        vipLevel.maxSpeedBonus = float.Parse(cfg[i++], CultureInfo.InvariantCulture);
 
-                        vipLevel.explorerMissionTimeBonus = float.Parse(cfg[i++]);
-                        vipLevel.explorerSuccessChanceBonus = float.Parse(cfg[i++]);
+                        vipLevel.explorerMissionTimeBonus = float.Parse(cfg[i++], CultureInfo.InvariantCulture);
+                        vipLevel.explorerSuccessChanceBonus = float.Parse(cfg[i++], CultureInfo.InvariantCulture);
 
                         levels.Add(vipLevel);
                     }
@@ -207,13 +212,19 @@ public class VIPSystem
         {
             if (types.Length == 4)
             {
-                VIP_POINTS_PER_GOLD = float.Parse(types[0]);
-                VIP_POINTS_TIER_1 = float.Parse(types[1]);
-                VIP_POINTS_TIER_100 = float.Parse(types[2]);
-                VIP_POINTS_REWARDED_VIDEO = float.Parse(types[3]);
+                VIP_POINTS_PER_GOLD = float.Parse(types[0], CultureInfo.InvariantCulture);
+                VIP_POINTS_TIER_1 = float.Parse(types[1], CultureInfo.InvariantCulture);
+                VIP_POINTS_TIER_100 = float.Parse(types[2], CultureInfo.InvariantCulture);
+                VIP_POINTS_REWARDED_VIDEO = float.Parse(types[3], CultureInfo.InvariantCulture);
             }
             else 
                 return false;
+        }
+
+        }
+        catch (Exception)
+        {
+            return false;
         }
 
         // Recomputes the tier against the new table. This can raise OnLevelUp if the player now
