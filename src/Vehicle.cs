@@ -626,7 +626,10 @@ public class Vehicle : MonoBehaviour
 
                 MissionSystem.OnEvent(Mission.eType.HitZombies, 1);
                 MissionSystem.OnEvent(Mission.eType.DontHitZombie, -1);
-                MissionSystem.OnEvent(Mission.eType.HitStrikersInBeastMode, 1);
+                if (vehiclePhysics.IsInBeastMode)
+                {
+                    MissionSystem.OnEvent(Mission.eType.HitStrikersInBeastMode, 1);
+                }
 
                 GameLogic.Instance.AddAchievementProgress(eAchievement.KillStriker_Level1, 1f);
                 GameLogic.Instance.AddAchievementProgress(eAchievement.KillStriker_Level2, 1f);
