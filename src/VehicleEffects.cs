@@ -110,8 +110,8 @@ public class VehicleEffects : MonoBehaviour
                 }
         }
 
-        barrierHitParticles = barrierHitParticle.GetComponentsInChildren<ParticleSystem>();
-        carHitParticles = carHitParticle.GetComponentsInChildren<ParticleSystem>();
+        barrierHitParticles = barrierHitParticle != null ? barrierHitParticle.GetComponentsInChildren<ParticleSystem>() : null;
+        carHitParticles = carHitParticle != null ? carHitParticle.GetComponentsInChildren<ParticleSystem>() : null;
 
         // This curve stays at 1 over the whole lifetime, so the barrier spark velocity is a
         // constant multiple of the car's speed. With velocity.z 20, z velocity stays at 16.
