@@ -279,9 +279,9 @@ public class VehiclePhysics : MonoBehaviour
 		// OutOfArmor.
 		yield return new WaitForEndOfFrame();
 		rb.AddTorque(new Vector3(0, 30, ((Random.value - 0.5f) * 10f)) * rb.mass, ForceMode.VelocityChange);
-		// Force is divided by (upward speed + 1), so an already rising car gets less push. vy 0
-		// gives 100000, and vy 9 gives 10000.
-		rb.AddExplosionForce(100000 / (rb.velocity.y + 1f), rb.position + new Vector3(Random.Range(-1f, 1f), -1, -3), (100f), 0.2f, ForceMode.VelocityChange);
+		// Force is divided by (upward speed + 1), with downward speed counted as 0, so an already
+		// rising car gets less push. vy 0 gives 100000, and vy 9 gives 10000.
+		rb.AddExplosionForce(100000 / (Mathf.Max(rb.velocity.y, 0f) + 1f), rb.position + new Vector3(Random.Range(-1f, 1f), -1, -3), (100f), 0.2f, ForceMode.VelocityChange);
 	}
 
 	public void ExtraExplosionAfterDie()
