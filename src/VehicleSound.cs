@@ -68,6 +68,7 @@ public class VehicleSound : MonoBehaviour
                     if (this.GearTime[i] < this.engine_Full.time)
                     {
                         this.engine_Full.time = this.GearTime[i];
+                        break;
                     }
                 }
                 if (User.IsSoundEnabled)
@@ -84,6 +85,7 @@ public class VehicleSound : MonoBehaviour
                     if (this.GearTime[j] < this.engine_Full.time)
                     {
                         this.engine_Full.time = this.GearTime[j];
+                        break;
                     }
                 }
                 // The clip end moved, so the pending loop start is rescheduled.
@@ -289,7 +291,7 @@ public class VehicleSound : MonoBehaviour
     /// <summary>
     /// A paused clip saves its position and stops the loop, so resuming replays from there and
     /// reschedules the loop. A full_time of 0 means nothing was saved, so the loop is played
-    /// instead.
+    /// instead while the engine runs.
     /// </summary>
     public void Pause(bool pause)
     {
@@ -339,7 +341,7 @@ public class VehicleSound : MonoBehaviour
                         this.engine_Max_Loop.PlayScheduled(AudioSettings.dspTime + (this.engine_Full.clip.length - this.engine_Full.time));
                     }
                 }
-                else if (User.IsSoundEnabled)
+                else if (User.IsSoundEnabled && this.engineStarted)
                 {
                     this.engine_Max_Loop.Play();
                 }
@@ -396,6 +398,7 @@ public class VehicleSound : MonoBehaviour
                 {
                     this.generalEngine.Play();
                 }
+                this.engineStarted = true;
             }
             else
             {
@@ -404,8 +407,7 @@ public class VehicleSound : MonoBehaviour
                     this.engine_Full.Play();
                     this.engine_Max_Loop.PlayScheduled(AudioSettings.dspTime + this.engine_Full.clip.length);
                 }
-                // Set even with sound off, so CarHit still shifts gears. Turret mode never sets
-                // it.
+                // Set even with sound off, so CarHit still shifts gears.
                 this.engineStarted = true;
             }
         }
@@ -423,6 +425,7 @@ public class VehicleSound : MonoBehaviour
                     {
                         this.generalEngine.Stop();
                     }
+                    this.engineStarted = false;
                 }
                 else
                 {
