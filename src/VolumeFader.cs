@@ -44,7 +44,7 @@ public class VolumeFader : MonoBehaviour
                 // gives 0.5.
                 this.fadeing = Mathf.Abs((float) (num - (base.transform.position.z + this.zPosCorr))) / this.nearFadeout;
             }
-            else if (Mathf.Abs((float) (num - base.transform.position.z)) <= this.farFadeIn)
+            else if (Mathf.Abs((float) (num - (base.transform.position.z + this.zPosCorr))) <= this.farFadeIn)
             {
                 this.fadeing = 1f;
             }
