@@ -290,8 +290,8 @@ public class WeaponTurretArena : Weapon
 
         }
 
-        pitch += mouse_delta_y * rotateSpeed;
-        yaw += mouse_delta_x * rotateSpeed;
+        pitch = Mathf.Clamp(pitch + mouse_delta_y * rotateSpeed, minAngleX, maxAngleX);
+        yaw = Mathf.Clamp(yaw + mouse_delta_x * rotateSpeed, minAngleY, maxAngleY);
 
         var tmp = model.transform.parent;
         // The model is unparented while the pivot turns, so it keeps its old orientation and can
