@@ -182,6 +182,7 @@ public class ZZPostEffect : PostEffectsBase
 		
 		bool	passThrough = true;
 		material.mainTexture = source;
+		RenderTexture rBlur = null;
 		
 		if (Permit_Blur && Enable_Blur && Blur_Intensity != 0.0f)
 		{
@@ -190,13 +191,12 @@ public class ZZPostEffect : PostEffectsBase
 			
 			// The divisor runs from 3 at quality 0 down to 1 at quality 4. For example, at quality
 			// 2 a 1920x1080 source blurs at 960x540.
-			RenderTexture rBlur = RenderTexture.GetTemporary((int)(source.width / (3.0f - Blur_Quality * 0.5f)), (int)(source.height / (3.0f - Blur_Quality * 0.5f)), source.depth);
+			rBlur = RenderTexture.GetTemporary((int)(source.width / (3.0f - Blur_Quality * 0.5f)), (int)(source.height / (3.0f - Blur_Quality * 0.5f)), source.depth);
 			rBlur.filterMode = FilterMode.Bilinear;
 			
 			material.SetFloat("_Blur_Intensity", Blur_Intensity);
 			Graphics.Blit(source, rBlur, material, 0);
 			material.SetTexture("_Blur_Tex", rBlur);
-			RenderTexture.ReleaseTemporary(rBlur);
 		}
 		else
 		{
@@ -372,6 +372,11 @@ public class ZZPostEffect : PostEffectsBase
 		{
 			RenderTexture.active = null;
 			RenderTexture.ReleaseTemporary (rBloom);
+		}
+		
+		if (rBlur != null)
+		{
+			RenderTexture.ReleaseTemporary (rBlur);
 		}
 	}
 	
