@@ -190,8 +190,8 @@ public class ZZSprite : MonoBehaviour
             offset.x = tiling.x * data.coord.y;
             offset.y = tiling.y * (1.0f / tiling.y - data.coord.x - 1.0f);
             int atlasIndex = (int)spriteData / 100;
-            // The material is reloaded only when the atlas differs from the last one handled.
-            if (this.atlasIndex != atlasIndex)
+            // The material is reloaded when none is loaded yet or the atlas differs from the last one handled.
+            if (this.atlasIndex != atlasIndex || resourceName == null)
             {
                 this.atlasIndex = atlasIndex;
                 UpdateMaterial();
