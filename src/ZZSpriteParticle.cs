@@ -19,7 +19,7 @@ public class ZZSpriteParticle : MonoBehaviour {
 		mat.mainTextureScale = data.tiling;
 		// coord.x picks the row from the top and coord.y the column; with tiling (0.25, 0.25) and
 		// coord (1, 2) the offset is (0.5, 0.5).
-		mat.mainTextureOffset = new Vector2 (data.tiling.x * data.coord.y, 1 - (data.tiling.y * data.coord.x + data.tiling.x));
+		mat.mainTextureOffset = new Vector2 (data.tiling.x * data.coord.y, 1 - (data.tiling.y * data.coord.x + data.tiling.y));
 
 		ParticleSystem ps = (ParticleSystem)this.GetComponent<ParticleSystem>();
 		ParticleSystemRenderer psr = ((ParticleSystem)ps).GetComponent<ParticleSystemRenderer>();
