@@ -115,7 +115,12 @@ public class ZombieCutter : MonoBehaviour {
 		{
 			isCut = false;
 			
+			Mesh cutMesh = smr.sharedMesh;
 			smr.sharedMesh = originalMesh;
+			if(Application.isPlaying)
+				Destroy(cutMesh);
+			else 
+				DestroyImmediate(cutMesh);
 			cj.connectedBody = connection;
 
 			bone.transform.parent = oParent;
