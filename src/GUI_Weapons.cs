@@ -97,6 +97,7 @@ public class GUI_Weapons : GUI_Base
     TimerSaveData timerSaveData;
 
     List<GameObject> priceObjects = new List<GameObject>();
+    Dictionary<GameObject, float> priceLayoutX = new Dictionary<GameObject, float>();
 
     Vector3 weaponParentDefaultPos;
     Quaternion weaponDefaultRot;
@@ -639,7 +640,14 @@ public class GUI_Weapons : GUI_Base
         if (go_Token != null && go_Token.activeSelf) priceObjects.Add(go_Token);
 
 
-        // A lone price icon is moved to x = -30.
+        // A lone price icon is moved to x = -30; otherwise the icons keep their layout positions.
+        foreach (GameObject go in priceObjects)
+        {
+            Vector3 pos = go.transform.localPosition;
+            if (!priceLayoutX.ContainsKey(go)) priceLayoutX[go] = pos.x;
+            pos.x = priceLayoutX[go];
+            go.transform.localPosition = pos;
+        }
         if (priceObjects.Count == 1)
         {
             Vector3 pos = priceObjects[0].transform.localPosition;
