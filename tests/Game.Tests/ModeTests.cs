@@ -63,6 +63,17 @@ public class ModeTests
 	{
 		GMEndurance gm = (GMEndurance)MissionSystem.GetLevel(eTier.gm_endurance, 20001);
 		GameLogic gl = StartFromMap(m => m.btn_endurances, p => p.btnWatchVideoEnduranceTicket);
+		// Outside level mode the avatar sits 100 higher, once: pausing and resuming leaves it there.
+		Host.Run(3f);
+		float avatarY = gl.hud.go_avatar.transform.position.y;
+		for (int i = 0; i < 2; i++)
+		{
+			Host.Tap(gl.hud.btn_pause.gameObject);
+			Host.Run(1f);
+			Host.Tap(GUI_2D.Instance.Get<GUI_Pause>().btn_resume.gameObject);
+			Host.Run(1f);
+		}
+		Assert.Equal(avatarY, gl.hud.go_avatar.transform.position.y);
 		GUI_Results_Endurance results = PlayTo<GUI_Results_Endurance>();
 
 		Assert.Equal(GameLogic.eState.enduranceEnded, gl.State);

@@ -79,6 +79,13 @@ public class ScreenTests
 		Tap(GUI_2D.Instance.Get<GUI_Weapons>().btn_buy);
 		EndTimer(eTimerType.weapon);
 		Tap(GUI_2D.Instance.Get<GUI_Buy_Weapon>().btn_ok);
+		// Magazines stop at the weapon's slot count: the ammo button of a full weapon charges nothing.
+		WeaponDatas rifle = WeaponDatas.GetDatas(ePartType.weapon_rifle);
+		User.AddAmmo(rifle.collection, rifle.ammoSlotCount - User.GetAmmo(rifle.collection));
+		int coins = User.Params[RewardType.coin] = 10000;
+		Tap(GUI_2D.Instance.Get<GUI_Weapons>().upgradeComp_ammo.general2Datas.btn_upgrade);
+		Assert.Equal(rifle.ammoSlotCount, User.GetAmmo(rifle.collection));
+		Assert.Equal(coins, User.Params[RewardType.coin]);
 		Tap(GUI_2D.Instance.guiTopBar.menuButtons[1]);
 		Assert.Contains(GarageLogic.Instance.GetVehicle().addedParts, p => p.partType == ePartType.weapon_rifle);
 
