@@ -97,7 +97,7 @@ public class BulletRocketLauncher : Bullet
                     {
                         RoadObject_ZombieStriker to = (RoadObject_ZombieStriker)ro;
                         to.OnHitByBullet(damage);
-                        Vector3 v = (Vector3)rch.point;
+                        Vector3 v = rch.point;
                         // Explosion point is put at y -1, below the hit point.
                         v.y = -1;
                         Explode(v);
@@ -105,7 +105,7 @@ public class BulletRocketLauncher : Bullet
                     }
                     else
                     {
-                        Vector3 v = (Vector3)rch.point;
+                        Vector3 v = rch.point;
                         v.y = -1;
                         Explode(v);
                         break;

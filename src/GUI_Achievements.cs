@@ -124,7 +124,7 @@ public class GUI_Achievements : GUI_Base
 			float minPos = 160;
 			// Scroll limits are 160 to 120 × (count − 3) + 50. For example, 10 rows give a maximum
 			// of 890.
-			float maxPos = ((float)120*((float)achiComps.Count-3f))+50f;
+			float maxPos = (120f*(achiComps.Count-3f))+50f;
 
 			Vector3 newPos = scrollList.position;
 			newPos.y += scrollSpeed*Time.deltaTime*3;
