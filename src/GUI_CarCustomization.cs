@@ -148,10 +148,10 @@ public class GUI_CarCustomization:MonoBehaviour {
 			lbl_timer_time.SetText(Util.GetFormattedTime3((int)(timerSaveData.GetRechargeCountdown())), eFont.Font1, true, true);
 			// The ratio is remaining/max, so the bar runs from 1 down to 0 as the install
 			// proceeds.
-			float progress = (float)timerSaveData.GetRechargeCountdown()/(float)timerSaveData.maxTime;
+			float progress = (float)timerSaveData.GetRechargeCountdown()/timerSaveData.maxTime;
 			timer_pb.SetProgress(Mathf.Clamp01(progress));
 			timer_pb_renderer.material.mainTextureScale = new Vector2(progress, 1);
-			lbl_timer_gold_price.SetText(Util.FormatCash(TimerManager.GetEarlyGoldByTime((float)timerSaveData.GetRechargeCountdown(), (float)timerSaveData.maxTime, GameDatas.GetSpeedUpMultiplier(timerSaveData.type))), eFont.Font1, true, true);
+			lbl_timer_gold_price.SetText(Util.FormatCash(TimerManager.GetEarlyGoldByTime((float)timerSaveData.GetRechargeCountdown(), timerSaveData.maxTime, GameDatas.GetSpeedUpMultiplier(timerSaveData.type))), eFont.Font1, true, true);
 		}
 	}	
 	#endregion
@@ -160,7 +160,7 @@ public class GUI_CarCustomization:MonoBehaviour {
 		float hwidthScreen = CGame.GetScreenWidth()/2;
 		float leftPosX = -0;
 		float screenWidth = CGame.GetScreenWidth();
-		float width_line = (float)screenWidth/(float)menuButtons.Length;
+		float width_line = screenWidth/menuButtons.Length;
 		
 		for(int i=0;i<menuButtons.Length;i++) {
 			Vector3 buttonPos = menuButtons[i].transform.position;
@@ -640,7 +640,7 @@ public class GUI_CarCustomization:MonoBehaviour {
 	IEnumerator OnSpeedUpGold() {
 		if(timerSaveData != null) {
 			// A free timer costs 0, so with a non-negative balance the check below always passes.
-			int cost = timerSaveData.isFree ? 0 : TimerManager.GetEarlyGoldByTime((float)timerSaveData.GetRechargeCountdown(), (float)timerSaveData.maxTime, GameDatas.GetSpeedUpMultiplier(timerSaveData.type));
+			int cost = timerSaveData.isFree ? 0 : TimerManager.GetEarlyGoldByTime((float)timerSaveData.GetRechargeCountdown(), timerSaveData.maxTime, GameDatas.GetSpeedUpMultiplier(timerSaveData.type));
 			if(User.Params[RewardType.gold] >= cost) {
 				SoundManager.Instance.Play2D(SoundManager.eSoundClip2D.GUI_Button_Buy_01);
 				

@@ -313,7 +313,7 @@ public class GUI_Garage : GUI_Base
         {
             switch (i)
             {
-                case (int)0:
+                case 0:
                     defValue = defaultparameters.handling;
                     value1 = vehicle.Parameters.handling;
                     value2 = 0;
@@ -322,7 +322,7 @@ public class GUI_Garage : GUI_Base
                     prog2 = value1 + value2;
 					prog3 = defValue + value2;
                     break;
-                case (int)1:
+                case 1:
                     defValue = defaultparameters.GetSpeedInMPH();
                     value1 = vehicle.Parameters.GetSpeedInMPH();
                     // The VIP bonus is a multiplier, so its share scales with the car. Example:
@@ -335,7 +335,7 @@ public class GUI_Garage : GUI_Base
                     prog2 = ((value1 + value2) - 55) / 65;
 					prog3 = (defValue + value2 - 55) / 65;
                     break;
-                case (int)2:
+                case 2:
                     defValue = defaultparameters.GetAbilityMultiplier(eVehicleAbilities.ExtraCash);
                     value1 = vehicle.Parameters.GetAbilityMultiplier(eVehicleAbilities.ExtraCash);
                     value2 = 0;
@@ -345,7 +345,7 @@ public class GUI_Garage : GUI_Base
                     prog2 = (value1 + value2) / 300f;
 					prog3 = (defValue + value2) / 300f;
                     break;
-                case (int)3:
+                case 3:
                     defValue = defaultparameters.GetAbilityMultiplier(eVehicleAbilities.ExtraScore);
                     value1 = vehicle.Parameters.GetAbilityMultiplier(eVehicleAbilities.ExtraScore);
                     value2 = 0;
@@ -354,7 +354,7 @@ public class GUI_Garage : GUI_Base
                     prog2 = (value1 + value2) / 100f;
 					prog3 = (defValue + value2) / 100f;
                     break;
-                case (int)4:
+                case 4:
                     defValue = defaultparameters.GetAbilityMultiplier(eVehicleAbilities.HitResist);
                     value1 = vehicle.Parameters.GetAbilityMultiplier(eVehicleAbilities.HitResist);
                     // The VIP multiplier becomes whole percentage points. Example: 1.2 gives
@@ -365,7 +365,7 @@ public class GUI_Garage : GUI_Base
                     prog2 = (value1 + value2) / 100f;
 					prog3 = (defValue + value2) / 100f;
                     break;
-                case (int)5:
+                case 5:
                     defValue = defaultparameters.GetAbilityMultiplier(eVehicleAbilities.BeastmodeSpeed);
                     value1 = vehicle.Parameters.GetAbilityMultiplier(eVehicleAbilities.BeastmodeSpeed);
                     value2 = Mathf.RoundToInt((VIPSystem.Instance.BeastModeFillBonus - 1) * 100);
@@ -374,7 +374,7 @@ public class GUI_Garage : GUI_Base
                     prog2 = (value1 + value2) / 100f;
 					prog3 = (defValue + value2) / 100f;
                     break;
-                case (int)6:
+                case 6:
                     // Beast mode time is the stock seconds scaled by the ability percent. Example:
                     // 5 s with 20 gives 5 * 1.2 = 6 s. The bar runs from 3 s (empty) to 8 s
                     // (full).
@@ -386,7 +386,7 @@ public class GUI_Garage : GUI_Base
                     prog2 = ((value1 + value2) - 3) / 5;
 					prog3 = (defValue + value2 - 3) / 5;
                     break;
-                case (int)7:
+                case 7:
                     // Combo time starts from a fixed 2 s base. The bar runs from 1 s (empty) to 4
                     // s (full), so 2.5 s fills it halfway.
                     defValue = 2f * (1 + defaultparameters.GetAbilityMultiplier(eVehicleAbilities.ComboTime) / 100);
