@@ -80,8 +80,7 @@ public class CoreManager
     {
         if (coreAdapter != null)
         {
-            var data = coreAdapter.GetCloudData();
-            return data;
+            return coreAdapter.GetCloudData();
         }
         else
         {
