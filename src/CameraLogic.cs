@@ -114,7 +114,7 @@ public class CameraLogic : MonoBehaviour {
         explosionDir.z = UnityEngine.Random.Range(-0.2f, 0.2f) + dist.z * 0.15f;
         
         
-        float explosion_radius = 100f;
+        float explosion_radius = EffectParameters.EXPLOSION_CAM_SHAKE_maxDistance;
         float dist2 = Vector3.Distance(explPos, pos);
         // Past 100 units the intensity is negative and Lerp clamps it to the minimum shake.
         Shake(eShakeType.Explosion, 1f - dist2 / explosion_radius);
