@@ -90,13 +90,13 @@ public class BulletRocketLauncher : Bullet
                 {
                     if(ro.type == RoadObject.eRoadObjectType.zombie_normal || ro.type == RoadObject.eRoadObjectType.zombie_jumper)
                     {
-                        RoadObject_ZombieNormal to = (RoadObject_ZombieNormal)ro;
-                        to.OnHitByBullet(damage);
+                        RoadObject_ZombieNormal zombie = (RoadObject_ZombieNormal)ro;
+                        zombie.OnHitByBullet(damage);
                     }
                     else if(ro.type == RoadObject.eRoadObjectType.zombie_striker || ro.type == RoadObject.eRoadObjectType.zombie_striker_idle)
                     {
-                        RoadObject_ZombieStriker to = (RoadObject_ZombieStriker)ro;
-                        to.OnHitByBullet(damage);
+                        RoadObject_ZombieStriker zombie = (RoadObject_ZombieStriker)ro;
+                        zombie.OnHitByBullet(damage);
                         Vector3 v = rch.point;
                         // Explosion point is put at y -1, below the hit point.
                         v.y = -1;

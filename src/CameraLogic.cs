@@ -115,9 +115,9 @@ public class CameraLogic : MonoBehaviour {
         
         
         float explosion_radius = EffectParameters.EXPLOSION_CAM_SHAKE_maxDistance;
-        float dist2 = Vector3.Distance(explPos, pos);
+        float explDistance = Vector3.Distance(explPos, pos);
         // Past 100 units the intensity is negative and Lerp clamps it to the minimum shake.
-        Shake(eShakeType.Explosion, 1f - dist2 / explosion_radius);
+        Shake(eShakeType.Explosion, 1f - explDistance / explosion_radius);
     }
 
     public void OnStartBeastMode()
