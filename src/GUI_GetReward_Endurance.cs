@@ -133,9 +133,9 @@ public class GUI_GetReward_Endurance : GUI_Base
 
 	public override IEnumerator PlayShowAnim()
 	{
-		float val = animShow.GetClip("GUI_Get_Reward_2D_Reveal").length;
+		float revealLength = animShow.GetClip("GUI_Get_Reward_2D_Reveal").length;
 		animShow.Play("GUI_Get_Reward_2D_Reveal");
-		yield return new WaitForSeconds(val);
+		yield return new WaitForSeconds(revealLength);
 	}	
 
 	private IEnumerator OnOk()
