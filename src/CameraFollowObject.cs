@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class CameraFollowObject : MonoBehaviour
 {
-	private Vector3 p;
+	private Vector3 followPos;
 	public bool isSmooth = true;
 	public float camRelZ;
 	private float zNeed;
@@ -16,7 +16,7 @@ public class CameraFollowObject : MonoBehaviour
 
 	void Awake()
 	{
-		p = transform.position;
+		followPos = transform.position;
 	}
 
 	void Start()
@@ -29,30 +29,30 @@ public class CameraFollowObject : MonoBehaviour
 		if (CGame.Instance.MainCamera != null)
 		{
 			// With no main camera the object keeps its scene position.
-			p.z = zNeed = CGame.Instance.MainCamera.transform.position.z + camRelZ;
-			transform.position = p;
+			followPos.z = zNeed = CGame.Instance.MainCamera.transform.position.z + camRelZ;
+			transform.position = followPos;
 		}
 	}
 
 	public bool CanFollow()
 	{
 		// A DistanceLimit of zero or less means no limit, and then this returns false.
-		return p.z < DistanceLimit && DistanceLimit > 0f; 
+		return followPos.z < DistanceLimit && DistanceLimit > 0f; 
 	}
 
 	void LateUpdate()
 	{
-		// Once p.z reaches a positive limit, smooth following stops for good.
-		if (isSmooth && p.z >= DistanceLimit && DistanceLimit > 0f)
+		// Once followPos.z reaches a positive limit, smooth following stops for good.
+		if (isSmooth && followPos.z >= DistanceLimit && DistanceLimit > 0f)
 			return;
 
 		if (isSmooth && Camera.main != null)
 		{
 			zNeed = Camera.main.transform.position.z + camRelZ;
 			// Closes a deltaTime share of the gap each frame, about 1.7% at 60 fps.
-			p.z += (zNeed - p.z) * Time.deltaTime;
+			followPos.z += (zNeed - followPos.z) * Time.deltaTime;
 
-			transform.position = p;
+			transform.position = followPos;
 		}
 		else
 		{
