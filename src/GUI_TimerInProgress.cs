@@ -140,10 +140,10 @@ public class GUI_TimerInProgress : GUI_Base
 			lbl_time.SetText(Util.GetFormattedTime3((int)this.timerSaveData.GetRechargeCountdown()));
 			// This is the fraction of time left: 30 s of 120 gives 0.25. Only the progress bar
 			// value is clamped; the texture scales get the raw value.
-			float num = (float)this.timerSaveData.GetRechargeCountdown() / this.timerSaveData.maxTime;
-			pb.SetProgress(UnityEngine.Mathf.Clamp01(num));
-			pb_renderer.material.mainTextureScale = new UnityEngine.Vector2(num, 1f);
-			pb_renderer_fx.material.mainTextureScale = new UnityEngine.Vector2(num, 1f);
+			float timeLeftFraction = (float)this.timerSaveData.GetRechargeCountdown() / this.timerSaveData.maxTime;
+			pb.SetProgress(UnityEngine.Mathf.Clamp01(timeLeftFraction));
+			pb_renderer.material.mainTextureScale = new UnityEngine.Vector2(timeLeftFraction, 1f);
+			pb_renderer_fx.material.mainTextureScale = new UnityEngine.Vector2(timeLeftFraction, 1f);
 			// The cost is recomputed every frame from the remaining time, so the label shrinks
 			// with the countdown.
 			lbl_gold.SetText(Util.FormatCash(TimerManager.GetEarlyGoldByTime((float)this.timerSaveData.GetRechargeCountdown(), this.timerSaveData.maxTime, GameDatas.GetSpeedUpMultiplier(this.timerSaveData.type))));
@@ -187,13 +187,13 @@ public class GUI_TimerInProgress : GUI_Base
 		if (this.timerSaveData != null)
 		{
 			// The cost is fixed when tapped. In free mode it is 0.
-			int num = ((!isFree) ? TimerManager.GetEarlyGoldByTime((float)this.timerSaveData.GetRechargeCountdown(), this.timerSaveData.maxTime, GameDatas.GetSpeedUpMultiplier(this.timerSaveData.type)) : 0);
-			if (User.Params[RewardType.gold] >= num)
+			int goldCost = ((!isFree) ? TimerManager.GetEarlyGoldByTime((float)this.timerSaveData.GetRechargeCountdown(), this.timerSaveData.maxTime, GameDatas.GetSpeedUpMultiplier(this.timerSaveData.type)) : 0);
+			if (User.Params[RewardType.gold] >= goldCost)
 			{
 				SoundManager.Instance.Play2D(SoundManager.eSoundClip2D.GUI_Button_Buy_01);
 				// Gold is taken before SpeedUpTimer and is not refunded if it reports the timer
 				// unfinished.
-				User.Params[RewardType.gold] -= num;
+				User.Params[RewardType.gold] -= goldCost;
 				User.OnParamChanged();
 				// Passing maxTime as the speed-up covers the whole duration. The popup closes only
 				// when SpeedUpTimer reports completion.
@@ -233,7 +233,7 @@ public class GUI_TimerInProgress : GUI_Base
 					},
 					{
 						"Gold",
-						num
+						goldCost
 					}
 				});
 				AchievementSystem.IncreaseValue(eAchievement.UseTimerCards_Level1, 1f);
@@ -245,7 +245,7 @@ public class GUI_TimerInProgress : GUI_Base
 				SoundManager.Instance.Play2D(SoundManager.eSoundClip2D.GUI_Button_01);
 				// OnFinish is passed as the retry action, along with the shortfall: a cost of 50
 				// with 20 gold owned asks for 30.
-				GUI_2D.Instance.StartCoroutine(GUI_2D.Instance.ShowIE<GUI_NotEnoughPopup>(OnFinish, RewardType.gold, num - User.Params[RewardType.gold]));
+				GUI_2D.Instance.StartCoroutine(GUI_2D.Instance.ShowIE<GUI_NotEnoughPopup>(OnFinish, RewardType.gold, goldCost - User.Params[RewardType.gold]));
 			}
 		}
 		yield return 0;

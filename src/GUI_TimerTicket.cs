@@ -25,12 +25,12 @@ public class GUI_TimerTicket : UnityEngine.MonoBehaviour
 	public void Refresh()
 	{
 		GameDatas.TimerTicket_Data timerTicket_Data = GameDatas.TimerTicket_Datas[id];
-		int num = User.Params[id];
+		int ticketCount = User.Params[id];
 		lbl_title.SetText(timerTicket_Data.GetTitle());
-		lbl_count.SetText(Util.FormatCash(num));
+		lbl_count.SetText(Util.FormatCash(ticketCount));
 		// With a non-negative count, exactly one of these two objects is active.
-		go_have.SetActive(num > 0);
-		go_donthave.SetActive(num == 0);
+		go_have.SetActive(ticketCount > 0);
+		go_donthave.SetActive(ticketCount == 0);
 	}
 
 	public void Use()

@@ -27,10 +27,10 @@ public class GUI_Wiggler : MonoBehaviour
             time = invfps;
             // The current z is kept, so only x/y jitter around the start point.
             pos.z = transform.position.z;
-            Vector2 vector = UnityEngine.Random.insideUnitCircle;
+            Vector2 offset = UnityEngine.Random.insideUnitCircle;
             // Each tick jumps straight to a random point within radius amount. With fps 20, that
             // happens every 0.05 s.
-            transform.position = pos + new Vector3(vector.x, vector.y, 0f) * amount;
+            transform.position = pos + new Vector3(offset.x, offset.y, 0f) * amount;
         }
     }
 }

@@ -20,10 +20,10 @@ public class RandomizeParticles : MonoBehaviour
 	/// </summary>
 	private void Randomize()
 	{
-		int num = Random.Range(0, particles.Length);
+		int chosenIndex = Random.Range(0, particles.Length);
 		for (int i = 0; i < particles.Length; i++)
 		{
-			particles[i].SetActive(i == num);
+			particles[i].SetActive(i == chosenIndex);
 		}
 	}
 }
