@@ -39,9 +39,9 @@ public class QualitySetting : MonoBehaviour
 	public static void Set(eQuality quality)
 	{
 		Logger.Log("SetQuality:" + quality);
-		foreach (QualitySetting @object in objects)
+		foreach (QualitySetting setting in objects)
 		{
-			@object.SetQuality(quality);
+			setting.SetQuality(quality);
 		}
 		switch (quality)
 		{
@@ -71,18 +71,18 @@ public class QualitySetting : MonoBehaviour
 			QualitySettings.SetQualityLevel(0, true);
 			break;
 		}
-		Part[] array = Object.FindObjectsOfType<Part>();
+		Part[] parts = Object.FindObjectsOfType<Part>();
 		Vehicle vehicle = Object.FindObjectOfType<Vehicle>();
 		// Returns when no part or no vehicle exists, so nothing is re-initialised.
-		if (array == null || array.Length == 0 || !(vehicle != null))
+		if (parts == null || parts.Length == 0 || !(vehicle != null))
 		{
 			return;
 		}
-		for (int j = 0; j < array.Length; j++)
+		for (int j = 0; j < parts.Length; j++)
 		{
-			if (array[j].partPlacement == ePartPlacement.Paint)
+			if (parts[j].partPlacement == ePartPlacement.Paint)
 			{
-				array[j].Init(vehicle, 0, false);
+				parts[j].Init(vehicle, 0, false);
 				break;
 			}
 		}

@@ -34,39 +34,39 @@ public class QualitySetting_Camera : QualitySetting
 	public override void SetQuality(eQuality quality)
 	{
 		CameraSetting cameraSetting = cameraSettings[(int)quality];
-		ZZPostEffect component = base.gameObject.GetComponent<ZZPostEffect>();
-		if (component != null)
+		ZZPostEffect postEffect = base.gameObject.GetComponent<ZZPostEffect>();
+		if (postEffect != null)
 		{
-			// The effect component stays enabled only if at least one effect is permitted.
-			component.enabled = cameraSetting.useBlur || cameraSetting.useRadialBlur || cameraSetting.useColorCorrection || cameraSetting.useSimpleOverlay || cameraSetting.useScreenOverlay || cameraSetting.useBloom;
-			component.Permit_Blur = cameraSetting.useBlur;
-			component.Permit_RadialBlur = cameraSetting.useRadialBlur;
-			component.Permit_ColorCorrection = cameraSetting.useColorCorrection;
-			component.Permit_SimpleOverlay = cameraSetting.useSimpleOverlay;
-			component.Permit_ScreenOverlay = cameraSetting.useScreenOverlay;
-			component.Permit_Bloom = cameraSetting.useBloom;
+			// The effect postEffect stays enabled only if at least one effect is permitted.
+			postEffect.enabled = cameraSetting.useBlur || cameraSetting.useRadialBlur || cameraSetting.useColorCorrection || cameraSetting.useSimpleOverlay || cameraSetting.useScreenOverlay || cameraSetting.useBloom;
+			postEffect.Permit_Blur = cameraSetting.useBlur;
+			postEffect.Permit_RadialBlur = cameraSetting.useRadialBlur;
+			postEffect.Permit_ColorCorrection = cameraSetting.useColorCorrection;
+			postEffect.Permit_SimpleOverlay = cameraSetting.useSimpleOverlay;
+			postEffect.Permit_ScreenOverlay = cameraSetting.useScreenOverlay;
+			postEffect.Permit_Bloom = cameraSetting.useBloom;
 		}
-		Camera component2 = base.gameObject.GetComponent<Camera>();
+		Camera cam = base.gameObject.GetComponent<Camera>();
 		// Turret mode always uses a 100 far plane. For max, the far plane is left as it was.
 		if (GameLogic.Instance != null && GameLogic.Instance.gameMode.IsTurretMode)
 		{
-			component2.farClipPlane = 100f;
+			cam.farClipPlane = 100f;
 		}
 		else
 		{
 			switch (quality)
 			{
 			case eQuality.low:
-				component2.farClipPlane = 190f;
+				cam.farClipPlane = 190f;
 				break;
 			case eQuality.medium:
-				component2.farClipPlane = 230f;
+				cam.farClipPlane = 230f;
 				break;
 			case eQuality.high:
-				component2.farClipPlane = 260f;
+				cam.farClipPlane = 260f;
 				break;
 			case eQuality.ultra:
-				component2.farClipPlane = 300f;
+				cam.farClipPlane = 300f;
 				break;
 			}
 		}
@@ -80,8 +80,8 @@ public class QualitySetting_Camera : QualitySetting
 				baseFogEndDistance = RenderSettings.fogEndDistance;
 				fogBaseStored = true;
 			}
-			RenderSettings.fogStartDistance = baseFogStartDistance * (component2.farClipPlane / 300f);
-			RenderSettings.fogEndDistance = baseFogEndDistance * (component2.farClipPlane / 300f);
+			RenderSettings.fogStartDistance = baseFogStartDistance * (cam.farClipPlane / 300f);
+			RenderSettings.fogEndDistance = baseFogEndDistance * (cam.farClipPlane / 300f);
 		}
 		if (RoadObjectGenerator.Instance != null)
 		{

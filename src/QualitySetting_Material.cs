@@ -31,41 +31,41 @@ public class QualitySetting_Material : QualitySetting
 			return;
 		}
 		lastQuality = (int)quality;
-		MeshRenderer component = GetComponent<MeshRenderer>();
-		SkinnedMeshRenderer component2 = GetComponent<SkinnedMeshRenderer>();
-		List<string> list = null;
+		MeshRenderer meshRenderer = GetComponent<MeshRenderer>();
+		SkinnedMeshRenderer skinnedMeshRenderer = GetComponent<SkinnedMeshRenderer>();
+		List<string> materialPaths = null;
 		switch (quality)
 		{
 		case eQuality.low:
-			list = strLevelLow;
+			materialPaths = strLevelLow;
 			break;
 		case eQuality.medium:
-			list = strLevelMedium;
+			materialPaths = strLevelMedium;
 			break;
 		case eQuality.high:
-			list = strLevelHigh;
+			materialPaths = strLevelHigh;
 			break;
 		case eQuality.ultra:
-			list = strLevelUltra;
+			materialPaths = strLevelUltra;
 			break;
 		case eQuality.max:
-			list = strLevelMax;
+			materialPaths = strLevelMax;
 			break;
 		}
 		// Each string is a Resources path. A missing material loads as null, and an empty list
 		// leaves the renderers without materials.
-		Material[] array = new Material[list.Count];
-		for (int i = 0; i < list.Count; i++)
+		Material[] materials = new Material[materialPaths.Count];
+		for (int i = 0; i < materialPaths.Count; i++)
 		{
-			array[i] = Resources.Load<Material>(list[i]);
+			materials[i] = Resources.Load<Material>(materialPaths[i]);
 		}
-		if (component != null)
+		if (meshRenderer != null)
 		{
-			component.sharedMaterials = array;
+			meshRenderer.sharedMaterials = materials;
 		}
-		if (component2 != null)
+		if (skinnedMeshRenderer != null)
 		{
-			component2.sharedMaterials = array;
+			skinnedMeshRenderer.sharedMaterials = materials;
 		}
 	}
 }
