@@ -135,21 +135,21 @@ public class Road : PoolObject
 	/// </summary>
 	public Material GetMaterialInstance(Material material)
 	{
-		Material material2 = null;
+		Material instance = null;
 		if (!material_instances.ContainsKey(material.name))
 		{
-			material2 = Object.Instantiate(material);
-			material2.name = material.name;
-			material2.SetTexture("_Lightmap", LightMap);
-			material2.SetFloat("_RoadLength", length);
-			material2.SetFloat("_RoadPos", base.transform.position.z);
-			material_instances.Add(material.name, material2);
+			instance = Object.Instantiate(material);
+			instance.name = material.name;
+			instance.SetTexture("_Lightmap", LightMap);
+			instance.SetFloat("_RoadLength", length);
+			instance.SetFloat("_RoadPos", base.transform.position.z);
+			material_instances.Add(material.name, instance);
 		}
 		else
 		{
-			material2 = material_instances[material.name];
+			instance = material_instances[material.name];
 		}
-		return material2;
+		return instance;
 	}
 
 	/// <summary>
@@ -194,50 +194,50 @@ public class Road : PoolObject
 		roadWidthTriggers.Sort((RoadWidthTrigger a1, RoadWidthTrigger a2) => a1.transform.position.z.CompareTo(a2.transform.position.z));
 		// Drops the 7-character "(Clone)" that Instantiate appends. For example, "Road(Clone)"
 		// becomes "Road". Names shorter than 7 characters make Substring throw.
-		string text = base.gameObject.name.Substring(0, base.gameObject.name.Length - 7);
+		string roadName = base.gameObject.name.Substring(0, base.gameObject.name.Length - 7);
 		// Detail layers add up: low always loads, then medium, high and ultra from their quality
 		// level upward. A missing prefab is skipped.
-		GameObject gameObject2 = Resources.Load<GameObject>("Details/" + text + "_detail_low");
-		if (gameObject2 != null)
+		GameObject lowPrefab = Resources.Load<GameObject>("Details/" + roadName + "_detail_low");
+		if (lowPrefab != null)
 		{
-			GameObject gameObject3 = Object.Instantiate(gameObject2);
-			gameObject3.transform.parent = base.transform;
-			gameObject3.transform.localPosition = Vector3.zero;
-			gameObject3.transform.localRotation = Quaternion.identity;
+			GameObject lowDetail = Object.Instantiate(lowPrefab);
+			lowDetail.transform.parent = base.transform;
+			lowDetail.transform.localPosition = Vector3.zero;
+			lowDetail.transform.localRotation = Quaternion.identity;
 		}
 		if (User.Quality >= eQuality.medium)
 		{
-			GameObject gameObject4 = Resources.Load<GameObject>("Details/" + text + "_detail_medium");
-			if (gameObject4 != null)
+			GameObject mediumPrefab = Resources.Load<GameObject>("Details/" + roadName + "_detail_medium");
+			if (mediumPrefab != null)
 			{
-				GameObject gameObject5 = Object.Instantiate(gameObject4);
-				gameObject5.transform.parent = base.transform;
-				gameObject5.transform.localPosition = Vector3.zero;
-				gameObject5.transform.localRotation = Quaternion.identity;
+				GameObject mediumDetail = Object.Instantiate(mediumPrefab);
+				mediumDetail.transform.parent = base.transform;
+				mediumDetail.transform.localPosition = Vector3.zero;
+				mediumDetail.transform.localRotation = Quaternion.identity;
 			}
 		}
 		if (User.Quality >= eQuality.high)
 		{
-			GameObject gameObject6 = Resources.Load<GameObject>("Details/" + text + "_detail_high");
-			if (gameObject6 != null)
+			GameObject highPrefab = Resources.Load<GameObject>("Details/" + roadName + "_detail_high");
+			if (highPrefab != null)
 			{
-				GameObject gameObject7 = Object.Instantiate(gameObject6);
-				gameObject7.transform.parent = base.transform;
-				gameObject7.transform.localPosition = Vector3.zero;
-				gameObject7.transform.localRotation = Quaternion.identity;
+				GameObject highDetail = Object.Instantiate(highPrefab);
+				highDetail.transform.parent = base.transform;
+				highDetail.transform.localPosition = Vector3.zero;
+				highDetail.transform.localRotation = Quaternion.identity;
 			}
 		}
 		if (User.Quality < eQuality.ultra)
 		{
 			return;
 		}
-		GameObject gameObject8 = Resources.Load<GameObject>("Details/" + text + "_detail_ultra");
-		if (gameObject8 != null)
+		GameObject ultraPrefab = Resources.Load<GameObject>("Details/" + roadName + "_detail_ultra");
+		if (ultraPrefab != null)
 		{
-			GameObject gameObject9 = Object.Instantiate(gameObject8);
-			gameObject9.transform.parent = base.transform;
-			gameObject9.transform.localPosition = Vector3.zero;
-			gameObject9.transform.localRotation = Quaternion.identity;
+			GameObject ultraDetail = Object.Instantiate(ultraPrefab);
+			ultraDetail.transform.parent = base.transform;
+			ultraDetail.transform.localPosition = Vector3.zero;
+			ultraDetail.transform.localRotation = Quaternion.identity;
 		}
 	}
 
