@@ -23,8 +23,7 @@ public class MonologueScene : MonoBehaviour
 			UnityEngine.Object.DestroyImmediate(CGame.Instance.MainCamera.GetComponent<AudioListener>());
 			CGame.Instance.MainCamera.gameObject.SetActive(false);
 			GUI_2D.Instance.gameObject.AddComponent<AudioListener>();
-			MonologueType[] array = types;
-			foreach (MonologueType monologueType in array)
+			foreach (MonologueType monologueType in types)
 			{
 				if (monologueType.type == type)
 				{

@@ -26,8 +26,7 @@ public class MonologueType : MonoBehaviour
 	/// </summary>
 	public void Init()
 	{
-		GameObject[] array = objects;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject gameObject in objects)
 		{
 			if (gameObject != null)
 			{

@@ -184,8 +184,7 @@ public class Road : PoolObject
 	private void Awake()
 	{
 		_id = _ID++;
-		GameObject[] array = smallparticles;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject gameObject in smallparticles)
 		{
 			gameObject.SetActive(false);
 		}
@@ -247,13 +246,11 @@ public class Road : PoolObject
 	public override void Activate()
 	{
 		isActive = true;
-		TriggerObject[] array = triggerObjects;
-		foreach (TriggerObject triggerObject in array)
+		foreach (TriggerObject triggerObject in triggerObjects)
 		{
 			triggerObject.Init();
 		}
-		GameObject[] array2 = smallparticles;
-		foreach (GameObject gameObject in array2)
+		foreach (GameObject gameObject in smallparticles)
 		{
 			gameObject.SetActive(true);
 		}
@@ -268,8 +265,7 @@ public class Road : PoolObject
 		// Clearing the cache makes the next material request use this road's new position.
 		material_instances.Clear();
 		isActive = false;
-		TriggerObject[] array = triggerObjects;
-		foreach (TriggerObject triggerObject in array)
+		foreach (TriggerObject triggerObject in triggerObjects)
 		{
 			if (triggerObject.played)
 			{
@@ -284,8 +280,7 @@ public class Road : PoolObject
 			}
 		}
 		ambientParticles.Clear();
-		GameObject[] array2 = smallparticles;
-		foreach (GameObject gameObject in array2)
+		foreach (GameObject gameObject in smallparticles)
 		{
 			gameObject.SetActive(false);
 		}
