@@ -40,21 +40,21 @@ public class VehicleSaveData
         }
         this.partList = new List<ePartType>();
         // The cast throws if "pL" holds anything other than an ArrayList.
-        ArrayList list = (ArrayList) data["pL"];
-        if (list != null)
+        ArrayList savedParts = (ArrayList) data["pL"];
+        if (savedParts != null)
         {
-            foreach (object obj3 in list)
+            foreach (object entry in savedParts)
             {
-                this.partList.Add((ePartType) int.Parse(obj3.ToString()));
+                this.partList.Add((ePartType) int.Parse(entry.ToString()));
             }
         }
         this.ownedPartList = new List<ePartType>();
-        ArrayList list2 = (ArrayList) data["oL"];
-        if (list2 != null)
+        ArrayList savedOwnedParts = (ArrayList) data["oL"];
+        if (savedOwnedParts != null)
         {
-            foreach (object obj4 in list2)
+            foreach (object entry in savedOwnedParts)
             {
-                this.ownedPartList.Add((ePartType) int.Parse(obj4.ToString()));
+                this.ownedPartList.Add((ePartType) int.Parse(entry.ToString()));
             }
         }
         this.CheckValues(vID);
@@ -113,18 +113,18 @@ public class VehicleSaveData
         Hashtable hashtable = new Hashtable();
         hashtable.Add("aL", this.armorLevel.ToString());
         hashtable.Add("fL", this.fuelLevel.ToString());
-        ArrayList list = new ArrayList();
+        ArrayList partValues = new ArrayList();
         foreach (ePartType type in this.partList)
         {
-            list.Add(((int) type).ToString());
+            partValues.Add(((int) type).ToString());
         }
-        hashtable.Add("pL", list);
-        ArrayList list2 = new ArrayList();
-        foreach (ePartType type2 in this.ownedPartList)
+        hashtable.Add("pL", partValues);
+        ArrayList ownedPartValues = new ArrayList();
+        foreach (ePartType type in this.ownedPartList)
         {
-            list2.Add(((int) type2).ToString());
+            ownedPartValues.Add(((int) type).ToString());
         }
-        hashtable.Add("oL", list2);
+        hashtable.Add("oL", ownedPartValues);
         return hashtable;
     }
 
@@ -140,9 +140,9 @@ public class VehicleSaveData
         }
         str = str + "]";
         str = str + "[ownedpartlist: ";
-        foreach (ePartType type2 in this.ownedPartList)
+        foreach (ePartType type in this.ownedPartList)
         {
-            str = str + ", " + type2.ToString();
+            str = str + ", " + type.ToString();
         }
         return (str + "]");
     }

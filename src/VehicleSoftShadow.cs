@@ -65,14 +65,14 @@ public class VehicleSoftShadow : MonoBehaviour
         {
             base.gameObject.SetActive(true);
         }
-        bool flag = Mathf.Abs(groundAngleX) > 3f;
+        bool groundTilted = Mathf.Abs(groundAngleX) > 3f;
         this.p = base.transform.localPosition;
         // The 0.02 lift keeps the shadow just above the ground surface.
         this.p.y = groundY + 0.02f;
         base.transform.localPosition = this.p;
         this.p = base.transform.parent.eulerAngles + this.rDefault;
         // Up to 3 degrees of ground tilt, the shadow lies flat at 90 degrees on x.
-        if (!flag)
+        if (!groundTilted)
         {
             this.p.x = 90f;
         }
@@ -80,12 +80,12 @@ public class VehicleSoftShadow : MonoBehaviour
         base.transform.eulerAngles = this.p;
         // Tilt fades the shadow out by 5 degrees and height fades it within 2 units. For example,
         // tilt 2.5 and height 0.5 give 0.5 * 0.5 = 0.25.
-        float num = (1f - Mathf.Min((float) (Mathf.Abs(groundAngleX) / 5f), (float) 1f)) * (1f - Mathf.Min(distFromGround, (float) 2f));
+        float fade = (1f - Mathf.Min((float) (Mathf.Abs(groundAngleX) / 5f), (float) 1f)) * (1f - Mathf.Min(distFromGround, (float) 2f));
         int index = 0;
         while (index < this.renderers.Count)
         {
             Color color = this.renderers[index].material.color;
-            color.a = this.rendererDefaultAlphas[index] * num;
+            color.a = this.rendererDefaultAlphas[index] * fade;
             this.renderers[index].material.color = color;
             index++;
         }

@@ -114,12 +114,12 @@ public class VehicleSound : MonoBehaviour
     /// </summary>
     public System.Collections.IEnumerator MVolumeDown()
     {
-        int num = 0;
-        while (num <= 10)
+        int step = 0;
+        while (step <= 10)
         {
-            this.music.volume = Mathf.Lerp(this.oSoundVolume, this.sSoundVolume, ((float) num) / 10f);
+            this.music.volume = Mathf.Lerp(this.oSoundVolume, this.sSoundVolume, ((float) step) / 10f);
             yield return base.StartCoroutine(Util.WaitForRealSeconds(0.15f));
-            num++;
+            step++;
         }
     }
 
@@ -246,19 +246,19 @@ public class VehicleSound : MonoBehaviour
     /// </summary>
     public float GetTorque()
     {
-        float num = 0f;
+        float targetTorque = 0f;
         if ((this.engine_Full != null) && this.engine_Full.isPlaying)
         {
-            float num2 = this.engine_Full.time - this.GearTime[this.currentGear];
-            float num3 = ((this.currentGear + 1) < this.GearTime.Length) ? (this.GearTime[this.currentGear + 1] - this.GearTime[this.currentGear]) : (this.engine_Full.clip.length - this.GearTime[this.currentGear]);
-            num = num2 / num3;
+            float timeInGear = this.engine_Full.time - this.GearTime[this.currentGear];
+            float gearLength = ((this.currentGear + 1) < this.GearTime.Length) ? (this.GearTime[this.currentGear + 1] - this.GearTime[this.currentGear]) : (this.engine_Full.clip.length - this.GearTime[this.currentGear]);
+            targetTorque = timeInGear / gearLength;
         }
         else
         {
-            num = 1f;
+            targetTorque = 1f;
         }
-        num = Mathf.Max(num, 0f);
-        this.finalTorque = Mathf.Lerp(this.finalTorque, num, Time.deltaTime * 2.3f);
+        targetTorque = Mathf.Max(targetTorque, 0f);
+        this.finalTorque = Mathf.Lerp(this.finalTorque, targetTorque, Time.deltaTime * 2.3f);
         return this.finalTorque;
     }
 
