@@ -129,7 +129,7 @@ public class RoadObject_ZombieNormal : RoadObject
         }
         bip0.gameObject.SetActive(value: false);
         rb = GetComponent<Rigidbody>();
-        ((Behaviour)actor).enabled = false;
+        actor.enabled = false;
         if (type == eRoadObjectType.zombie_jumper)
         {
             // Jumpers play Jump 1.55 times faster. The run factor of 1 leaves run unchanged.
@@ -203,7 +203,7 @@ public class RoadObject_ZombieNormal : RoadObject
         // The attack starts once the zombie is less than 50–150 units ahead of the vehicle.
         // Example: radius 80, vehicle at z 1000, attack when zPos < 1080.
         attackRadius = UnityEngine.Random.Range(50f, 150f);
-        ((Behaviour)actor).enabled = true;
+        actor.enabled = true;
         roarState = 0;
         SetRandomAnimation();
         screamed = false;
@@ -253,7 +253,7 @@ public class RoadObject_ZombieNormal : RoadObject
         {
             rdCollider.enabled = ragdollMode;
         }
-        ((Behaviour)actor).enabled = true;
+        actor.enabled = true;
         // The soft shadow is used only below ultra quality or without hardware shadows.
         if (shadow != null && (User.Quality != eQuality.ultra || !SystemInfo.supportsShadows))
         {
@@ -1314,7 +1314,7 @@ public class RoadObject_ZombieNormal : RoadObject
             {
                 body.Sleep();
             }
-            ((Behaviour)actor).enabled = false;
+            actor.enabled = false;
             attackState = 0;
             willAttack = false;
             DisableSoftShadow();
@@ -1376,7 +1376,7 @@ public class RoadObject_ZombieNormal : RoadObject
         }
         hasRagDollMode = enable;
         ragdollMode = enable;
-        ((Behaviour)actor).enabled = !enable;
+        actor.enabled = !enable;
         if (enable && mode == 1)
         {
             randomizer.SliceHorizontal();
@@ -1416,6 +1416,6 @@ public class RoadObject_ZombieNormal : RoadObject
     public void TurnAnimMode()
     {
         needActor = true;
-        ((Behaviour)actor).enabled = true;
+        actor.enabled = true;
     }
 }

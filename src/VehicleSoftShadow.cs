@@ -43,7 +43,7 @@ public class VehicleSoftShadow : MonoBehaviour
             anisoLevel = 4
         };
         RenderTexture.active = texture;
-        textured.ReadPixels(new Rect(0f, 0f, (float) this.res, (float) (2 * this.res)), 0, 0);
+        textured.ReadPixels(new Rect(0f, 0f, this.res, 2 * this.res), 0, 0);
         textured.Apply();
         this.camera.targetTexture = null;
         RenderTexture.active = null;
@@ -80,7 +80,7 @@ public class VehicleSoftShadow : MonoBehaviour
         base.transform.eulerAngles = this.p;
         // Tilt fades the shadow out by 5 degrees and height fades it within 2 units. For example,
         // tilt 2.5 and height 0.5 give 0.5 * 0.5 = 0.25.
-        float fade = (1f - Mathf.Min((float) (Mathf.Abs(groundAngleX) / 5f), (float) 1f)) * (1f - Mathf.Min(distFromGround, (float) 2f));
+        float fade = (1f - Mathf.Min(Mathf.Abs(groundAngleX) / 5f, 1f)) * (1f - Mathf.Min(distFromGround, 2f));
         int index = 0;
         while (index < this.renderers.Count)
         {

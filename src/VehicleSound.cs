@@ -117,7 +117,7 @@ public class VehicleSound : MonoBehaviour
         int step = 0;
         while (step <= 10)
         {
-            this.music.volume = Mathf.Lerp(this.oSoundVolume, this.sSoundVolume, ((float) step) / 10f);
+            this.music.volume = Mathf.Lerp(this.oSoundVolume, this.sSoundVolume, step / 10f);
             yield return base.StartCoroutine(Util.WaitForRealSeconds(0.15f));
             step++;
         }

@@ -38,13 +38,13 @@ public class VolumeFader : MonoBehaviour
             {
                 this.fadeing = 0f;
             }
-            else if (Mathf.Abs((float) (cameraZ - (base.transform.position.z + this.zPosCorr))) <= this.nearFadeout)
+            else if (Mathf.Abs(cameraZ - (base.transform.position.z + this.zPosCorr)) <= this.nearFadeout)
             {
                 // Linear fade within nearFadeout. For example, 5 units before with nearFadeout 10
                 // gives 0.5.
-                this.fadeing = Mathf.Abs((float) (cameraZ - (base.transform.position.z + this.zPosCorr))) / this.nearFadeout;
+                this.fadeing = Mathf.Abs(cameraZ - (base.transform.position.z + this.zPosCorr)) / this.nearFadeout;
             }
-            else if (Mathf.Abs((float) (cameraZ - (base.transform.position.z + this.zPosCorr))) <= this.farFadeIn)
+            else if (Mathf.Abs(cameraZ - (base.transform.position.z + this.zPosCorr)) <= this.farFadeIn)
             {
                 this.fadeing = 1f;
             }
@@ -52,7 +52,7 @@ public class VolumeFader : MonoBehaviour
             {
                 // Past farFadeIn, fades out over another nearFadeout. For example, 305 with far
                 // 300 and near 10 gives 0.5, and 310 or more gives 0.
-                this.fadeing = Mathf.Clamp01((float) (1f - (Mathf.Min((float) (Mathf.Abs((float) (cameraZ - (base.transform.position.z + this.zPosCorr)))) - this.farFadeIn, this.nearFadeout) / this.nearFadeout)));
+                this.fadeing = Mathf.Clamp01(1f - (Mathf.Min(Mathf.Abs(cameraZ - (base.transform.position.z + this.zPosCorr)) - this.farFadeIn, this.nearFadeout) / this.nearFadeout));
             }
             this.color.a = this.defaultAlpha * this.fadeing;
             this.mat.SetColor("_Color", this.color);
