@@ -131,8 +131,7 @@ public class VehicleSaveData
     public override string ToString()
     {
         string str = string.Empty;
-        string str2 = str;
-        str = str2 + "VehicleSaveData: [armorLevel = " + this.armorLevel + ", fuelLevel = " + this.fuelLevel + ", ]";
+        str = str + "VehicleSaveData: [armorLevel = " + this.armorLevel + ", fuelLevel = " + this.fuelLevel + ", ]";
         str = str + "[partlist: ";
         foreach (ePartType type in this.partList)
         {

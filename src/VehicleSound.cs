@@ -236,8 +236,7 @@ public class VehicleSound : MonoBehaviour
             this.currentGear = 0;
         }
         float length = (this.GearTime.Length <= (this.currentGear + 1)) ? this.engine_Full.clip.length : this.GearTime[this.currentGear + 1];
-        float num2 = (this.engine_Full.time - this.GearTime[this.currentGear]) / (length - this.GearTime[this.currentGear]);
-        return Mathf.Clamp01(num2);
+        return Mathf.Clamp01((this.engine_Full.time - this.GearTime[this.currentGear]) / (length - this.GearTime[this.currentGear]));
     }
 
     /// <summary>
