@@ -449,7 +449,7 @@ public class RoadGenerator : MonoBehaviour
 	/// </summary>
 	void UpdateRoadCurve ()
 	{
-		if (distance - roadCurveStartedDistance > 100f) {
+		if (distance - roadCurveStartedDistance > CURVE_DISTANCE) {
 			roadCurve1 = roadCurve2;
 			var isUrban = pool.GetFirstActiveRoad ().type == Road.eType.urban;
 
@@ -499,7 +499,7 @@ public class RoadGenerator : MonoBehaviour
 		}
 
 		if (GameLogic.Instance != null && !GameLogic.Instance.gameMode.IsTurretMode) {
-			roadControll.Direction = Vector4.Lerp (roadCurve1, roadCurve2, (distance - roadCurveStartedDistance) / 100f);
+			roadControll.Direction = Vector4.Lerp (roadCurve1, roadCurve2, (distance - roadCurveStartedDistance) / CURVE_DISTANCE);
 		}
 	}
 	
