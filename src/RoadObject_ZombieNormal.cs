@@ -402,7 +402,7 @@ public class RoadObject_ZombieNormal : RoadObject
                             }
                             if (collider is BoxCollider)
                             {
-                                BoxCollider boxCollider = (BoxCollider)(object)collider;
+                                BoxCollider boxCollider = (BoxCollider)collider;
                                 float attackHeight = 2.5f;
                                 // Centering at half the height keeps the bottom of the box at the
                                 // zombie's feet.
@@ -543,7 +543,7 @@ public class RoadObject_ZombieNormal : RoadObject
                     rb.MovePosition(rb.position + walkVel * Time.deltaTime);
                 }
             }
-            if (attackState > 0 && (bool)GameLogic.Instance && (bool)GameLogic.Instance.vehicle)
+            if (attackState > 0 && GameLogic.Instance && GameLogic.Instance.vehicle)
             {
                 Vector3 position = GameLogic.Instance.vehicle.transform.position;
                 position.y = rb.position.y;
@@ -659,7 +659,7 @@ public class RoadObject_ZombieNormal : RoadObject
         }
         if (collider is BoxCollider)
         {
-            BoxCollider boxCollider = (BoxCollider)(object)collider;
+            BoxCollider boxCollider = (BoxCollider)collider;
             boxCollider.size = new Vector3(boxCollider.size.x, newHeight, boxCollider.size.z);
             boxCollider.center = new Vector3(boxCollider.center.x, newHeight / 2f, boxCollider.center.z);
         }
@@ -759,7 +759,7 @@ public class RoadObject_ZombieNormal : RoadObject
         {
             return false;
         }
-        if ((bool)GameLogic.Instance.vehicle.vehicleModel.ZombieConnectionPoint && GameLogic.Instance.vehicle.connectedZombie == null)
+        if (GameLogic.Instance.vehicle.vehicleModel.ZombieConnectionPoint && GameLogic.Instance.vehicle.connectedZombie == null)
         {
             return GameLogic.Instance.vehicle.vehiclePhysics.IsGrounded;
         }
@@ -811,7 +811,7 @@ public class RoadObject_ZombieNormal : RoadObject
                 }
                 // With the vehicle out of fuel or armour, a slicer hit does nothing and scores
                 // nothing.
-                if ((bool)GameLogic.Instance && (bool)GameLogic.Instance.vehicle && (GameLogic.Instance.vehicle.vehiclePhysics.isOutOfFuel || GameLogic.Instance.vehicle.vehiclePhysics.isOutOfArmor))
+                if (GameLogic.Instance && GameLogic.Instance.vehicle && (GameLogic.Instance.vehicle.vehiclePhysics.isOutOfFuel || GameLogic.Instance.vehicle.vehiclePhysics.isOutOfArmor))
                 {
                     return;
                 }
@@ -1006,7 +1006,7 @@ public class RoadObject_ZombieNormal : RoadObject
             }
             VehiclePhysics vehiclePhysics = GameLogic.Instance.vehicle.vehiclePhysics;
             // A kill with the vehicle airborne scores as a jump kill.
-            if ((bool)vehiclePhysics && !vehiclePhysics.IsGrounded)
+            if (vehiclePhysics && !vehiclePhysics.IsGrounded)
             {
                 ScoreManager.Instance.OnZombieJumped();
             }
@@ -1174,7 +1174,7 @@ public class RoadObject_ZombieNormal : RoadObject
             if (User.IsGoreModeEnabled)
             {
                 ZParticle zParticle = ParticleManager.Instance.CreateParticle(eParticle.Zombie_HeadBlood, bipHead.position, Quaternion.identity);
-                if ((bool)zParticle)
+                if (zParticle)
                 {
                     zParticle.transform.parent = bipHead;
                 }
