@@ -91,26 +91,26 @@ public class GUI_TextMesh : MonoBehaviour
             // text.
             for (int i = 0; i < 4; i++)
             {
-                GameObject gameObject = new GameObject();
-                var textMesh = gameObject.AddComponent<TextMesh>();
-                textMesh.gameObject.layer = LayerMask.NameToLayer("UI");
-                textMesh.transform.parent = outline.transform;
-                textMesh.transform.localRotation = Quaternion.identity;
-                textMesh.transform.localScale = new Vector3(1f, 1f, 1f);
-                outlines[i] = textMesh;
+                GameObject outlineObject = new GameObject();
+                var outlineMesh = outlineObject.AddComponent<TextMesh>();
+                outlineMesh.gameObject.layer = LayerMask.NameToLayer("UI");
+                outlineMesh.transform.parent = outline.transform;
+                outlineMesh.transform.localRotation = Quaternion.identity;
+                outlineMesh.transform.localScale = new Vector3(1f, 1f, 1f);
+                outlines[i] = outlineMesh;
                 switch (i)
                 {
                     case 0:
-                        textMesh.transform.localPosition = new Vector3(outlineWidth, -outlineWidth, 0.1f);
+                        outlineMesh.transform.localPosition = new Vector3(outlineWidth, -outlineWidth, 0.1f);
                         break;
                     case 1:
-                        textMesh.transform.localPosition = new Vector3(outlineWidth, outlineWidth, 0.1f);
+                        outlineMesh.transform.localPosition = new Vector3(outlineWidth, outlineWidth, 0.1f);
                         break;
                     case 2:
-                        textMesh.transform.localPosition = new Vector3(-outlineWidth, outlineWidth, 0.1f);
+                        outlineMesh.transform.localPosition = new Vector3(-outlineWidth, outlineWidth, 0.1f);
                         break;
                     case 3:
-                        textMesh.transform.localPosition = new Vector3(-outlineWidth, -outlineWidth, 0.1f);
+                        outlineMesh.transform.localPosition = new Vector3(-outlineWidth, -outlineWidth, 0.1f);
                         break;
                 }
             }
@@ -148,21 +148,21 @@ public class GUI_TextMesh : MonoBehaviour
                     {
                         outlines[i] = outline.transform.GetChild(i).GetComponent<TextMesh>();
                     }
-                    TextMesh textMesh = outlines[i];
-                    textMesh.anchor = this.textMesh.anchor;
-                    textMesh.alignment = this.textMesh.alignment;
-                    textMesh.GetComponent<MeshRenderer>().material = textMeshMaterial;
+                    TextMesh outlineMesh = outlines[i];
+                    outlineMesh.anchor = this.textMesh.anchor;
+                    outlineMesh.alignment = this.textMesh.alignment;
+                    outlineMesh.GetComponent<MeshRenderer>().material = textMeshMaterial;
                     color = outlineColor;
                     // Outline alpha follows the main text alpha, so fading the text also fades its
                     // outline.
                     color.a *= this.textMesh.color.a;
-                    textMesh.color = color;
-                    textMesh.font = this.textMesh.font;
-                    textMesh.characterSize = this.textMesh.characterSize;
-                    textMesh.fontStyle = this.textMesh.fontStyle;
-                    textMesh.lineSpacing = this.textMesh.lineSpacing;
-                    textMesh.richText = this.textMesh.richText;
-                    textMesh.text = text;
+                    outlineMesh.color = color;
+                    outlineMesh.font = this.textMesh.font;
+                    outlineMesh.characterSize = this.textMesh.characterSize;
+                    outlineMesh.fontStyle = this.textMesh.fontStyle;
+                    outlineMesh.lineSpacing = this.textMesh.lineSpacing;
+                    outlineMesh.richText = this.textMesh.richText;
+                    outlineMesh.text = text;
                 }
             }
         }
@@ -225,13 +225,13 @@ public class GUI_TextMesh : MonoBehaviour
             shadow = new GameObject("Shadow");
             shadow.transform.parent = transform;
             shadow.transform.localScale = Vector3.one;
-            var textMesh = shadow.AddComponent<TextMesh>();
-            textMesh.gameObject.layer = LayerMask.NameToLayer("UI");
-            textMesh.transform.localRotation = Quaternion.identity;
-            textMesh.transform.localScale = new Vector3(1f, 1f, 1f);
+            var shadowMesh = shadow.AddComponent<TextMesh>();
+            shadowMesh.gameObject.layer = LayerMask.NameToLayer("UI");
+            shadowMesh.transform.localRotation = Quaternion.identity;
+            shadowMesh.transform.localScale = new Vector3(1f, 1f, 1f);
             // The shadow sits at shadowDirection in local units, 0.1 behind the text. The default
             // (1, -2) puts it right and below.
-            textMesh.transform.localPosition = new Vector3(shadowDirection.x, shadowDirection.y, 0.1f);
+            shadowMesh.transform.localPosition = new Vector3(shadowDirection.x, shadowDirection.y, 0.1f);
         }
     }
 

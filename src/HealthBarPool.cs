@@ -121,12 +121,12 @@ public class HealthBarPool : MonoBehaviour
 		}
 		var new_actives = new List<PoolObject> ();
 		for (var i = actives.Count-1; i >= 0; i--) {
-			var obj = actives [i];
-			if (!obj.transform.parent.gameObject.activeSelf) {
-				obj.transform.parent = this.transform;
-				obj.Deactivate();	
+			var bar = actives [i];
+			if (!bar.transform.parent.gameObject.activeSelf) {
+				bar.transform.parent = this.transform;
+				bar.Deactivate();	
 			} else {
-				new_actives.Add(obj);
+				new_actives.Add(bar);
 			}
 		}
 		actives = new_actives;

@@ -24,10 +24,10 @@ public class ZombieMarkerPool : MonoBehaviour
 
         for (int i = 0; i < count; i++)
         {
-            AlwaysLookAt obj = Instantiate(sample);
-            obj.gameObject.SetActive(false);
-            obj.transform.parent = transform;
-            zombieMarkers.Add(obj);
+            AlwaysLookAt marker = Instantiate(sample);
+            marker.gameObject.SetActive(false);
+            marker.transform.parent = transform;
+            zombieMarkers.Add(marker);
         }
     }
 
