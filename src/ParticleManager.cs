@@ -68,8 +68,7 @@ public class ParticleManager : MonoBehaviour
 		PoolObject poolObject = pools[(int)particle].Spawn(pos, rot, true, false);
 		if (poolObject != null)
 		{
-			ParticleSystem[] componentsInChildren = poolObject.GetComponentsInChildren<ParticleSystem>();
-			foreach (ParticleSystem particleSystem in componentsInChildren)
+			foreach (ParticleSystem particleSystem in poolObject.GetComponentsInChildren<ParticleSystem>())
 			{
 				particleSystem.startSpeed = speed;
 			}
