@@ -37,7 +37,7 @@ public class QualitySetting_Camera : QualitySetting
 		ZZPostEffect postEffect = base.gameObject.GetComponent<ZZPostEffect>();
 		if (postEffect != null)
 		{
-			// The effect postEffect stays enabled only if at least one effect is permitted.
+			// The effect component stays enabled only if at least one effect is permitted.
 			postEffect.enabled = cameraSetting.useBlur || cameraSetting.useRadialBlur || cameraSetting.useColorCorrection || cameraSetting.useSimpleOverlay || cameraSetting.useScreenOverlay || cameraSetting.useBloom;
 			postEffect.Permit_Blur = cameraSetting.useBlur;
 			postEffect.Permit_RadialBlur = cameraSetting.useRadialBlur;
