@@ -129,7 +129,7 @@ public class RoadObject_ZombieNormal : RoadObject
         }
         bip0.gameObject.SetActive(value: false);
         rb = GetComponent<Rigidbody>();
-        ((Behaviour)actor).enabled = false;
+        actor.enabled = false;
         if (type == eRoadObjectType.zombie_jumper)
         {
             // Jumpers play Jump 1.55 times faster. The run factor of 1 leaves run unchanged.
@@ -203,7 +203,7 @@ public class RoadObject_ZombieNormal : RoadObject
         // The attack starts once the zombie is less than 50–150 units ahead of the vehicle.
         // Example: radius 80, vehicle at z 1000, attack when zPos < 1080.
         attackRadius = UnityEngine.Random.Range(50f, 150f);
-        ((Behaviour)actor).enabled = true;
+        actor.enabled = true;
         roarState = 0;
         SetRandomAnimation();
         screamed = false;
@@ -253,7 +253,7 @@ public class RoadObject_ZombieNormal : RoadObject
         {
             rdCollider.enabled = ragdollMode;
         }
-        ((Behaviour)actor).enabled = true;
+        actor.enabled = true;
         // The soft shadow is used only below ultra quality or without hardware shadows.
         if (shadow != null && (User.Quality != eQuality.ultra || !SystemInfo.supportsShadows))
         {
@@ -402,7 +402,7 @@ public class RoadObject_ZombieNormal : RoadObject
                             }
                             if (collider is BoxCollider)
                             {
-                                BoxCollider boxCollider = (BoxCollider)(object)collider;
+                                BoxCollider boxCollider = (BoxCollider)collider;
                                 float attackHeight = 2.5f;
                                 // Centering at half the height keeps the bottom of the box at the
                                 // zombie's feet.
@@ -543,7 +543,7 @@ public class RoadObject_ZombieNormal : RoadObject
                     rb.MovePosition(rb.position + walkVel * Time.deltaTime);
                 }
             }
-            if (attackState > 0 && (bool)GameLogic.Instance && (bool)GameLogic.Instance.vehicle)
+            if (attackState > 0 && GameLogic.Instance && GameLogic.Instance.vehicle)
             {
                 Vector3 position = GameLogic.Instance.vehicle.transform.position;
                 position.y = rb.position.y;
@@ -659,7 +659,7 @@ public class RoadObject_ZombieNormal : RoadObject
         }
         if (collider is BoxCollider)
         {
-            BoxCollider boxCollider = (BoxCollider)(object)collider;
+            BoxCollider boxCollider = (BoxCollider)collider;
             boxCollider.size = new Vector3(boxCollider.size.x, newHeight, boxCollider.size.z);
             boxCollider.center = new Vector3(boxCollider.center.x, newHeight / 2f, boxCollider.center.z);
         }
@@ -759,7 +759,7 @@ public class RoadObject_ZombieNormal : RoadObject
         {
             return false;
         }
-        if ((bool)GameLogic.Instance.vehicle.vehicleModel.ZombieConnectionPoint && GameLogic.Instance.vehicle.connectedZombie == null)
+        if (GameLogic.Instance.vehicle.vehicleModel.ZombieConnectionPoint && GameLogic.Instance.vehicle.connectedZombie == null)
         {
             return GameLogic.Instance.vehicle.vehiclePhysics.IsGrounded;
         }
@@ -811,7 +811,7 @@ public class RoadObject_ZombieNormal : RoadObject
                 }
                 // With the vehicle out of fuel or armour, a slicer hit does nothing and scores
                 // nothing.
-                if ((bool)GameLogic.Instance && (bool)GameLogic.Instance.vehicle && (GameLogic.Instance.vehicle.vehiclePhysics.isOutOfFuel || GameLogic.Instance.vehicle.vehiclePhysics.isOutOfArmor))
+                if (GameLogic.Instance && GameLogic.Instance.vehicle && (GameLogic.Instance.vehicle.vehiclePhysics.isOutOfFuel || GameLogic.Instance.vehicle.vehiclePhysics.isOutOfArmor))
                 {
                     return;
                 }
@@ -1006,7 +1006,7 @@ public class RoadObject_ZombieNormal : RoadObject
             }
             VehiclePhysics vehiclePhysics = GameLogic.Instance.vehicle.vehiclePhysics;
             // A kill with the vehicle airborne scores as a jump kill.
-            if ((bool)vehiclePhysics && !vehiclePhysics.IsGrounded)
+            if (vehiclePhysics && !vehiclePhysics.IsGrounded)
             {
                 ScoreManager.Instance.OnZombieJumped();
             }
@@ -1174,7 +1174,7 @@ public class RoadObject_ZombieNormal : RoadObject
             if (User.IsGoreModeEnabled)
             {
                 ZParticle zParticle = ParticleManager.Instance.CreateParticle(eParticle.Zombie_HeadBlood, bipHead.position, Quaternion.identity);
-                if ((bool)zParticle)
+                if (zParticle)
                 {
                     zParticle.transform.parent = bipHead;
                 }
@@ -1314,7 +1314,7 @@ public class RoadObject_ZombieNormal : RoadObject
             {
                 body.Sleep();
             }
-            ((Behaviour)actor).enabled = false;
+            actor.enabled = false;
             attackState = 0;
             willAttack = false;
             DisableSoftShadow();
@@ -1376,7 +1376,7 @@ public class RoadObject_ZombieNormal : RoadObject
         }
         hasRagDollMode = enable;
         ragdollMode = enable;
-        ((Behaviour)actor).enabled = !enable;
+        actor.enabled = !enable;
         if (enable && mode == 1)
         {
             randomizer.SliceHorizontal();
@@ -1416,6 +1416,6 @@ public class RoadObject_ZombieNormal : RoadObject
     public void TurnAnimMode()
     {
         needActor = true;
-        ((Behaviour)actor).enabled = true;
+        actor.enabled = true;
     }
 }
