@@ -1019,7 +1019,7 @@ public class GameLogic : MonoBehaviour
 	{
 		get
 		{
-			float ret = 2f;
+			float ret = _COMBO_DEADTIME;
 			if (GameLogic.Instance != null && GameLogic.Instance.vehicle != null)
 			{
 				ret *= GameLogic.Instance.vehicle._comboTimer;
