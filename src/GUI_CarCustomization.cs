@@ -60,6 +60,7 @@ public class GUI_CarCustomization:MonoBehaviour {
 	
 	TimerSaveData timerSaveData;
 	List<GameObject> priceObjects = new List<GameObject>(); 
+	Dictionary<GameObject, float> priceObjectsX = new Dictionary<GameObject, float>();
 	
 	Part SelectedPart;
 	Part lastValidPartOnCar;
@@ -147,10 +148,10 @@ public class GUI_CarCustomization:MonoBehaviour {
 			lbl_timer_time.SetText(Util.GetFormattedTime3((int)(timerSaveData.GetRechargeCountdown())), eFont.Font1, true, true);
 			// The ratio is remaining/max, so the bar runs from 1 down to 0 as the install
 			// proceeds.
-			float progress = (float)timerSaveData.GetRechargeCountdown()/(float)timerSaveData.maxTime;
+			float progress = (float)timerSaveData.GetRechargeCountdown()/timerSaveData.maxTime;
 			timer_pb.SetProgress(Mathf.Clamp01(progress));
 			timer_pb_renderer.material.mainTextureScale = new Vector2(progress, 1);
-			lbl_timer_gold_price.SetText(Util.FormatCash(TimerManager.GetEarlyGoldByTime((float)timerSaveData.GetRechargeCountdown(), (float)timerSaveData.maxTime, GameDatas.GetSpeedUpMultiplier(timerSaveData.type))), eFont.Font1, true, true);
+			lbl_timer_gold_price.SetText(Util.FormatCash(TimerManager.GetEarlyGoldByTime((float)timerSaveData.GetRechargeCountdown(), timerSaveData.maxTime, GameDatas.GetSpeedUpMultiplier(timerSaveData.type))), eFont.Font1, true, true);
 		}
 	}	
 	#endregion
@@ -159,7 +160,7 @@ public class GUI_CarCustomization:MonoBehaviour {
 		float hwidthScreen = CGame.GetScreenWidth()/2;
 		float leftPosX = -0;
 		float screenWidth = CGame.GetScreenWidth();
-		float width_line = (float)screenWidth/(float)menuButtons.Length;
+		float width_line = screenWidth/menuButtons.Length;
 		
 		for(int i=0;i<menuButtons.Length;i++) {
 			Vector3 buttonPos = menuButtons[i].transform.position;
@@ -371,6 +372,9 @@ public class GUI_CarCustomization:MonoBehaviour {
 					go_Token.SetActive(false);
 				}
 				
+				RestorePriceObjectX(go_Coin);
+				RestorePriceObjectX(go_Gold);
+				RestorePriceObjectX(go_Token);
 				priceObjects.Clear();
 				if(go_Coin != null && go_Coin.activeSelf) {
 					priceObjects.Add(go_Coin);
@@ -413,6 +417,18 @@ public class GUI_CarCustomization:MonoBehaviour {
 		}
 	}
 		
+	void RestorePriceObjectX(GameObject go) {
+		if(go == null)
+			return;
+		Vector3 p = go.transform.localPosition;
+		if(!priceObjectsX.ContainsKey(go)) {
+			priceObjectsX[go] = p.x;
+			return;
+		}
+		p.x = priceObjectsX[go];
+		go.transform.localPosition = p;
+	}
+	
 	void RefreshParts() {
 		for(int i=0;i < guiCarCustomizationParts.Count;i++) {
 			guiCarCustomizationParts[i].Refresh();
@@ -421,6 +437,11 @@ public class GUI_CarCustomization:MonoBehaviour {
 	
 	public IEnumerator SelectCategory(ePartPlacement placement, ePartType partType = ePartType.none) {	
 		if(vehicle!=null) {
+			// Runs before the owned and stock checks. A part that was only previewed at the last
+			// placement and isn't owned is swapped back to the part that was selected when the
+			// category was entered.
+			CheckLastValidPart();
+			
 			if(lastPartPlacement != placement)
 				lastPartPlacement = placement;
 			
@@ -430,11 +451,6 @@ public class GUI_CarCustomization:MonoBehaviour {
 			int buttonIdx = GetButtonIdxByPlacement(placement);
 			buttonSelection.gameObject.SetActive(buttonIdx >= 0);
 			buttonSelection.transform.localPosition = menuButtons[buttonIdx].transform.localPosition;
-			
-			// Runs before the owned and stock checks. A part that was only previewed at the last
-			// placement and isn't owned is swapped back to the part that was selected when the
-			// category was entered.
-			CheckLastValidPart();
 			
 			vehicle.vehicleModel.CheckOwnedParts();
 			vehicle.vehicleModel.CheckStockParts();
@@ -624,7 +640,7 @@ public class GUI_CarCustomization:MonoBehaviour {
 	IEnumerator OnSpeedUpGold() {
 		if(timerSaveData != null) {
 			// A free timer costs 0, so with a non-negative balance the check below always passes.
-			int cost = timerSaveData.isFree ? 0 : TimerManager.GetEarlyGoldByTime((float)timerSaveData.GetRechargeCountdown(), (float)timerSaveData.maxTime, GameDatas.GetSpeedUpMultiplier(timerSaveData.type));
+			int cost = timerSaveData.isFree ? 0 : TimerManager.GetEarlyGoldByTime((float)timerSaveData.GetRechargeCountdown(), timerSaveData.maxTime, GameDatas.GetSpeedUpMultiplier(timerSaveData.type));
 			if(User.Params[RewardType.gold] >= cost) {
 				SoundManager.Instance.Play2D(SoundManager.eSoundClip2D.GUI_Button_Buy_01);
 				
@@ -651,7 +667,7 @@ public class GUI_CarCustomization:MonoBehaviour {
 				
 				AchievementSystem.IncreaseValue(eAchievement.UseTimerCards_Level1, 1);
 				AchievementSystem.IncreaseValue(eAchievement.UseTimerCards_Level2, 1);
-				AchievementSystem.IncreaseValue(eAchievement.UseTimerCards_Level2, 1);
+				AchievementSystem.IncreaseValue(eAchievement.UseTimerCards_Level3, 1);
 
 			} else {
 				SoundManager.Instance.Play2D(SoundManager.eSoundClip2D.GUI_Button_01);
@@ -679,7 +695,7 @@ public class GUI_CarCustomization:MonoBehaviour {
 			
 			AchievementSystem.IncreaseValue(eAchievement.UseTimerCards_Level1, 1);
 			AchievementSystem.IncreaseValue(eAchievement.UseTimerCards_Level2, 1);
-			AchievementSystem.IncreaseValue(eAchievement.UseTimerCards_Level2, 1);
+			AchievementSystem.IncreaseValue(eAchievement.UseTimerCards_Level3, 1);
 		} else {
 			yield return GUI_2D.Instance.StartCoroutine(GUI_2D.Instance.ShowVideoWarning());
 		}

@@ -87,6 +87,7 @@ public class GUI_Garage : GUI_Base
     public Transform scrollListSelection;
 
 	private List<GameObject> priceObjects = new List<GameObject>();
+	private Dictionary<GameObject, float> priceLayoutX = new Dictionary<GameObject, float>();
     
     private TimerSaveData timerSaveData = null;
 
@@ -312,7 +313,7 @@ public class GUI_Garage : GUI_Base
         {
             switch (i)
             {
-                case (int)0:
+                case 0:
                     defValue = defaultparameters.handling;
                     value1 = vehicle.Parameters.handling;
                     value2 = 0;
@@ -321,7 +322,7 @@ public class GUI_Garage : GUI_Base
                     prog2 = value1 + value2;
 					prog3 = defValue + value2;
                     break;
-                case (int)1:
+                case 1:
                     defValue = defaultparameters.GetSpeedInMPH();
                     value1 = vehicle.Parameters.GetSpeedInMPH();
                     // The VIP bonus is a multiplier, so its share scales with the car. Example:
@@ -334,7 +335,7 @@ public class GUI_Garage : GUI_Base
                     prog2 = ((value1 + value2) - 55) / 65;
 					prog3 = (defValue + value2 - 55) / 65;
                     break;
-                case (int)2:
+                case 2:
                     defValue = defaultparameters.GetAbilityMultiplier(eVehicleAbilities.ExtraCash);
                     value1 = vehicle.Parameters.GetAbilityMultiplier(eVehicleAbilities.ExtraCash);
                     value2 = 0;
@@ -344,7 +345,7 @@ public class GUI_Garage : GUI_Base
                     prog2 = (value1 + value2) / 300f;
 					prog3 = (defValue + value2) / 300f;
                     break;
-                case (int)3:
+                case 3:
                     defValue = defaultparameters.GetAbilityMultiplier(eVehicleAbilities.ExtraScore);
                     value1 = vehicle.Parameters.GetAbilityMultiplier(eVehicleAbilities.ExtraScore);
                     value2 = 0;
@@ -353,7 +354,7 @@ public class GUI_Garage : GUI_Base
                     prog2 = (value1 + value2) / 100f;
 					prog3 = (defValue + value2) / 100f;
                     break;
-                case (int)4:
+                case 4:
                     defValue = defaultparameters.GetAbilityMultiplier(eVehicleAbilities.HitResist);
                     value1 = vehicle.Parameters.GetAbilityMultiplier(eVehicleAbilities.HitResist);
                     // The VIP multiplier becomes whole percentage points. Example: 1.2 gives
@@ -364,7 +365,7 @@ public class GUI_Garage : GUI_Base
                     prog2 = (value1 + value2) / 100f;
 					prog3 = (defValue + value2) / 100f;
                     break;
-                case (int)5:
+                case 5:
                     defValue = defaultparameters.GetAbilityMultiplier(eVehicleAbilities.BeastmodeSpeed);
                     value1 = vehicle.Parameters.GetAbilityMultiplier(eVehicleAbilities.BeastmodeSpeed);
                     value2 = Mathf.RoundToInt((VIPSystem.Instance.BeastModeFillBonus - 1) * 100);
@@ -373,7 +374,7 @@ public class GUI_Garage : GUI_Base
                     prog2 = (value1 + value2) / 100f;
 					prog3 = (defValue + value2) / 100f;
                     break;
-                case (int)6:
+                case 6:
                     // Beast mode time is the stock seconds scaled by the ability percent. Example:
                     // 5 s with 20 gives 5 * 1.2 = 6 s. The bar runs from 3 s (empty) to 8 s
                     // (full).
@@ -385,7 +386,7 @@ public class GUI_Garage : GUI_Base
                     prog2 = ((value1 + value2) - 3) / 5;
 					prog3 = (defValue + value2 - 3) / 5;
                     break;
-                case (int)7:
+                case 7:
                     // Combo time starts from a fixed 2 s base. The bar runs from 1 s (empty) to 4
                     // s (full), so 2.5 s fills it halfway.
                     defValue = 2f * (1 + defaultparameters.GetAbilityMultiplier(eVehicleAbilities.ComboTime) / 100);
@@ -548,7 +549,15 @@ public class GUI_Garage : GUI_Base
 			priceObjects.Add(go_Token);
 
 		// A lone price is moved to x = -30 to center it. With two or three prices their layout
-		// positions stay as they are.
+		// positions are kept.
+		for(int i = 0; i < priceObjects.Count; i++)
+		{
+			Vector3 pos = priceObjects[i].transform.localPosition;
+			if(!priceLayoutX.ContainsKey(priceObjects[i]))
+				priceLayoutX[priceObjects[i]] = pos.x;
+			pos.x = priceLayoutX[priceObjects[i]];
+			priceObjects[i].transform.localPosition = pos;
+		}
 		if(priceObjects.Count == 1)
 		{
 			Vector3 temp = priceObjects[0].transform.localPosition;

@@ -63,6 +63,8 @@ public class GUI_GetReward_Endurance : GUI_Base
 		go_cash.SetActive(false);go_cash_particle.SetActive(false);
 		go_gold.SetActive(false);go_gold_particle.SetActive(false);
 		go_ammo.SetActive(false);go_ammo_particle.SetActive(false);
+		go_ammo_rifle.SetActive(false);go_ammo_shotgun.SetActive(false);
+		go_ammo_machinegun.SetActive(false);go_ammo_rocket.SetActive(false);
 		go_general.SetActive(false);
 
 		switch(type)
@@ -131,9 +133,9 @@ public class GUI_GetReward_Endurance : GUI_Base
 
 	public override IEnumerator PlayShowAnim()
 	{
-		float val = animShow.GetClip("GUI_Get_Reward_2D_Reveal").length;
+		float revealLength = animShow.GetClip("GUI_Get_Reward_2D_Reveal").length;
 		animShow.Play("GUI_Get_Reward_2D_Reveal");
-		yield return new WaitForSeconds(val);
+		yield return new WaitForSeconds(revealLength);
 	}	
 
 	private IEnumerator OnOk()

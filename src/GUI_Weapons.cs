@@ -97,6 +97,7 @@ public class GUI_Weapons : GUI_Base
     TimerSaveData timerSaveData;
 
     List<GameObject> priceObjects = new List<GameObject>();
+    Dictionary<GameObject, float> priceLayoutX = new Dictionary<GameObject, float>();
 
     Vector3 weaponParentDefaultPos;
     Quaternion weaponDefaultRot;
@@ -145,10 +146,9 @@ public class GUI_Weapons : GUI_Base
 
         RefreshWeapon();
 
-        // This runs after RefreshWeapon has already set the limit from the real item count, so a
-        // fixed 1800-wide content replaces it. On a 1920-wide screen that is 120, capped at
-        // maxContainerPos.
-        scrollList.minContainerPos = Mathf.Min(CGame.GetScreenWidth() - 1800, scrollList.maxContainerPos);
+        // This runs after RefreshWeapon and uses the same 200-per-item content width as the list,
+        // capped at maxContainerPos.
+        scrollList.minContainerPos = Mathf.Min(CGame.GetScreenWidth() - (goScrollListItems.Count * 200), scrollList.maxContainerPos);
 
         yield return GUI_2D.Instance.StartCoroutine(base.Show());
 
@@ -640,7 +640,14 @@ public class GUI_Weapons : GUI_Base
         if (go_Token != null && go_Token.activeSelf) priceObjects.Add(go_Token);
 
 
-        // A lone price icon is moved to x = -30.
+        // A lone price icon is moved to x = -30; otherwise the icons keep their layout positions.
+        foreach (GameObject go in priceObjects)
+        {
+            Vector3 pos = go.transform.localPosition;
+            if (!priceLayoutX.ContainsKey(go)) priceLayoutX[go] = pos.x;
+            pos.x = priceLayoutX[go];
+            go.transform.localPosition = pos;
+        }
         if (priceObjects.Count == 1)
         {
             Vector3 pos = priceObjects[0].transform.localPosition;

@@ -39,9 +39,9 @@ public class QualitySetting : MonoBehaviour
 	public static void Set(eQuality quality)
 	{
 		Logger.Log("SetQuality:" + quality);
-		foreach (QualitySetting @object in objects)
+		foreach (QualitySetting setting in objects)
 		{
-			@object.SetQuality(quality);
+			setting.SetQuality(quality);
 		}
 		switch (quality)
 		{
@@ -50,13 +50,16 @@ public class QualitySetting : MonoBehaviour
 			break;
 		case eQuality.ultra:
 			// On low-memory devices, the level is switched without expensive changes. Texture size
-			// is then halved through masterTextureLimit 1 before the full switch.
+			// is then halved through masterTextureLimit 1 instead of a full switch.
 			if (Benchmark.IsLowMemory())
 			{
 				QualitySettings.SetQualityLevel(3, false);
 				QualitySettings.masterTextureLimit = 1;
 			}
-			QualitySettings.SetQualityLevel(3, true);
+			else
+			{
+				QualitySettings.SetQualityLevel(3, true);
+			}
 			break;
 		case eQuality.high:
 			QualitySettings.SetQualityLevel(2, true);
@@ -68,18 +71,18 @@ public class QualitySetting : MonoBehaviour
 			QualitySettings.SetQualityLevel(0, true);
 			break;
 		}
-		Part[] array = Object.FindObjectsOfType<Part>();
+		Part[] parts = Object.FindObjectsOfType<Part>();
 		Vehicle vehicle = Object.FindObjectOfType<Vehicle>();
 		// Returns when no part or no vehicle exists, so nothing is re-initialised.
-		if (array == null || array.Length == 0 || !(vehicle != null))
+		if (parts == null || parts.Length == 0 || !(vehicle != null))
 		{
 			return;
 		}
-		for (int j = 0; j < array.Length; j++)
+		for (int j = 0; j < parts.Length; j++)
 		{
-			if (array[j].partPlacement == ePartPlacement.Paint)
+			if (parts[j].partPlacement == ePartPlacement.Paint)
 			{
-				array[j].Init(vehicle, 0, false);
+				parts[j].Init(vehicle, 0, false);
 				break;
 			}
 		}

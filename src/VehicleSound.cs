@@ -68,6 +68,7 @@ public class VehicleSound : MonoBehaviour
                     if (this.GearTime[i] < this.engine_Full.time)
                     {
                         this.engine_Full.time = this.GearTime[i];
+                        break;
                     }
                 }
                 if (User.IsSoundEnabled)
@@ -84,6 +85,7 @@ public class VehicleSound : MonoBehaviour
                     if (this.GearTime[j] < this.engine_Full.time)
                     {
                         this.engine_Full.time = this.GearTime[j];
+                        break;
                     }
                 }
                 // The clip end moved, so the pending loop start is rescheduled.
@@ -112,12 +114,12 @@ public class VehicleSound : MonoBehaviour
     /// </summary>
     public System.Collections.IEnumerator MVolumeDown()
     {
-        int num = 0;
-        while (num <= 10)
+        int step = 0;
+        while (step <= 10)
         {
-            this.music.volume = Mathf.Lerp(this.oSoundVolume, this.sSoundVolume, ((float) num) / 10f);
+            this.music.volume = Mathf.Lerp(this.oSoundVolume, this.sSoundVolume, step / 10f);
             yield return base.StartCoroutine(Util.WaitForRealSeconds(0.15f));
-            num++;
+            step++;
         }
     }
 
@@ -234,8 +236,7 @@ public class VehicleSound : MonoBehaviour
             this.currentGear = 0;
         }
         float length = (this.GearTime.Length <= (this.currentGear + 1)) ? this.engine_Full.clip.length : this.GearTime[this.currentGear + 1];
-        float num2 = (this.engine_Full.time - this.GearTime[this.currentGear]) / (length - this.GearTime[this.currentGear]);
-        return Mathf.Clamp01(num2);
+        return Mathf.Clamp01((this.engine_Full.time - this.GearTime[this.currentGear]) / (length - this.GearTime[this.currentGear]));
     }
 
     /// <summary>
@@ -244,19 +245,19 @@ public class VehicleSound : MonoBehaviour
     /// </summary>
     public float GetTorque()
     {
-        float num = 0f;
+        float targetTorque = 0f;
         if ((this.engine_Full != null) && this.engine_Full.isPlaying)
         {
-            float num2 = this.engine_Full.time - this.GearTime[this.currentGear];
-            float num3 = ((this.currentGear + 1) < this.GearTime.Length) ? (this.GearTime[this.currentGear + 1] - this.GearTime[this.currentGear]) : (this.engine_Full.clip.length - this.GearTime[this.currentGear]);
-            num = num2 / num3;
+            float timeInGear = this.engine_Full.time - this.GearTime[this.currentGear];
+            float gearLength = ((this.currentGear + 1) < this.GearTime.Length) ? (this.GearTime[this.currentGear + 1] - this.GearTime[this.currentGear]) : (this.engine_Full.clip.length - this.GearTime[this.currentGear]);
+            targetTorque = timeInGear / gearLength;
         }
         else
         {
-            num = 1f;
+            targetTorque = 1f;
         }
-        num = Mathf.Max(num, 0f);
-        this.finalTorque = Mathf.Lerp(this.finalTorque, num, Time.deltaTime * 2.3f);
+        targetTorque = Mathf.Max(targetTorque, 0f);
+        this.finalTorque = Mathf.Lerp(this.finalTorque, targetTorque, Time.deltaTime * 2.3f);
         return this.finalTorque;
     }
 
@@ -289,7 +290,7 @@ public class VehicleSound : MonoBehaviour
     /// <summary>
     /// A paused clip saves its position and stops the loop, so resuming replays from there and
     /// reschedules the loop. A full_time of 0 means nothing was saved, so the loop is played
-    /// instead.
+    /// instead while the engine runs.
     /// </summary>
     public void Pause(bool pause)
     {
@@ -339,7 +340,7 @@ public class VehicleSound : MonoBehaviour
                         this.engine_Max_Loop.PlayScheduled(AudioSettings.dspTime + (this.engine_Full.clip.length - this.engine_Full.time));
                     }
                 }
-                else if (User.IsSoundEnabled)
+                else if (User.IsSoundEnabled && this.engineStarted)
                 {
                     this.engine_Max_Loop.Play();
                 }
@@ -396,6 +397,7 @@ public class VehicleSound : MonoBehaviour
                 {
                     this.generalEngine.Play();
                 }
+                this.engineStarted = true;
             }
             else
             {
@@ -404,8 +406,7 @@ public class VehicleSound : MonoBehaviour
                     this.engine_Full.Play();
                     this.engine_Max_Loop.PlayScheduled(AudioSettings.dspTime + this.engine_Full.clip.length);
                 }
-                // Set even with sound off, so CarHit still shifts gears. Turret mode never sets
-                // it.
+                // Set even with sound off, so CarHit still shifts gears.
                 this.engineStarted = true;
             }
         }
@@ -423,6 +424,7 @@ public class VehicleSound : MonoBehaviour
                     {
                         this.generalEngine.Stop();
                     }
+                    this.engineStarted = false;
                 }
                 else
                 {
