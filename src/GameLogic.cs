@@ -546,7 +546,7 @@ public class GameLogic : MonoBehaviour
             AddMarkedObjects(markTargets, new List<Mission.eType>{Mission.eType.HitJumpers, Mission.eType.ShootXJumpers, Mission.eType.KillAllGrabbers}, RoadObject.eRoadObjectType.zombie_jumper);
             AddMarkedObjects(markTargets, new List<Mission.eType>{Mission.eType.ShootXExplosives, Mission.eType.KillZombiesWithExplosives, Mission.eType.HitBarrelsInBeastMode}, RoadObject.eRoadObjectType.barrel);
             AddMarkedObjects(markTargets, new List<Mission.eType>{Mission.eType.ShootXFatZombies, Mission.eType.KillAllFatZombies, Mission.eType.AvoidAllFatZombies}, RoadObject.eRoadObjectType.zombie_fat);
-			AddMarkedObjects(markTargets, new List<Mission.eType>{Mission.eType.ShootXStriker, Mission.eType.KillAllStrikers, Mission.eType.AvoidAllStrikers, Mission.eType.AvoidStrikers, Mission.eType.KillZombiesWithExplosives}, RoadObject.eRoadObjectType.zombie_fat);
+			AddMarkedObjects(markTargets, new List<Mission.eType>{Mission.eType.ShootXStriker, Mission.eType.KillAllStrikers, Mission.eType.AvoidAllStrikers, Mission.eType.AvoidStrikers, Mission.eType.KillZombiesWithExplosives}, RoadObject.eRoadObjectType.zombie_striker);
         }
 
         if (gameMode.LevelMode == eLevelMode.challenge) {
