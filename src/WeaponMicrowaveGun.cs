@@ -52,7 +52,7 @@ public class WeaponMicrowaveGun : Weapon
         
         currentAmmoInMagazine--;
         
-        GameLogic.Instance.hud.SetWeaponProgress(currentAmmoInMagazine, isShooting, magazines);
+        GameLogic.Instance.hud.SetWeaponProgress((float)currentAmmoInMagazine / currentMagazineSize, isShooting, magazines);
         if(muzzleFlash != null)
         {
              muzzleFlash.Play();
