@@ -64,9 +64,11 @@ public class BestMoments : MonoBehaviour
 
 		yield return new WaitForEndOfFrame();
 
-		// The list is trimmed after adding, so at most two shots stay and the oldest goes first.
+		// The list is trimmed after adding, so at most two shots stay and the oldest goes first,
+		// its render texture freed with it.
 		if(shots.Count>=3)
 		{
+			Destroy(shots[0].rt_shot);
 			shots.RemoveAt(0);
 		}
 	}
