@@ -11,8 +11,8 @@ public class MonologueScene : MonoBehaviour
 
 	/// <summary>
 	/// Runs as a coroutine for about one second. When showing, it swaps the audio listener and sets
-	/// up the matching types before the wait. When hiding, it restores the main camera after the
-	/// wait.
+	/// up the matching types before the wait. When hiding, it hides the matching types' objects and
+	/// restores the main camera after the wait.
 	/// </summary>
 	public IEnumerator Show(bool show, MonologueType.MType type = MonologueType.MType.EmptySpaceCharacter)
 	{
@@ -46,7 +46,13 @@ public class MonologueScene : MonoBehaviour
 			{
 				if (monologueType2.type == type)
 				{
-					monologueType2.Init();
+					foreach (GameObject go in monologueType2.objects)
+					{
+						if (go != null)
+						{
+							go.SetActive(false);
+						}
+					}
 				}
 			}
 			UnityEngine.Object.DestroyImmediate(GUI_2D.Instance.GetComponent<AudioListener>());
